@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SelleNex.WELVIRAEntities.Entity;
-using SelleNex.WELVIRAEntities.Utility.StringExtensions;
+using SelleNex.KYSSEntities.Entity;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
 using SelleNex.KYSSSQL;
 
 namespace SelleNex.JobProcessors

@@ -5,9 +5,9 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
-using SelleNex.WELVIRAEntities.Entity;
-using SelleNex.WELVIRAEntities.Utility;
-using SelleNex.WELVIRAEntities.Utility.StringExtensions;
+using SelleNex.KYSSEntities.Entity;
+using SelleNex.KYSSEntities.Utility;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
 using SelleNex.JobProcessors.JobHelpers;
 
 namespace SelleNex.JobProcessors

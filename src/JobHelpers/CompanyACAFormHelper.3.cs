@@ -1,15 +1,15 @@
 using Entities.Xml.AcaGeneration;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using SelleNex.WELVIRAEntities.Entity;
-using SelleNex.WELVIRAEntities.Utility.StringExtensions;
+using SelleNex.KYSSEntities.Entity;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Web.UI;
 using System.Linq;
-using SelleNex.WELVIRAEntities.Enum;
+using SelleNex.KYSSEntities.Enum;
 
 namespace SelleNex.JobProcessors.JobHelpers
 {

@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
-using SelleNex.KYSSQL;
+using SelleNex.KYSSSQL;
 
 namespace SelleNex.JobProcessors.JobHelpers.DataImport
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace SelleNex.WELVIRAEntities.Entity
+namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
     /// Holds one record's identifiers and its detail rows for data exchange.

@@ -1,0 +1,9 @@
+namespace SelleNex.KYSSEntities.Entity
+{
+    /// <summary>
+    /// One detail row of a data exchange record.
+    /// </summary>
+    public class DataExchangeRecordDetail
+    {
+    }
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Extensions.Logging;
+using SelleNex.KYSSSQL;
+
+namespace SelleNex.KYSSEntities.Entity
+{
+    /// <summary>
+    /// Base of every entity: one row of the table that bears the class's name. The public
+    /// properties that an entity class declares map to the same-named columns. A loaded row is
+    /// kept by its rowid, so Save updates it and Delete removes it; an entity without one is new
+    /// and Save inserts it.
+    /// </summary>
+    public abstract class RPEntityBase
+    {
+        private static readonly ConcurrentDictionary<Type, PropertyInfo[]> _columns = new ConcurrentDictionary<Type, PropertyInfo[]>();
+
+        private long _rowId;
+
+        #region Properties
+
+        public bool IsNewEntity => _rowId == 0;
+
+        public bool IsExistingEntity => !IsNewEntity;
+
+        /// <summary>
+        /// Why the last Save or Delete failed.
+        /// </summary>
+        public List<string> Errors { get; } = new List<string>();
+
+        #endregion Properties
+
+        #region Methods
+
+        /// <summary>
+        /// The table name, which is the class name.
+        /// </summary>
+        public string GetTypeName()
+        {
+            return GetType().Name;
+        }
+
+        /// <summary>
+        /// Inserts a new entity, else updates its row. Failures are kept in Errors and logged to
+        /// the ambient logger; the result tells whether it was saved.
+        /// </summary>
+        public virtual bool Save()
+        {
+            var parameters = new Hashtable();
+            var columns = Columns(GetType());
+            try
+            {
+                if (IsNewEntity)
+                {
+                    var set = columns.Where(c => c.GetValue(this) != null).ToList();
+                    set.ForEach(c => parameters[c.Name] = ToDbValue(c.GetValue(this)));
+                    var sql = set.Count == 0
+                        ? $"INSERT INTO {GetTypeName()} DEFAULT VALUES; SELECT last_insert_rowid();"
+                        : $"INSERT INTO {GetTypeName()} ({string.Join(",", set.Select(c => c.Name))}) VALUES ({string.Join(",", set.Select(c => "@" + c.Name))}); SELECT last_insert_rowid();";
+                    _rowId = Convert.ToInt64(CommonDataProvider.Instance.GetDataTable(sql, parameters, false, CommonDataProvider.DefaultConnectionName).Rows[0][0]);
+                }
+                else
+                {
+                    columns.ToList().ForEach(c => parameters[c.Name] = ToDbValue(c.GetValue(this)));
+                    parameters["__rowid"] = _rowId;
+                    var sql = $"UPDATE {GetTypeName()} SET {string.Join(",", columns.Select(c => c.Name + "=@" + c.Name))} WHERE rowid=@__rowid";
+                    CommonDataProvider.Instance.ExecuteQuery(sql, parameters, false, CommonDataProvider.DefaultConnectionName);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                return Failed("save", ex);
+            }
+        }
+
+        /// <summary>
+        /// Removes the entity's row; a new entity has none to remove.
+        /// </summary>
+        public virtual bool Delete()
+        {
+            if (IsNewEntity)
+            {
+                return false;
+            }
+            try
+            {
+                var parameters = new Hashtable { { "__rowid", _rowId } };
+                CommonDataProvider.Instance.ExecuteQuery($"DELETE FROM {GetTypeName()} WHERE rowid=@__rowid", parameters, false, CommonDataProvider.DefaultConnectionName);
+                _rowId = 0;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                return Failed("delete", ex);
+            }
+        }
+
+        private bool Failed(string action, Exception ex)
+        {
+            var message = $"Failed to {action} {GetTypeName()}: {ex.Message}";
+            Errors.Add(message);
+            Entities.AmbientLogger.Current?.LogError(message);
+            return false;
+        }
+
+        /// <summary>
+        /// The first row whose column holds the value, or a new entity when there is none.
+        /// </summary>
+        protected static T GetByColumn<T>(string column, object value) where T : RPEntityBase, new()
+        {
+            return GetList<T>(column + " = @value COLLATE NOCASE", new Hashtable { { "value", value } }).FirstOrDefault() ?? new T();
+        }
+
+        /// <summary>
+        /// The rows that the where clause selects, in the given order (else as stored); values
+        /// come as parameters.
+        /// </summary>
+        protected static List<T> GetList<T>(string where, Hashtable parameters, string orderBy = "rowid") where T : RPEntityBase, new()
+        {
+            var sql = $"SELECT rowid AS __rowid, * FROM {typeof(T).Name}" + (string.IsNullOrEmpty(where) ? "" : " WHERE " + where) + " ORDER BY " + orderBy;
+            var table = CommonDataProvider.Instance.GetDataTable(sql, parameters, false, CommonDataProvider.DefaultConnectionName);
+            var columns = Columns(typeof(T));
+            var list = new List<T>();
+            foreach (DataRow row in table.Rows)
+            {
+                var entity = new T { _rowId = Convert.ToInt64(row["__rowid"]) };
+                foreach (var property in columns.Where(p => table.Columns.Contains(p.Name)))
+                {
+                    property.SetValue(entity, FromDbValue(row[property.Name], property.PropertyType));
+                }
+                list.Add(entity);
+            }
+            return list;
+        }
+
+        private static PropertyInfo[] Columns(Type type)
+        {
+            return _columns.GetOrAdd(type, t => t.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.DeclaringType != typeof(RPEntityBase) && p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && IsColumnType(p.PropertyType))
+                .ToArray());
+        }
+
+        private static bool IsColumnType(Type type)
+        {
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            return type == typeof(string) || type.IsPrimitive || type == typeof(decimal) || type == typeof(DateTime);
+        }
+
+        private static object ToDbValue(object value)
+        {
+            if (value is DateTime date)
+            {
+                return date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            }
+            return value ?? DBNull.Value;
+        }
+
+        private static object FromDbValue(object value, Type type)
+        {
+            if (value == null || value is DBNull)
+            {
+                return type.IsValueType ? Activator.CreateInstance(type) : null;
+            }
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            if (type == typeof(string))
+            {
+                return Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
+            if (type == typeof(DateTime))
+            {
+                return DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture);
+            }
+            return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        #endregion Methods
+    }
+}
