@@ -5,15 +5,12 @@ using System.Linq;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSEntities.Utility;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
+using SelleNex.KYSSSQL.Reports;
 
 using System.Net.Mime;
 using System.Data.SqlClient;
 using System.Data;
 using System.Security.Cryptography;
-using SelleNex.KYSSEntities.Utility.ExcelDataReaderExtensions;
-using Twilio;
-using Entities.Validation.Schedule.DatabaseValidations;
-using KYSSEntities.CustomClasses;
 
 namespace SelleNex.JobProcessors.JobHelpers
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Configuration;
 using System.Data;
+using System.Globalization;
 using Microsoft.Data.Sqlite;
 
 namespace SelleNex.KYSSSQL
@@ -103,7 +104,9 @@ namespace SelleNex.KYSSSQL
                 foreach (DictionaryEntry item in parameters)
                 {
                     var name = item.Key.ToString();
-                    command.Parameters.AddWithValue(name.StartsWith("@") ? name : "@" + name, item.Value ?? DBNull.Value);
+                    // Dates are stored as sortable text, so that they compare in order.
+                    var value = item.Value is DateTime date ? date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) : item.Value;
+                    command.Parameters.AddWithValue(name.StartsWith("@") ? name : "@" + name, value ?? DBNull.Value);
                 }
             }
             return command;

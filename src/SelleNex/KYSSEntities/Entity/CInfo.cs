@@ -1,3 +1,7 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
@@ -5,7 +9,46 @@ namespace SelleNex.KYSSEntities.Entity
     /// </summary>
     public class CInfo : RPEntityBase
     {
+        #region Properties
+
         public string Co { get; set; }
         public string Name { get; set; }
+        public string Guidfield { get; set; }
+
+        /// <summary>
+        /// The calendar entry that the company is processing.
+        /// </summary>
+        public string CalendarId { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        public static CInfo GetByPrimaryKey(string co)
+        {
+            return GetByColumn<CInfo>(nameof(Co), co);
+        }
+
+        public static CInfo GetByIdentityField(string guid)
+        {
+            return GetByColumn<CInfo>(nameof(Guidfield), guid);
+        }
+
+        /// <summary>
+        /// The companies whose processing of the input type is scheduled from the first time up
+        /// to (not including) the second, each with the CalendarId of the scheduled calendar
+        /// entry, in scheduled order.
+        /// </summary>
+        public static List<CInfo> GetCompaniesScheduledForProcessing(string inputType, DateTime from, DateTime to)
+        {
+            var parameters = new Hashtable { { "inputType", inputType }, { "from", from }, { "to", to } };
+            return Query<CInfo>(@"SELECT c.rowid AS __rowid, c.Co, c.Name, c.Guidfield, s.CalendarId
+                FROM CScheduledProcessing s JOIN CInfo c ON c.Co = s.Co COLLATE NOCASE
+                WHERE s.InputType = @inputType COLLATE NOCASE
+                AND datetime(s.ScheduledDate) >= datetime(@from) AND datetime(s.ScheduledDate) < datetime(@to)
+                ORDER BY datetime(s.ScheduledDate), c.Co", parameters);
+        }
+
+        #endregion Methods
     }
 }

@@ -59,17 +59,17 @@ namespace SelleNex.KYSSEntities.Entity
                 if (IsNewEntity)
                 {
                     var set = columns.Where(c => c.GetValue(this) != null).ToList();
-                    set.ForEach(c => parameters[c.Name] = ToDbValue(c.GetValue(this)));
+                    set.ForEach(c => parameters[c.Name] = c.GetValue(this));
                     var sql = set.Count == 0
                         ? $"INSERT INTO {GetTypeName()} DEFAULT VALUES; SELECT last_insert_rowid();"
-                        : $"INSERT INTO {GetTypeName()} ({string.Join(",", set.Select(c => c.Name))}) VALUES ({string.Join(",", set.Select(c => "@" + c.Name))}); SELECT last_insert_rowid();";
+                        : $"INSERT INTO {GetTypeName()} ({string.Join(",", set.Select(c => "\"" + c.Name + "\""))}) VALUES ({string.Join(",", set.Select(c => "@" + c.Name))}); SELECT last_insert_rowid();";
                     _rowId = Convert.ToInt64(CommonDataProvider.Instance.GetDataTable(sql, parameters, false, CommonDataProvider.DefaultConnectionName).Rows[0][0]);
                 }
                 else
                 {
-                    columns.ToList().ForEach(c => parameters[c.Name] = ToDbValue(c.GetValue(this)));
+                    columns.ToList().ForEach(c => parameters[c.Name] = c.GetValue(this));
                     parameters["__rowid"] = _rowId;
-                    var sql = $"UPDATE {GetTypeName()} SET {string.Join(",", columns.Select(c => c.Name + "=@" + c.Name))} WHERE rowid=@__rowid";
+                    var sql = $"UPDATE {GetTypeName()} SET {string.Join(",", columns.Select(c => "\"" + c.Name + "\"=@" + c.Name))} WHERE rowid=@__rowid";
                     CommonDataProvider.Instance.ExecuteQuery(sql, parameters, false, CommonDataProvider.DefaultConnectionName);
                 }
                 return true;
@@ -124,7 +124,15 @@ namespace SelleNex.KYSSEntities.Entity
         /// </summary>
         protected static List<T> GetList<T>(string where, Hashtable parameters, string orderBy = "rowid") where T : RPEntityBase, new()
         {
-            var sql = $"SELECT rowid AS __rowid, * FROM {typeof(T).Name}" + (string.IsNullOrEmpty(where) ? "" : " WHERE " + where) + " ORDER BY " + orderBy;
+            return Query<T>($"SELECT rowid AS __rowid, * FROM {typeof(T).Name}" + (string.IsNullOrEmpty(where) ? "" : " WHERE " + where) + " ORDER BY " + orderBy, parameters);
+        }
+
+        /// <summary>
+        /// The entities that a query returns: its __rowid column keeps each row, and each other
+        /// column sets the same-named property.
+        /// </summary>
+        protected static List<T> Query<T>(string sql, Hashtable parameters) where T : RPEntityBase, new()
+        {
             var table = CommonDataProvider.Instance.GetDataTable(sql, parameters, false, CommonDataProvider.DefaultConnectionName);
             var columns = Columns(typeof(T));
             var list = new List<T>();
@@ -151,15 +159,6 @@ namespace SelleNex.KYSSEntities.Entity
         {
             type = Nullable.GetUnderlyingType(type) ?? type;
             return type == typeof(string) || type.IsPrimitive || type == typeof(decimal) || type == typeof(DateTime);
-        }
-
-        private static object ToDbValue(object value)
-        {
-            if (value is DateTime date)
-            {
-                return date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-            }
-            return value ?? DBNull.Value;
         }
 
         private static object FromDbValue(object value, Type type)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace SelleNex.KYSSEntities.Utility.StringExtensions
 {
@@ -39,6 +40,39 @@ namespace SelleNex.KYSSEntities.Utility.StringExtensions
         public static string TrimSafe(this string value)
         {
             return value == null ? "" : value.Trim();
+        }
+
+        /// <summary>
+        /// The date and time the value holds; DateTime.MinValue when it holds none.
+        /// </summary>
+        public static DateTime ToDate(this string value)
+        {
+            return DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result) ? result : DateTime.MinValue;
+        }
+
+        /// <summary>
+        /// The date the value holds, without its time; DateTime.MinValue when it holds none.
+        /// </summary>
+        public static DateTime ToShortDate(this string value)
+        {
+            return value.ToDate().Date;
+        }
+
+        /// <summary>
+        /// The value's date in short form; "" when it holds none.
+        /// </summary>
+        public static string ToShortDateString(this string value)
+        {
+            var date = value.ToDate();
+            return date == DateTime.MinValue ? "" : date.ToShortDateString();
+        }
+
+        /// <summary>
+        /// Compares ignoring case; null equals "".
+        /// </summary>
+        public static bool EqualsIgnoreCase(this string value, string other)
+        {
+            return string.Equals(value ?? "", other ?? "", StringComparison.OrdinalIgnoreCase);
         }
     }
 }
