@@ -19,7 +19,6 @@ CREATE TABLE SJob (
 
 CREATE TABLE SJobClass (
     JobClass TEXT PRIMARY KEY COLLATE NOCASE,
-    Description TEXT,
     ErrorUser TEXT,
     WarningUser TEXT
 );
@@ -53,7 +52,6 @@ CREATE TABLE CScheduledProcessing (
 
 CREATE TABLE CCalendar (
     CalendarId TEXT PRIMARY KEY COLLATE NOCASE,
-    Co TEXT COLLATE NOCASE,
     CheckDate TEXT,
     Process TEXT,
     Status TEXT
@@ -61,7 +59,6 @@ CREATE TABLE CCalendar (
 
 CREATE TABLE CCalendarDetail (
     CalendarId TEXT COLLATE NOCASE,
-    Batch TEXT,
     Status TEXT
 );
 
@@ -77,7 +74,6 @@ CREATE TABLE TNode (
 -- Props: the report's run properties as a props block (CompanyList=…).
 CREATE TABLE RReport (
     ReportID TEXT PRIMARY KEY COLLATE NOCASE,
-    Name TEXT,
     Props TEXT
 );
 
@@ -87,10 +83,8 @@ CREATE TABLE SReportSchedule (
     Active INTEGER NOT NULL DEFAULT 1,
     LastRun TEXT,
     NextRun TEXT,
-    UserName TEXT,
     Frequency TEXT NOT NULL DEFAULT 'D',
-    "Collate" INTEGER NOT NULL DEFAULT 0,
-    Printer TEXT
+    "Collate" INTEGER NOT NULL DEFAULT 0
 );
 
 CREATE TABLE SReportScheduleCompanyList (

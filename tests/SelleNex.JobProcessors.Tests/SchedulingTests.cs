@@ -15,7 +15,7 @@ namespace SelleNex.JobProcessors.Tests
         {
             var values = new Hashtable { { "co", co }, { "cal", calendarId }, { "status", status }, { "when", scheduled ?? Today } };
             Execute("INSERT INTO CInfo (Co, Name, Guidfield) VALUES (@co, @co || ' Inc', 'G-' || @co)", values);
-            Execute("INSERT INTO CCalendar (CalendarId, Co, CheckDate, Process, Status) VALUES (@cal, @co, @when, '1', @status)", values);
+            Execute("INSERT INTO CCalendar (CalendarId, CheckDate, Process, Status) VALUES (@cal, @when, '1', @status)", values);
             if (scheduled != null)
             {
                 Execute("INSERT INTO CScheduledProcessing (Co, InputType, ScheduledDate, CalendarId) VALUES (@co, 'AutoProc', @when, @cal)", values);
@@ -34,7 +34,7 @@ namespace SelleNex.JobProcessors.Tests
             AddCompany("A1", "CAL-A", "Scheduled", Today.AddHours(9));
             AddCompany("B2", "CAL-B", "Open", Today.AddHours(10));
             AddCompany("C3", "CAL-C", "Scheduled", null);
-            Execute("INSERT INTO CCalendarDetail (CalendarId, Batch, Status) VALUES ('CAL-B', '1', 'Open'), ('CAL-B', '2', 'Closed')");
+            Execute("INSERT INTO CCalendarDetail (CalendarId, Status) VALUES ('CAL-B', 'Open'), ('CAL-B', 'Closed')");
             var job = SJob.QueueJob("", "AutoRun.Net", new Hashtable { { "ScheduledDate", "not a date" } }, "", "active");
 
             JobRunner.JobRunner.RunQueue(null, TextWriter.Null);
@@ -56,7 +56,7 @@ namespace SelleNex.JobProcessors.Tests
         {
             AddCompany("A1", "CAL-A", "Scheduled", null);
             AddCompany("B2", "CAL-B", "Scheduled", null);
-            Execute("INSERT INTO RReport (ReportID, Name, Props) VALUES ('R1', 'Payroll Register', 'Format=PDF')");
+            Execute("INSERT INTO RReport (ReportID, Props) VALUES ('R1', 'Format=PDF')");
             Execute("INSERT INTO SReportSchedule (Schedule, ReportID, NextRun, Frequency) VALUES ('S1', 'R1', @due, 'D'), ('S2', 'R1', @later, 'D')",
                 new Hashtable { { "due", Today.AddHours(-1) }, { "later", Today.AddDays(2) } });
             Execute("INSERT INTO SReportScheduleCompanyList (Schedule, Co) VALUES ('S1', 'A1'), ('S1', 'B2'), ('S2', 'A1')");
@@ -71,6 +71,26 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Contains("ReportID=R1", QueuedJobs("B2").Single().Props);
             Assert.Equal(Today.AddHours(23), DateTime.Parse(Scalar("SELECT NextRun FROM SReportSchedule WHERE Schedule = 'S1'").ToString()));
             Assert.Equal(Today.AddDays(2), DateTime.Parse(Scalar("SELECT NextRun FROM SReportSchedule WHERE Schedule = 'S2'").ToString()));
+        }
+
+        [Fact]
+        public void ScheduledReportsCollateUseTheNodesCompanyAndLogErrors()
+        {
+            AddCompany("A1", "CAL-A", "Scheduled", null);
+            AddCompany("B2", "CAL-B", "Scheduled", null);
+            Execute("INSERT INTO RReport (ReportID, Props) VALUES ('R1', ''), ('R2', '')");
+            Execute("INSERT INTO TNode (NodeID, ContextID) VALUES ('R2', 'G-B2')");
+            Execute("INSERT INTO SReportSchedule (Schedule, ReportID, NextRun, \"Collate\") VALUES ('S1', 'R1', @due, 1), ('S2', 'R2', @due, 0), ('S3', 'R1', @due, 0)",
+                new Hashtable { { "due", Today } });
+            Execute("INSERT INTO SReportScheduleCompanyList (Schedule, Co) VALUES ('S1', 'A1'), ('S1', 'B2'), ('S3', 'ZZ')");
+            var job = SJob.QueueJob("", "ScheduledReports.Net", new Hashtable(), "", "active");
+
+            JobRunner.JobRunner.RunQueue(null, TextWriter.Null);
+
+            Assert.Contains("CompanyList=A1,B2", QueuedJobs("").Single(j => j.JobClass == "RunReport").Props);
+            Assert.Contains("ReportID=R2", QueuedJobs("B2").Single().Props);
+            Assert.Equal("error", SJob.GetByIdentityField(job.Job).State);
+            Assert.Contains("No company to run report R1 for.", SJobResults.GetByPrimaryKey(job.Job).ErrorLog);
         }
 
         [Fact]

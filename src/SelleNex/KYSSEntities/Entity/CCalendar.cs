@@ -6,7 +6,6 @@ namespace SelleNex.KYSSEntities.Entity
     public class CCalendar : RPEntityBase
     {
         public string CalendarId { get; set; }
-        public string Co { get; set; }
         public string CheckDate { get; set; }
         public string Process { get; set; }
         public string Status { get; set; }

@@ -15,7 +15,6 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         public string CalendarId { get; set; }
-        public string Batch { get; set; }
         public string Status { get; set; }
 
         public static List<CCalendarDetail> GetPayrollBatchesList(string calendarId)

@@ -60,9 +60,7 @@ namespace SelleNex.KYSSEntities.Entity
                 {
                     var set = columns.Where(c => c.GetValue(this) != null).ToList();
                     set.ForEach(c => parameters[c.Name] = c.GetValue(this));
-                    var sql = set.Count == 0
-                        ? $"INSERT INTO {GetTypeName()} DEFAULT VALUES; SELECT last_insert_rowid();"
-                        : $"INSERT INTO {GetTypeName()} ({string.Join(",", set.Select(c => "\"" + c.Name + "\""))}) VALUES ({string.Join(",", set.Select(c => "@" + c.Name))}); SELECT last_insert_rowid();";
+                    var sql = $"INSERT INTO {GetTypeName()} ({string.Join(",", set.Select(c => "\"" + c.Name + "\""))}) VALUES ({string.Join(",", set.Select(c => "@" + c.Name))}); SELECT last_insert_rowid();";
                     _rowId = Convert.ToInt64(CommonDataProvider.Instance.GetDataTable(sql, parameters, false, CommonDataProvider.DefaultConnectionName).Rows[0][0]);
                 }
                 else

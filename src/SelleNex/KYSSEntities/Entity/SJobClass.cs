@@ -6,7 +6,6 @@ namespace SelleNex.KYSSEntities.Entity
     public class SJobClass : RPEntityBase
     {
         public string JobClass { get; set; }
-        public string Description { get; set; }
         public string ErrorUser { get; set; }
         public string WarningUser { get; set; }
 

@@ -18,10 +18,8 @@ namespace SelleNex.KYSSEntities.Entity
         public string ReportID { get; set; }
         public string LastRun { get; set; }
         public string NextRun { get; set; }
-        public string UserName { get; set; }
         public string Frequency { get; set; }
         public string Collate { get; set; }
-        public string Printer { get; set; }
 
         #endregion Properties
 

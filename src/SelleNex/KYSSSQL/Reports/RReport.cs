@@ -5,7 +5,7 @@ using SelleNex.KYSSEntities.Utility;
 namespace SelleNex.KYSSSQL.Reports
 {
     /// <summary>
-    /// A stored report: its name and its run properties (a props block). The report engine of the
+    /// A stored report and its run properties (a props block). The report engine of the
     /// product runs it as a queued RunReport job.
     /// </summary>
     public class RReport : RPEntityBase
@@ -15,7 +15,6 @@ namespace SelleNex.KYSSSQL.Reports
         #region Properties
 
         public string ReportID { get; set; }
-        public string Name { get; set; }
         public string Props { get; set; }
 
         public RReportProperties ReportProperties { get; } = new RReportProperties();
@@ -32,16 +31,21 @@ namespace SelleNex.KYSSSQL.Reports
         }
 
         /// <summary>
-        /// Queues the report's run for the company, else for the CompanyList, with the schedule's
-        /// printer and user, and returns the job; null, with Errors saying why, when there is no
-        /// company to run it for.
+        /// Queues the report's run for the company, else for the CompanyList, and returns the job;
+        /// null, with Errors saying why, when the report does not exist or has no company to run
+        /// for. The additional props block is added to the job's props.
         /// </summary>
         public SJob RunScheduledReport(CInfo company, SReportSchedule schedule, string additionalProps, string topCreator)
         {
+            if (IsNewEntity)
+            {
+                Errors.Add("The report to run does not exist.");
+                return null;
+            }
             var companyList = company != null ? company.Co : ReportProperties.CompanyList;
             if (string.IsNullOrEmpty(companyList))
             {
-                Errors.Add($"No company to run report {Name} ({ReportID}) for.");
+                Errors.Add($"No company to run report {ReportID} for.");
                 return null;
             }
 
@@ -53,8 +57,6 @@ namespace SelleNex.KYSSSQL.Reports
             props[nameof(ReportID)] = ReportID;
             props[nameof(RReportProperties.CompanyList)] = companyList;
             props[nameof(SReportSchedule.Schedule)] = schedule.Schedule;
-            props[nameof(SReportSchedule.Printer)] = schedule.Printer;
-            props[nameof(SReportSchedule.UserName)] = schedule.UserName;
             props["TopCreator"] = topCreator;
             return SJob.QueueJob(company?.Co ?? "", RunReportJobClass, props, "", "active");
         }
