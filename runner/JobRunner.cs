@@ -1,8 +1,11 @@
 using System;
 using System.Collections;
+using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Net.Configuration;
 using SelleNex.JobProcessors;
+using SelleNex.JobProcessors.Stubs;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSSQL;
 
@@ -20,12 +23,26 @@ namespace SelleNex.JobRunner
         public static int Main(string[] args)
         {
             var output = Console.Out;
+            StartMailOutbox(ConfigurationManager.AppSettings["SmtpOutboxFolder"]);
             OpenDatabase(output);
             RunVersionScripts(output);
             CheckProcessors(output);
             var count = RunQueue(args.Length > 0 ? args[0] : null, output);
             output.WriteLine($"{count} job(s) run.");
             return 0;
+        }
+
+        /// <summary>
+        /// Starts the mail server stand-in on the port of system.net/mailSettings when a folder
+        /// (AppSetting SmtpOutboxFolder) is named to take the mail.
+        /// </summary>
+        public static void StartMailOutbox(string folder)
+        {
+            if (!string.IsNullOrEmpty(folder))
+            {
+                var smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+                SmtpOutbox.Start(Path.GetFullPath(folder), smtp.Network.Port);
+            }
         }
 
         /// <summary>

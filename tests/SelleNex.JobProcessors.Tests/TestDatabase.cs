@@ -13,6 +13,16 @@ namespace SelleNex.JobProcessors.Tests
     /// </summary>
     public abstract class TestDatabase
     {
+        /// <summary>
+        /// Where the mail server stand-in puts the mail that the jobs send, as the runner starts it.
+        /// </summary>
+        protected static readonly string MailFolder = Path.Combine(Path.GetTempPath(), "jobtests-mail-" + Guid.NewGuid().ToString("N"));
+
+        static TestDatabase()
+        {
+            JobRunner.JobRunner.StartMailOutbox(MailFolder);
+        }
+
         protected TestDatabase()
         {
             Folder = Path.Combine(Path.GetTempPath(), "jobtests-" + Guid.NewGuid().ToString("N"));
