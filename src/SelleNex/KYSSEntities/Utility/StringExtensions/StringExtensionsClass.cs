@@ -17,6 +17,24 @@ namespace SelleNex.KYSSEntities.Utility.StringExtensions
             return decimal.TryParse(value, out decimal number) ? (int)number : 0;
         }
 
+        public static double ToDouble(this string value)
+        {
+            return double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out double result) ? result : 0;
+        }
+
+        public static decimal ToDecimal(this string value)
+        {
+            return decimal.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : 0;
+        }
+
+        /// <summary>
+        /// The value as a number with two decimals ("0.00" when it holds none).
+        /// </summary>
+        public static string ToDoubleString(this string value)
+        {
+            return value.ToDouble().ToString("0.00", CultureInfo.InvariantCulture);
+        }
+
         /// <summary>
         /// "1", "true", "y" and "yes" in any case are true.
         /// </summary>
