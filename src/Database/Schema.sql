@@ -38,7 +38,14 @@ CREATE TABLE CInfo (
     Co TEXT PRIMARY KEY COLLATE NOCASE,
     Name TEXT,
     Guidfield TEXT COLLATE NOCASE,
-    CalendarId TEXT
+    CalendarId TEXT,
+    SbGroupID TEXT,
+    DeliverySBGroupID TEXT,
+    Csr1 TEXT,
+    Csr2 TEXT,
+    Contact1Email TEXT,
+    Contact2Email TEXT,
+    Contact3Email TEXT
 );
 
 -- When a company's automatic processing of one input type (AutoProc, …) is scheduled, and for
@@ -63,7 +70,10 @@ CREATE TABLE CCalendarDetail (
 );
 
 CREATE TABLE SUsers (
-    UserName TEXT PRIMARY KEY COLLATE NOCASE
+    UserName TEXT PRIMARY KEY COLLATE NOCASE,
+    Email TEXT,
+    UserType TEXT,
+    Co TEXT COLLATE NOCASE
 );
 
 CREATE TABLE TNode (
@@ -91,4 +101,103 @@ CREATE TABLE SReportScheduleCompanyList (
     Schedule TEXT NOT NULL COLLATE NOCASE,
     Co TEXT NOT NULL COLLATE NOCASE,
     PRIMARY KEY (Schedule, Co)
+);
+
+-- A service bureau (SB group); its notifications are sent from NotificationEmail.
+CREATE TABLE SSbInfo (
+    Id TEXT PRIMARY KEY COLLATE NOCASE,
+    Name TEXT,
+    ContactEmail TEXT,
+    Phone TEXT,
+    NotificationEmail TEXT
+);
+
+CREATE TABLE SCustomerServiceRep (
+    Name TEXT PRIMARY KEY COLLATE NOCASE,
+    UserName TEXT
+);
+
+-- Folders that jobs use, by name (Reports, Temp, ...).
+CREATE TABLE SPath (
+    PathName TEXT PRIMARY KEY COLLATE NOCASE,
+    Path TEXT
+);
+
+CREATE TABLE CompanyContacts (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    ContactId TEXT NOT NULL,
+    Active INTEGER NOT NULL DEFAULT 1,
+    WorkEmail TEXT,
+    OtherEmail TEXT,
+    CellPhone TEXT,
+    CellPhoneProvider TEXT,
+    PRIMARY KEY (Co, ContactId)
+);
+
+-- NotificationMethod: WorkEmail, OtherEmail, Text or CellPhone.
+CREATE TABLE CompanyContactSubscriptions (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    ContactId TEXT NOT NULL,
+    SubscriptionType TEXT NOT NULL COLLATE NOCASE,
+    Subscribed INTEGER NOT NULL DEFAULT 1,
+    NotificationMethod TEXT,
+    PRIMARY KEY (Co, ContactId, SubscriptionType)
+);
+
+-- Frequency: D daily, W weekly, M monthly, Q quarterly, Y yearly. RecipientType: '' (the
+-- addresses in RecipientTypeValue), CSR, Subscription, UserType or CompanyPrimaryContacts.
+CREATE TABLE ServiceBureauNotifications (
+    NotificationCode TEXT PRIMARY KEY COLLATE NOCASE,
+    Description TEXT,
+    NotificationType TEXT,
+    Active INTEGER NOT NULL DEFAULT 1,
+    Frequency TEXT NOT NULL DEFAULT 'D',
+    LastCheck TEXT,
+    NextCheck TEXT,
+    RecordSelectionQuery TEXT,
+    IncludeRecordSet INTEGER NOT NULL DEFAULT 0,
+    "Collate" INTEGER NOT NULL DEFAULT 0,
+    RecipientType TEXT,
+    RecipientTypeValue TEXT,
+    OtherContactEmail TEXT,
+    NotificationSubject TEXT,
+    NotificationMessage TEXT,
+    NotificationTemplate TEXT,
+    AllowTextMessage INTEGER NOT NULL DEFAULT 0,
+    SMSMessageSubject TEXT,
+    SMSMessageBody TEXT
+);
+
+CREATE TABLE ServiceBureauNotificationLog (
+    NotificationCode TEXT,
+    Co TEXT,
+    MessageTo TEXT,
+    MessageFrom TEXT,
+    MessageSubject TEXT,
+    MessageBody TEXT,
+    StatusMsg TEXT,
+    SMS TEXT
+);
+
+-- Whether a service bureau ("0": the default) may send messages of a Type (SMS).
+CREATE TABLE SMessageProvider (
+    SBGroupID TEXT NOT NULL,
+    Type TEXT NOT NULL,
+    Enabled INTEGER NOT NULL DEFAULT 1
+);
+
+-- Text message gateways of a service bureau ("0": the default), tried in stored order.
+CREATE TABLE SSMSGateway (
+    SBGroupID TEXT NOT NULL,
+    Provider TEXT NOT NULL,
+    Enabled INTEGER NOT NULL DEFAULT 1,
+    AuthField1 TEXT,
+    AuthField2 TEXT,
+    AuthField3 TEXT,
+    Passcode TEXT
+);
+
+CREATE TABLE SystemCellPhoneProvider (
+    Provider TEXT PRIMARY KEY COLLATE NOCASE,
+    EmailSuffix TEXT
 );

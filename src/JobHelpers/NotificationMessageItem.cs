@@ -4,7 +4,6 @@ using System.Linq;
 using SelleNex.KYSSSQL;
 using SelleNex.KYSSEntities.Utility;
 using SelleNex.KYSSEntities.Entity;
-using SelleNex.KYSSEntities.Utility.DbParameterUtility;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 using System.Collections.Specialized;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 
 using SelleNex.JobProcessors.JobHelpers;
-using SelleNex.JobProcessors.Utility;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSSQL.Reports;
 using SelleNex.KYSSSQL;

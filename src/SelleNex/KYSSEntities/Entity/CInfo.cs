@@ -14,6 +14,13 @@ namespace SelleNex.KYSSEntities.Entity
         public string Co { get; set; }
         public string Name { get; set; }
         public string Guidfield { get; set; }
+        public string SbGroupID { get; set; }
+        public string DeliverySBGroupID { get; set; }
+        public string Csr1 { get; set; }
+        public string Csr2 { get; set; }
+        public string Contact1Email { get; set; }
+        public string Contact2Email { get; set; }
+        public string Contact3Email { get; set; }
 
         /// <summary>
         /// The calendar entry that the company is processing.

@@ -34,6 +34,11 @@ namespace SelleNex.KYSSEntities.Entity
         /// </summary>
         public List<string> Errors { get; } = new List<string>();
 
+        /// <summary>
+        /// Why the last failed Save or Delete failed; null when none has.
+        /// </summary>
+        public string LastError => Errors.LastOrDefault();
+
         #endregion Properties
 
         #region Methods
@@ -98,6 +103,19 @@ namespace SelleNex.KYSSEntities.Entity
             {
                 return Failed("delete", ex);
             }
+        }
+
+        /// <summary>
+        /// The entity's columns by name, each with its value ("" for none).
+        /// </summary>
+        public Hashtable ToHashtable()
+        {
+            var values = new Hashtable();
+            foreach (var column in Columns(GetType()))
+            {
+                values[column.Name] = column.GetValue(this) ?? "";
+            }
+            return values;
         }
 
         private bool Failed(string action, Exception ex)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using SelleNex.KYSSEntities.Utility;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 
 namespace SelleNex.KYSSEntities.Entity
@@ -46,36 +47,14 @@ namespace SelleNex.KYSSEntities.Entity
         {
             var now = DateTime.Now;
             var next = NextRun.ToDate();
-            if (next == DateTime.MinValue || Step(next) == next)
+            next = next == DateTime.MinValue ? next : DateUtility.StepPast(next, Frequency, now);
+            if (next == DateTime.MinValue)
             {
                 return false;
-            }
-            while (next <= now)
-            {
-                next = Step(next);
             }
             LastRun = now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             NextRun = next.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             return Save();
-        }
-
-        private DateTime Step(DateTime date)
-        {
-            switch (Frequency.TrimSafe().ToUpperInvariant())
-            {
-                case "D":
-                    return date.AddDays(1);
-                case "W":
-                    return date.AddDays(7);
-                case "M":
-                    return date.AddMonths(1);
-                case "Q":
-                    return date.AddMonths(3);
-                case "Y":
-                    return date.AddYears(1);
-                default:
-                    return date;
-            }
         }
 
         #endregion Methods

@@ -92,5 +92,13 @@ namespace SelleNex.KYSSEntities.Utility.StringExtensions
         {
             return string.Equals(value ?? "", other ?? "", StringComparison.OrdinalIgnoreCase);
         }
+
+        /// <summary>
+        /// Whether the value holds the other string, ignoring case; null holds nothing.
+        /// </summary>
+        public static bool ContainsIgnoreCase(this string value, string other)
+        {
+            return value != null && other != null && value.IndexOf(other, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
     }
 }
