@@ -201,3 +201,20 @@ CREATE TABLE SystemCellPhoneProvider (
     Provider TEXT PRIMARY KEY COLLATE NOCASE,
     EmailSuffix TEXT
 );
+
+CREATE TABLE EInfo (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL,
+    Guidfield TEXT COLLATE NOCASE,
+    PRIMARY KEY (Co, Id)
+);
+
+-- An employee's latest SSN verification; EVSResult is the verification code (0: verified).
+CREATE TABLE EEVS (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL,
+    Guidfield TEXT COLLATE NOCASE,
+    EVSDate TEXT,
+    EVSResult TEXT,
+    PRIMARY KEY (Co, Id)
+);
