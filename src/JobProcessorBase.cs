@@ -494,6 +494,11 @@ namespace SelleNex.JobProcessors
             return true;
         }
 
+        protected bool LogTask(string itemText)
+        {
+            return LogTask(itemText, JobLoggerUtility.ProgressLogLevel.Information);
+        }
+
         protected bool LogTask(string itemText, JobLoggerUtility.ProgressLogLevel level)
         {
             return LogTask(new JobLoggerUtility(itemText, level));

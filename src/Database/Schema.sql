@@ -45,7 +45,8 @@ CREATE TABLE CInfo (
     Csr2 TEXT,
     Contact1Email TEXT,
     Contact2Email TEXT,
-    Contact3Email TEXT
+    Contact3Email TEXT,
+    VerifyPayroll INTEGER NOT NULL DEFAULT 0
 );
 
 -- When a company's automatic processing of one input type (AutoProc, …) is scheduled, and for
@@ -217,4 +218,50 @@ CREATE TABLE EEVS (
     EVSDate TEXT,
     EVSResult TEXT,
     PRIMARY KEY (Co, Id)
+);
+
+-- Payroll verification tests. Co '' with Required = 1: a required test of every company.
+-- PayrollHoldIndicator: '1' rows are expected, '0' rows are problems; ReportingLevel: Error or
+-- Warning. The message templates take each row's values by [column].
+CREATE TABLE CPayrollVerify (
+    TestId TEXT PRIMARY KEY COLLATE NOCASE,
+    Co TEXT COLLATE NOCASE,
+    Description TEXT,
+    Sql TEXT,
+    Active INTEGER NOT NULL DEFAULT 1,
+    IsPostProcessing INTEGER NOT NULL DEFAULT 0,
+    Required INTEGER NOT NULL DEFAULT 0,
+    PayrollHoldIndicator TEXT NOT NULL DEFAULT '0',
+    ReportingLevel TEXT,
+    LogMessageSuccess TEXT,
+    LogMessageFailure TEXT
+);
+
+-- The result of each verification test for a calendar entry.
+CREATE TABLE CCalendarVerify (
+    co TEXT NOT NULL COLLATE NOCASE,
+    calendarId TEXT NOT NULL COLLATE NOCASE,
+    verificationId TEXT NOT NULL COLLATE NOCASE,
+    result TEXT,
+    approved INTEGER NOT NULL DEFAULT 0,
+    approvedUser TEXT,
+    isPostProcessing TEXT,
+    PRIMARY KEY (calendarId, verificationId)
+);
+
+-- As DbVer00002 creates it.
+CREATE TABLE CCalendarVerifyDetail (
+    co TEXT NOT NULL,
+    calendarId TEXT NOT NULL COLLATE NOCASE,
+    verificationId TEXT NOT NULL COLLATE NOCASE,
+    itemText TEXT,
+    result TEXT,
+    approved INTEGER NOT NULL DEFAULT 0,
+    approvedUser TEXT,
+    guidField TEXT NOT NULL DEFAULT (lower(hex(randomblob(16)))),
+    lastChange TEXT NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    lastChangeUser TEXT NOT NULL DEFAULT 'JobProcessors',
+    hasLink INTEGER NOT NULL DEFAULT 0,
+    linkPage TEXT,
+    linkGuid TEXT
 );

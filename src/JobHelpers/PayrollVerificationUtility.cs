@@ -4,7 +4,7 @@ using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSEntities.Entity.Data;
 using SelleNex.KYSSEntities.Utility;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
-using SelleNex.KYSSEntities.Entity.EInfo;
+using static SelleNex.KYSSEntities.Entity.EInfo;
 
 namespace SelleNex.JobProcessors.JobHelpers
 {

@@ -10,6 +10,11 @@ namespace SelleNex.KYSSEntities.Entity
         public string Process { get; set; }
         public string Status { get; set; }
 
+        public static CCalendar GetByPrimaryKey(string calendarId)
+        {
+            return GetByColumn<CCalendar>(nameof(CalendarId), calendarId);
+        }
+
         public static CCalendar GetByIdentityField(string calendarId)
         {
             return GetByColumn<CCalendar>(nameof(CalendarId), calendarId);

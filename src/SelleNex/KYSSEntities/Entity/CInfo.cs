@@ -23,6 +23,11 @@ namespace SelleNex.KYSSEntities.Entity
         public string Contact3Email { get; set; }
 
         /// <summary>
+        /// Whether the company's payrolls are checked by the verification tests.
+        /// </summary>
+        public string VerifyPayroll { get; set; }
+
+        /// <summary>
         /// The calendar entry that the company is processing.
         /// </summary>
         public string CalendarId { get; set; }

@@ -8,6 +8,11 @@ namespace SelleNex.KYSSEntities.Entity
     /// </summary>
     public class EInfo : RPEntityBase
     {
+        public enum DBFieldName
+        {
+            GUID
+        }
+
         public string Co { get; set; }
         public string Id { get; set; }
         public string Guidfield { get; set; }

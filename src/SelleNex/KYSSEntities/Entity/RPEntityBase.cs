@@ -127,6 +127,54 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         /// <summary>
+        /// The value of the named column property as text; an unknown name throws.
+        /// </summary>
+        public string GetProperty(string name)
+        {
+            var property = Columns(GetType()).FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+            if (property == null)
+            {
+                throw new ArgumentException($"{GetTypeName()} has no property {name}.", nameof(name));
+            }
+            return Convert.ToString(property.GetValue(this), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Sets the named column property from text; an unknown name throws.
+        /// </summary>
+        public void SetProperty(string name, string value)
+        {
+            var property = Columns(GetType()).FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+            if (property == null)
+            {
+                throw new ArgumentException($"{GetTypeName()} has no property {name}.", nameof(name));
+            }
+            property.SetValue(this, FromDbValue(value, property.PropertyType));
+        }
+
+        /// <summary>
+        /// A new entity; with setDefaults its properties take the defaults of their table's
+        /// columns (Schema.sql), as a stored row would.
+        /// </summary>
+        protected static T CreateEntity<T>(bool setDefaults) where T : RPEntityBase, new()
+        {
+            var entity = new T();
+            if (setDefaults)
+            {
+                var table = CommonDataProvider.Instance.GetDataTable($"PRAGMA table_info({typeof(T).Name})", new Hashtable(), false, CommonDataProvider.DefaultConnectionName);
+                foreach (DataRow row in table.Rows)
+                {
+                    var property = Columns(typeof(T)).FirstOrDefault(p => p.Name.Equals(row["name"].ToString(), StringComparison.OrdinalIgnoreCase));
+                    if (property != null && !(row["dflt_value"] is DBNull))
+                    {
+                        property.SetValue(entity, FromDbValue(row["dflt_value"].ToString().Trim('\''), property.PropertyType));
+                    }
+                }
+            }
+            return entity;
+        }
+
+        /// <summary>
         /// The first row whose column holds the value, or a new entity when there is none.
         /// </summary>
         protected static T GetByColumn<T>(string column, object value) where T : RPEntityBase, new()
