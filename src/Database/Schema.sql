@@ -1,6 +1,10 @@
 -- The tables the job processors use, for the SQLite database that stands in for SQL Server.
 -- The runner applies this file to a database that has no tables.
 
+-- Readers do not block writers, as on SQL Server: a job queues steps (through CommonDataProvider)
+-- while its ReadyPayContext query is still being read.
+PRAGMA journal_mode = WAL;
+
 CREATE TABLE dboptions (
     DBVersionNumber INTEGER NOT NULL DEFAULT -1,
     dbverNet INTEGER NOT NULL DEFAULT -1
@@ -60,8 +64,9 @@ CREATE TABLE CScheduledProcessing (
 
 CREATE TABLE CCalendar (
     CalendarId TEXT PRIMARY KEY COLLATE NOCASE,
+    Co TEXT COLLATE NOCASE,
     CheckDate TEXT,
-    Process TEXT,
+    Process INTEGER,
     Status TEXT
 );
 
@@ -264,4 +269,118 @@ CREATE TABLE CCalendarVerifyDetail (
     hasLink INTEGER NOT NULL DEFAULT 0,
     linkPage TEXT,
     linkGuid TEXT
+);
+
+-- The job steps of each service, queued in Seq order.
+CREATE TABLE SServiceDetail (
+    Service TEXT,
+    ServiceLevel TEXT,
+    JobClass TEXT,
+    Seq INTEGER,
+    Props TEXT
+);
+
+CREATE TABLE CAccr (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Bcode TEXT NOT NULL COLLATE NOCASE,
+    TransferExcessBenefitCode TEXT,
+    EndingBalanceBehavior TEXT,
+    PRIMARY KEY (Co, Bcode)
+);
+
+-- EAccrPrecalc, EAccrBankBalancePrecalc and EAccrHistPrecalc are copies of EAccr,
+-- EAccrBankBalance and EAccrHist with the same columns in the same order (PrecalcAccruals.Net
+-- copies with SELECT *).
+CREATE TABLE EAccr (
+    Guidfield TEXT PRIMARY KEY COLLATE NOCASE DEFAULT (lower(hex(randomblob(16)))),
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    Bcode TEXT COLLATE NOCASE,
+    StartDate TEXT,
+    EndDate TEXT,
+    ItemStatus TEXT,
+    AvailableHours REAL,
+    AvailableDollars REAL,
+    ProbationHours REAL,
+    ProbationDollars REAL
+);
+
+CREATE TABLE EAccrPrecalc (
+    Guidfield TEXT PRIMARY KEY COLLATE NOCASE DEFAULT (lower(hex(randomblob(16)))),
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    Bcode TEXT COLLATE NOCASE,
+    StartDate TEXT,
+    EndDate TEXT,
+    ItemStatus TEXT,
+    AvailableHours REAL,
+    AvailableDollars REAL,
+    ProbationHours REAL,
+    ProbationDollars REAL
+);
+
+CREATE TABLE EAccrBankBalance (
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    Bcode TEXT COLLATE NOCASE,
+    BankHours REAL,
+    BankDollars REAL
+);
+
+CREATE TABLE EAccrBankBalancePrecalc (
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    Bcode TEXT COLLATE NOCASE,
+    BankHours REAL,
+    BankDollars REAL
+);
+
+-- Process: the process of the calendar entry that recorded the change.
+CREATE TABLE EAccrHist (
+    Guidfield TEXT PRIMARY KEY COLLATE NOCASE DEFAULT (lower(hex(randomblob(16)))),
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    Bcode TEXT COLLATE NOCASE,
+    Process INTEGER
+);
+
+CREATE TABLE EAccrHistPrecalc (
+    Guidfield TEXT PRIMARY KEY COLLATE NOCASE DEFAULT (lower(hex(randomblob(16)))),
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    Bcode TEXT COLLATE NOCASE,
+    Process INTEGER
+);
+
+-- The accrual balances as a calendar entry left them.
+CREATE TABLE EAccrBalanceHistory (
+    Guidfield TEXT PRIMARY KEY COLLATE NOCASE DEFAULT (lower(hex(randomblob(16)))),
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    Bcode TEXT COLLATE NOCASE,
+    CalendarId TEXT COLLATE NOCASE,
+    AvailableHours REAL,
+    AvailableDollars REAL,
+    ProbationHours REAL,
+    ProbationDollars REAL
+);
+
+-- DbVer00003, with the columns of DbVer00034 and DbVer00036.
+CREATE TABLE EEmployeeEligibilityLog (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL COLLATE NOCASE,
+    EligibilityType TEXT,
+    ItemCode TEXT NOT NULL COLLATE NOCASE,
+    PriorStatus TEXT,
+    ItemStatus TEXT NOT NULL,
+    EffectiveDate TEXT NOT NULL,
+    EventDate TEXT NOT NULL,
+    Guidfield TEXT PRIMARY KEY COLLATE NOCASE DEFAULT (lower(hex(randomblob(16)))),
+    LastChange TEXT NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    LastChangeUser TEXT NOT NULL DEFAULT 'JobProcessors',
+    EligibilityGuid TEXT,
+    PriorDate TEXT,
+    CalendarId TEXT COLLATE NOCASE,
+    RevertedTimestamp TEXT,
+    IsReverted INTEGER NOT NULL DEFAULT 0
 );

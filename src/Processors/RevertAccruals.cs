@@ -1,7 +1,7 @@
 using Entities;
 using Microsoft.EntityFrameworkCore;
 using SelleNex.JobProcessors.JobHelpers;
-using SelleNex.KYSSEntities.Reports;
+using SelleNex.KYSSSQL.Reports;
 using System;
 using System.Collections;
 using System.Collections.Generic;
