@@ -50,7 +50,11 @@ CREATE TABLE CInfo (
     Contact1Email TEXT,
     Contact2Email TEXT,
     Contact3Email TEXT,
-    VerifyPayroll INTEGER NOT NULL DEFAULT 0
+    VerifyPayroll INTEGER NOT NULL DEFAULT 0,
+    Ein TEXT,
+    Dba TEXT,
+    Status TEXT,
+    ParentCompany TEXT COLLATE NOCASE
 );
 
 -- When a company's automatic processing of one input type (AutoProc, …) is scheduled, and for
@@ -123,7 +127,46 @@ CREATE TABLE SCustomerServiceRep (
     UserName TEXT
 );
 
--- Folders that jobs use, by name (Reports, Temp, ...).
+-- A company's taxes over date ranges; dates are kept as date strings (MM/dd/yyyy).
+CREATE TABLE CTax (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Tcode TEXT NOT NULL COLLATE NOCASE,
+    Guidfield TEXT COLLATE NOCASE,
+    Ein TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    OverrideTaxRate TEXT,
+    BlockTax TEXT,
+    DepositWith TEXT,
+    TaxType TEXT,
+    Description TEXT,
+    EeTax TEXT,
+    Priority TEXT
+);
+
+CREATE TABLE STaxCodes (
+    Tcode TEXT PRIMARY KEY COLLATE NOCASE,
+    Description TEXT,
+    TaxType TEXT,
+    DepositWith TEXT,
+    EeTax TEXT,
+    Priority TEXT
+);
+
+CREATE TABLE STaxTable (
+    Tcode TEXT NOT NULL COLLATE NOCASE,
+    FilingStatus TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    ErTaxRate TEXT
+);
+
+CREATE TABLE SStates (
+    State TEXT PRIMARY KEY COLLATE NOCASE,
+    Name TEXT
+);
+
+-- The folders that jobs use, by name (Temp, Reports, ...); Path ends with a separator.
 CREATE TABLE SPath (
     PathName TEXT PRIMARY KEY COLLATE NOCASE,
     Path TEXT

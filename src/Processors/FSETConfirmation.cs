@@ -75,14 +75,43 @@ namespace SelleNex.JobProcessors.Processors
             else
             {
 
-                // The list is read into FilesToProcess, but the collected list is not used later
-                // and the stream is not closed here.
+                // The stream is not closed here.
                 FileStream IDAutoPdfFile = File.Open(path, FileMode.Open);
                 var idfReader = new StreamReader(IDAutoPdfFile);
                 while (!idfReader.EndOfStream)
                 {
                     string line = idfReader.ReadLine();
                     FilesToProcess.Add(line);
+                }
+            }
+
+            // Each file is read by the reader for the job's tax code, as of the period end.
+            string taxCode = "";
+            if (JobProperties.ContainsKey(JobProps.TaxCode.ToString()))
+            {
+                taxCode = JobProperties[JobProps.TaxCode.ToString()].ToString();
+            }
+            DateTime periodEnd = DateTime.Today;
+            if (JobProperties.ContainsKey(JobProps.PeriodEnd.ToString()))
+            {
+                periodEnd = JobProperties[JobProps.PeriodEnd.ToString()].ToString().ToDate();
+            }
+            TaxAcknowledgementHelper helper = new TaxAcknowledgementHelper();
+            foreach (string f in FilesToProcess)
+            {
+                LogTask(string.Format("Processing Acknowledgement File {0}", f), JobHelpers.JobLoggerUtility.ProgressLogLevel.Information);
+                foreach (var ack in helper.ReadAcknowledgementFile(taxCode, periodEnd, f))
+                {
+                    string company = string.Format("Company {0} ({1} {2})", ack.Co, ack.AccountNumberType, ack.AccountNumber);
+                    LogTask(string.Format("{0}: {1} {2}", company, ack.ReturnType, ack.ItemStatus), JobHelpers.JobLoggerUtility.ProgressLogLevel.Information);
+                    for (int i = 0; i < ack.ErrorCodes.Count; i++)
+                    {
+                        LogTask(string.Format("{0}: Error {1}: {2}", company, ack.ErrorCodes[i], ack.ErrorMessages[i]), JobHelpers.JobLoggerUtility.ProgressLogLevel.Warning);
+                    }
+                }
+                if (DeleteFiles)
+                {
+                    File.Delete(f);
                 }
             }
             return retVal;

@@ -81,7 +81,7 @@ namespace SelleNex.JobProcessors.Processors
                         CoName = d.Company.Name;
                         if (!string.IsNullOrEmpty(d.Company.Dba))
                         {
-                            CoName = d.Company.Name;
+                            CoName = d.Company.Dba;
                         }
                         CoStatus = d.Company.Status;
                     }

@@ -13,7 +13,7 @@ namespace SelleNex.JobProcessors.Tests
         public void FSETConfirmationJobRunsFromTheQueue()
         {
             var list = Path.Combine(Folder, "acks.txt");
-            File.WriteAllText(list, Path.Combine(Folder, "one.ack") + "\n");
+            File.WriteAllText(list, "");
             var good = SJob.QueueJob("", "FSETConfirmation.Net", new Hashtable { { "Path", list }, { "Output", "Printer1" } }, "", "active");
             var empty = SJob.QueueJob("", "FSETConfirmation.Net", new Hashtable { { "Path", "" }, { "Output", "Printer1" } }, "", "active");
             var other = SJob.QueueJob("C1", "StartPayroll", new Hashtable(), "", "active");

@@ -32,7 +32,24 @@ namespace SelleNex.KYSSEntities.Entity
         /// </summary>
         public string CalendarId { get; set; }
 
+        /// <summary>
+        /// The federal EIN, as 12-3456789.
+        /// </summary>
+        public string Ein { get; set; }
+        public string Dba { get; set; }
+        public string Status { get; set; }
+
+        /// <summary>
+        /// The company that this one belongs to; its own Co when it stands alone.
+        /// </summary>
+        public string ParentCompany { get; set; }
+
         #endregion Properties
+
+        public enum DBFieldName
+        {
+            Ein
+        }
 
         #region Methods
 
@@ -59,6 +76,22 @@ namespace SelleNex.KYSSEntities.Entity
                 WHERE s.InputType = @inputType COLLATE NOCASE
                 AND datetime(s.ScheduledDate) >= datetime(@from) AND datetime(s.ScheduledDate) < datetime(@to)
                 ORDER BY datetime(s.ScheduledDate), c.Co", parameters);
+        }
+
+        /// <summary>
+        /// The companies whose columns (the filter's keys) hold the filter's values: equal to
+        /// them when exactMatch, else LIKE them (with % and _ as wildcards).
+        /// </summary>
+        public static List<CInfo> SearchCompanies(Hashtable filter, bool exactMatch)
+        {
+            var parameters = new Hashtable();
+            var where = new List<string>();
+            foreach (DictionaryEntry item in filter)
+            {
+                parameters["p" + where.Count] = item.Value;
+                where.Add($"\"{item.Key}\" {(exactMatch ? "=" : "LIKE")} @p{where.Count} COLLATE NOCASE");
+            }
+            return GetList<CInfo>(string.Join(" AND ", where), parameters, nameof(Co));
         }
 
         #endregion Methods

@@ -1,3 +1,5 @@
+// EntityBaseClass is this base class's other name in the code.
+global using EntityBaseClass = SelleNex.KYSSEntities.Entity.RPEntityBase;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -23,11 +25,40 @@ namespace SelleNex.KYSSEntities.Entity
 
         private long _rowId;
 
+        private EntityState _entityState;
+
+        /// <summary>
+        /// What Save is to do with the entity.
+        /// </summary>
+        public enum EntityState
+        {
+            Add
+        }
+
         #region Properties
 
         public bool IsNewEntity => _rowId == 0;
 
         public bool IsExistingEntity => !IsNewEntity;
+
+        /// <summary>
+        /// Setting Add makes the next Save insert the entity as a new row, also when it was loaded.
+        /// </summary>
+        public EntityState CurrentEntityState
+        {
+            get
+            {
+                return _entityState;
+            }
+            set
+            {
+                _entityState = value;
+                if (value == EntityState.Add)
+                {
+                    _rowId = 0;
+                }
+            }
+        }
 
         /// <summary>
         /// Why the last Save or Delete failed.

@@ -1,7 +1,7 @@
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A folder that jobs use, by its name ("Reports", "Temp", ...).
+    /// A folder that jobs use, by its name ("Reports", "Temp", ...); Path ends with a separator.
     /// </summary>
     public class SPath : RPEntityBase
     {
