@@ -35,7 +35,10 @@ CREATE TABLE SJobResults (
 );
 
 CREATE TABLE SJobStatus (
-    Job TEXT PRIMARY KEY COLLATE NOCASE
+    Job TEXT PRIMARY KEY COLLATE NOCASE,
+    PercentComplete TEXT,
+    MessageText TEXT,
+    State TEXT
 );
 
 CREATE TABLE CInfo (
@@ -54,7 +57,24 @@ CREATE TABLE CInfo (
     Ein TEXT,
     Dba TEXT,
     Status TEXT,
-    ParentCompany TEXT COLLATE NOCASE
+    ParentCompany TEXT COLLATE NOCASE,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    DeliveryAddress1 TEXT,
+    DeliveryAddress2 TEXT,
+    DeliveryCity TEXT,
+    DeliveryState TEXT,
+    DeliveryZip TEXT,
+    DeliverAfter TEXT,
+    DeliverBy TEXT,
+    DeliveryMemo TEXT,
+    Address1 TEXT,
+    Address2 TEXT,
+    City TEXT,
+    State TEXT,
+    Zip TEXT
 );
 
 -- When a company's automatic processing of one input type (AutoProc, …) is scheduled, and for
@@ -71,30 +91,65 @@ CREATE TABLE CCalendar (
     Co TEXT COLLATE NOCASE,
     CheckDate TEXT,
     Process INTEGER,
-    Status TEXT
+    Status TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CalendarGuid TEXT,
+    BlockCheckPrinting TEXT,
+    BlockReportPrinting TEXT
 );
 
 CREATE TABLE CCalendarDetail (
     CalendarId TEXT COLLATE NOCASE,
-    Status TEXT
+    Status TEXT,
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CalendarGuid TEXT,
+    DayBits TEXT
 );
 
 CREATE TABLE SUsers (
     UserName TEXT PRIMARY KEY COLLATE NOCASE,
     Email TEXT,
     UserType TEXT,
-    Co TEXT COLLATE NOCASE
+    Co TEXT COLLATE NOCASE,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Company TEXT,
+    Title TEXT,
+    ForcePassword TEXT
 );
 
 CREATE TABLE TNode (
     NodeID TEXT PRIMARY KEY COLLATE NOCASE,
-    ContextID TEXT
+    ContextID TEXT,
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Name TEXT,
+    Type TEXT,
+    ParentNodeID TEXT,
+    NodeTypeID TEXT,
+    Label TEXT,
+    Description TEXT,
+    Sequence TEXT
 );
 
 -- Props: the report's run properties as a props block (CompanyList=…).
 CREATE TABLE RReport (
     ReportID TEXT PRIMARY KEY COLLATE NOCASE,
-    Props TEXT
+    Props TEXT,
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    ReportName TEXT,
+    PhysicalReportID TEXT
 );
 
 CREATE TABLE SReportSchedule (
@@ -124,7 +179,9 @@ CREATE TABLE SSbInfo (
 
 CREATE TABLE SCustomerServiceRep (
     Name TEXT PRIMARY KEY COLLATE NOCASE,
-    UserName TEXT
+    UserName TEXT,
+    CsrId TEXT,
+    LastChange TEXT
 );
 
 -- A company's taxes over date ranges; dates are kept as date strings (MM/dd/yyyy).
@@ -141,7 +198,11 @@ CREATE TABLE CTax (
     TaxType TEXT,
     Description TEXT,
     EeTax TEXT,
-    Priority TEXT
+    Priority TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Filing TEXT,
+    Rate NUMERIC
 );
 
 CREATE TABLE STaxCodes (
@@ -255,6 +316,14 @@ CREATE TABLE EInfo (
     Co TEXT NOT NULL COLLATE NOCASE,
     Id TEXT NOT NULL,
     Guidfield TEXT COLLATE NOCASE,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Photo TEXT,
+    Suffix TEXT,
+    FirstName TEXT,
+    LastName TEXT,
+    SSN TEXT,
+    HireDate TEXT,
     PRIMARY KEY (Co, Id)
 );
 
@@ -328,6 +397,10 @@ CREATE TABLE CAccr (
     Bcode TEXT NOT NULL COLLATE NOCASE,
     TransferExcessBenefitCode TEXT,
     EndingBalanceBehavior TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Type TEXT,
     PRIMARY KEY (Co, Bcode)
 );
 
@@ -426,4 +499,1097 @@ CREATE TABLE EEmployeeEligibilityLog (
     CalendarId TEXT COLLATE NOCASE,
     RevertedTimestamp TEXT,
     IsReverted INTEGER NOT NULL DEFAULT 0
+);
+
+-- CompanyImport.Net: the company record and the tables it converts from M3, the report tables
+-- it copies, and the mappings of M3 columns and codes.
+
+CREATE TABLE CAddress (
+    Co TEXT,
+    AddressType TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    Address1 TEXT,
+    Address2 TEXT,
+    City TEXT,
+    State TEXT,
+    Zip TEXT,
+    IsDefault TEXT,
+    Guidfield TEXT,
+    Other1 TEXT,
+    Other2 TEXT,
+    Notes TEXT,
+    LastChange TEXT
+);
+
+CREATE TABLE CHROptionCode (
+    Co TEXT,
+    OptionType TEXT,
+    OptionValue TEXT,
+    Description TEXT,
+    Guidfield TEXT
+);
+
+CREATE TABLE ReadyPayLogExclude (
+    Co TEXT
+);
+
+CREATE TABLE SCompanySetDetail (
+    CompanySet TEXT,
+    Co TEXT
+);
+
+CREATE TABLE RReportType (
+    ReportTypeID TEXT,
+    Label TEXT
+);
+
+CREATE TABLE RMasterReportList (
+    ReportId TEXT,
+    ReportType TEXT,
+    M3ReportId TEXT
+);
+
+-- Which M3 column (M3_FieldName) each ReadyPay column (RP_FieldName) of a table comes from; an
+-- empty one on either side has no counterpart.
+CREATE TABLE ReadyPayTableMapping (
+    TableName TEXT NOT NULL,
+    RP_FieldName TEXT,
+    M3_FieldName TEXT,
+    HasMapping INTEGER NOT NULL DEFAULT 0
+);
+
+-- The ReadyPay code (RPCode) of another system's code (TheirCode) of a kind (ItemType: TaxCode, …).
+CREATE TABLE ReadyPayConversionMapping (
+    ItemType TEXT NOT NULL,
+    TheirCode TEXT NOT NULL,
+    RPCode TEXT NOT NULL,
+    RemoteSystem TEXT NOT NULL,
+    RPDepositWith TEXT DEFAULT '',
+    PRIMARY KEY (ItemType, TheirCode, RemoteSystem)
+);
+
+CREATE TABLE C401kFund (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    PlanName TEXT
+);
+
+CREATE TABLE C401kMatch (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EffectivePeriodEnd TEXT
+);
+
+CREATE TABLE C401kSource (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    SourceCode TEXT
+);
+
+CREATE TABLE C401kStatus (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    StatusName TEXT
+);
+
+CREATE TABLE CAccrChart (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Factor NUMERIC,
+    NumberOfMonths TEXT
+);
+
+CREATE TABLE CAgency (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Agency TEXT,
+    State TEXT
+);
+
+CREATE TABLE CAutoPost (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Code TEXT,
+    Type TEXT
+);
+
+CREATE TABLE CBankAccount (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Acct TEXT,
+    Description TEXT
+);
+
+CREATE TABLE CBilling (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Contact TEXT
+);
+
+CREATE TABLE CBillingCommission (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    OrdFulFillBy TEXT
+);
+
+CREATE TABLE CBillingDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    OrdProductId TEXT
+);
+
+CREATE TABLE CCalcCodes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CalcCode TEXT
+);
+
+CREATE TABLE CCalendarSchedule (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CalendarScheduleGuid TEXT
+);
+
+CREATE TABLE CCalendarScheduleDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CalendarScheduleGuid TEXT
+);
+
+CREATE TABLE CCalendarScheduleMove (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CalendarScheduleMoveGuid TEXT
+);
+
+CREATE TABLE CCheckAttribute (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CompanyLevel TEXT
+);
+
+CREATE TABLE CCheckAttributeDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Company TEXT
+);
+
+CREATE TABLE CChildEnumFilter (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CFEGuid TEXT
+);
+
+CREATE TABLE CCodeGroup (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Guid TEXT
+);
+
+CREATE TABLE CCodeGroupDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Company TEXT,
+    OptionValue TEXT
+);
+
+CREATE TABLE CDed (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    DedCode TEXT
+);
+
+CREATE TABLE CDept1 (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Dept1 TEXT,
+    Description TEXT
+);
+
+CREATE TABLE CDept2 (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Dept2 TEXT,
+    Description TEXT
+);
+
+CREATE TABLE CDept3 (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Dept3 TEXT,
+    Description TEXT
+);
+
+CREATE TABLE CDept4 (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Dept4 TEXT,
+    Description TEXT
+);
+
+CREATE TABLE CDept5 (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Dept5 TEXT,
+    Description TEXT
+);
+
+CREATE TABLE CEEOClass (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EEOClass TEXT
+);
+
+CREATE TABLE CEarn (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EarnCode TEXT
+);
+
+CREATE TABLE CEmpFilter (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    "Filter" TEXT
+);
+
+CREATE TABLE CEmpStatus (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EmpStatus TEXT
+);
+
+CREATE TABLE CEmpType (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EmployeeType TEXT
+);
+
+CREATE TABLE CEthnicity (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EthnicType TEXT
+);
+
+CREATE TABLE CEventCodes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Eventcode TEXT
+);
+
+CREATE TABLE CForm1099Setup (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT
+);
+
+CREATE TABLE CForm1099SetupDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    BoxNumberType TEXT,
+    Id TEXT
+);
+
+CREATE TABLE CFreq (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    FreqCode TEXT
+);
+
+CREATE TABLE CGLAccounts (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Account TEXT
+);
+
+CREATE TABLE CGLRules (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    LaborDistRule TEXT
+);
+
+CREATE TABLE CGeoPref (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    GeoCode TEXT
+);
+
+CREATE TABLE CInsPlan (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CompanyCoveragePeriodMonthDay TEXT
+);
+
+CREATE TABLE CInsPlanRate (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Description TEXT
+);
+
+CREATE TABLE CInterviewType (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Type TEXT
+);
+
+CREATE TABLE CJEntries (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    GroupName TEXT,
+    TaxCode TEXT,
+    Type TEXT,
+    Amount NUMERIC
+);
+
+CREATE TABLE CJob (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    JobCode TEXT
+);
+
+CREATE TABLE CLookup (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Type TEXT
+);
+
+CREATE TABLE CMiscCheckHist (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT
+);
+
+CREATE TABLE CNotes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CompanyLevel TEXT
+);
+
+CREATE TABLE CPayGrades (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    PayLevel TEXT
+);
+
+CREATE TABLE CPayGroups (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    PayGroup TEXT
+);
+
+CREATE TABLE CPayrollGroup (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Guid TEXT
+);
+
+CREATE TABLE CPosition (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Position TEXT
+);
+
+CREATE TABLE CRaiseReasons (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    RaiseReason TEXT
+);
+
+CREATE TABLE CRateCodes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    RateCode TEXT
+);
+
+CREATE TABLE CRefTypes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    ReferenceType TEXT
+);
+
+CREATE TABLE CReviewCodes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Code TEXT
+);
+
+CREATE TABLE CScripting (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Event TEXT
+);
+
+CREATE TABLE CService (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Service TEXT,
+    ServiceGroup TEXT
+);
+
+CREATE TABLE CShiftCodes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    ShiftCode TEXT
+);
+
+CREATE TABLE CSkillCodes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Skillcode TEXT
+);
+
+CREATE TABLE CSupervisors (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Supervisor TEXT
+);
+
+CREATE TABLE CTaxFiling (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    DBA TEXT
+);
+
+CREATE TABLE CTaxFilingConfig (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EIN TEXT
+);
+
+CREATE TABLE CTaxForm (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT
+);
+
+CREATE TABLE CTaxLiability (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CheckDate TEXT,
+    TaxCode TEXT,
+    WeekEnding TEXT,
+    Amount NUMERIC,
+    Wages NUMERIC
+);
+
+CREATE TABLE CTermReasons (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    TermReason TEXT
+);
+
+CREATE TABLE CTestCodes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    TestName TEXT
+);
+
+CREATE TABLE CTransfer (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Transfercode TEXT
+);
+
+CREATE TABLE CUnions (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    UnionCode TEXT
+);
+
+CREATE TABLE CUserPreferences (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    UserName TEXT
+);
+
+CREATE TABLE CWCCodes (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    WCCode TEXT
+);
+
+CREATE TABLE CWCRates (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    RateTableId TEXT,
+    State TEXT
+);
+
+CREATE TABLE E401k (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EAutoPay (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EmployeeGuid TEXT,
+    Guid TEXT,
+    Id TEXT
+);
+
+CREATE TABLE ECheckAttribute (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EmployeeGuid TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EDed (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT,
+    DedCode TEXT,
+    Amount NUMERIC,
+    StartDate TEXT,
+    EndDate TEXT
+);
+
+CREATE TABLE EDep (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    BankName TEXT,
+    EmployeeGuid TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EDept (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    DeptCode TEXT,
+    Guid TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EDirDep (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT,
+    Priority TEXT
+);
+
+CREATE TABLE EEdu (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Institute TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EEmerg (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EmpContact TEXT,
+    Priority TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EEvent (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    EventDate TEXT,
+    EventGuid TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EFringe (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    ChkDescription TEXT,
+    FringeCode TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EIns (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CoveragePeriodStartDateTime TEXT,
+    EmployeeOtherInsuranceGuid TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EInsCoveredDep (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT
+);
+
+CREATE TABLE ELaborDist (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    FringeCode TEXT,
+    Id TEXT,
+    CheckDate TEXT,
+    CheckNumber TEXT,
+    Type TEXT,
+    TaxCode TEXT,
+    Amount NUMERIC,
+    Wages NUMERIC
+);
+
+CREATE TABLE EPayEntry (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EPayEntryDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EPayHist (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT,
+    CheckDate TEXT,
+    CheckNumber TEXT,
+    Gross NUMERIC,
+    Net NUMERIC
+);
+
+CREATE TABLE EPayHistDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CheckDate TEXT,
+    FringeCode TEXT,
+    TaxCode TEXT,
+    Type TEXT,
+    Id TEXT,
+    CheckNumber TEXT,
+    Amount NUMERIC,
+    Wages NUMERIC
+);
+
+CREATE TABLE EPayManual (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT
+);
+
+CREATE TABLE EPayManualDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT
+);
+
+CREATE TABLE EPayPrecalc (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT
+);
+
+CREATE TABLE EPayPrecalcDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT
+);
+
+CREATE TABLE EPicture (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Guid TEXT,
+    Id TEXT
+);
+
+CREATE TABLE EPrevEmpl (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    PrevGuid TEXT,
+    Id TEXT
+);
+
+CREATE TABLE ERate (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT,
+    RateCode TEXT,
+    Rate NUMERIC,
+    StartDate TEXT,
+    EndDate TEXT
+);
+
+CREATE TABLE EReview (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Barcode TEXT,
+    Id TEXT
+);
+
+CREATE TABLE ESkill (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Skillcode TEXT,
+    Id TEXT
+);
+
+CREATE TABLE ETax (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT,
+    Filing TEXT,
+    FilingStatus TEXT,
+    StartDate TEXT,
+    EndDate TEXT
+);
+
+CREATE TABLE EWorkComp (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Id TEXT
+);
+
+CREATE TABLE LScheduleBatchPayrollGroup (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    CScheduleBatchGuid TEXT
+);
+
+CREATE TABLE RPhysicalReport (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    PhysicalReportId TEXT,
+    Report TEXT,
+    ReportTypeID TEXT,
+    Label TEXT
+);
+
+CREATE TABLE RProperty (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Tag TEXT,
+    Value TEXT,
+    NodeID TEXT
+);
+
+CREATE TABLE RRWField (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    ReportFieldId TEXT,
+    ReportId TEXT,
+    ReportWriterID TEXT,
+    ReportWriterFieldID TEXT
+);
+
+CREATE TABLE RRWFilter (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Expression TEXT,
+    FilterId TEXT,
+    ReportWriterID TEXT,
+    ReportWriterFilterID TEXT
+);
+
+CREATE TABLE RRWReport (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    ReportId TEXT,
+    ReportNumber TEXT,
+    ReportWriterID TEXT
+);
+
+CREATE TABLE RRWSort (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    ReportId TEXT,
+    SortId TEXT,
+    ReportWriterID TEXT,
+    ReportWriterSortID TEXT
+);
+
+CREATE TABLE SBankAccount (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    AccountId TEXT,
+    Description TEXT
+);
+
+CREATE TABLE SBankAccountDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    AccountId TEXT
+);
+
+CREATE TABLE SInvoiceDetail (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    BatchNumber TEXT,
+    Skills TEXT
+);
+
+CREATE TABLE SInvoices (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    PayrollGroup TEXT,
+    UserName TEXT
+);
+
+CREATE TABLE SRole (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Company TEXT,
+    RoleName TEXT
+);
+
+CREATE TABLE SRoleRule (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    RoleGuid TEXT,
+    RuleGuid TEXT
+);
+
+CREATE TABLE SRoleRuleCondition (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    RoleRuleGuid TEXT,
+    RuleConditionGuid TEXT
+);
+
+CREATE TABLE STaxFormProcess (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    PayGroup TEXT
+);
+
+CREATE TABLE SUserRule (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    Company TEXT,
+    UserId TEXT
+);
+
+CREATE TABLE SUserRuleCondition (
+    Co TEXT,
+    Guidfield TEXT,
+    LastChange TEXT,
+    LastChangeUser TEXT,
+    UserRuleId TEXT,
+    Value TEXT
 );

@@ -11,6 +11,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using EntityBaseClass = SelleNex.KYSSEntities.Entity.RPEntityBase;
 
 namespace SelleNex.JobProcessors.Import
 {
@@ -396,10 +397,7 @@ namespace SelleNex.JobProcessors.Import
                             UpdateJobStatus("Converting EPayHistDetail histories from MED to MED + MED-HI");
                             SaveTable(EPayHistDetail.ConvertMEDHi(Co, "MED", "MED-HI"), EPayHistDetail.DBFieldName.FringeCode.ToString(), "", false, true);
                             UpdateJobStatus("Converting ELaborDist histories from MED to MED + MED-HI");
-                            // This is the only pair whose ELaborDist result is not passed to
-                            // SaveTable. The MED to MED-HI labor distribution changes are
-                            // therefore persisted only by whatever ConvertMEDHi does itself.
-                            ELaborDist.ConvertMEDHi(Co, "MED", "MED-HI");
+                            SaveTable(ELaborDist.ConvertMEDHi(Co, "MED", "MED-HI"), ELaborDist.DBFieldName.FringeCode.ToString(), "", false, true);
 
                             UpdateJobStatus("Converting EPayHistDetail histories from MED43 to MED43 + MED43-HI");
                             SaveTable(EPayHistDetail.ConvertMEDHi(Co, "MED43", "MED43-HI"), EPayHistDetail.DBFieldName.FringeCode.ToString(), "", false, true);
@@ -1076,10 +1074,9 @@ update CInfo set status = 'Nolog' where co = @co<BR/>");
                                 && p.EndDate.ToDate() >= dr[CTax.DBFieldName.EndDate.ToString()].ToString().ToDate()
                                 ).FirstOrDefault();
 
-                            // FirstOrDefault returns null when no map matches. This line
-                            // dereferences the result without checking it, and the exception that
-                            // follows ends the whole call in the catch block.
-                            if (!string.IsNullOrWhiteSpace(map.RPCode))
+                            // FirstOrDefault returns null when no map matches; such a row keeps
+                            // its code.
+                            if (map != null && !string.IsNullOrWhiteSpace(map.RPCode))
                             {
                                 dr[CTax.DBFieldName.Filing.ToString()] = map.RPCode;
                             }
@@ -1096,7 +1093,7 @@ update CInfo set status = 'Nolog' where co = @co<BR/>");
                                 && p.EndDate.ToDate() >= dr[CJEntries.DBFieldName.GroupName.ToString()].ToString().ToDate()
                                 ).FirstOrDefault();
 
-                            if (dr[EPayHistDetail.DBFieldName.Type.ToString()].ToString() == "T" && !string.IsNullOrWhiteSpace(map.RPCode))
+                            if (dr[EPayHistDetail.DBFieldName.Type.ToString()].ToString() == "T" && map != null && !string.IsNullOrWhiteSpace(map.RPCode))
                             {
                                 dr[EPayHistDetail.DBFieldName.TaxCode.ToString()] = map.RPCode;
                             }
@@ -1119,7 +1116,7 @@ update CInfo set status = 'Nolog' where co = @co<BR/>");
                                     && p.EndDate.ToDate() >= dr[EPayHistDetail.DBFieldName.CheckDate.ToString()].ToString().ToDate()
                                     ).FirstOrDefault();
 
-                                if (dr[EPayHistDetail.DBFieldName.Type.ToString()].ToString() == "T" && !string.IsNullOrWhiteSpace(map.RPCode))
+                                if (dr[EPayHistDetail.DBFieldName.Type.ToString()].ToString() == "T" && map != null && !string.IsNullOrWhiteSpace(map.RPCode))
                                 {
                                     dr[EPayHistDetail.DBFieldName.TaxCode.ToString()] = map.RPCode;
                                 }

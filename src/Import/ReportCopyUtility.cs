@@ -5,7 +5,8 @@ using System.Linq;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.JobProcessors.JobHelpers;
 using SelleNex.KYSSEntities.MillenniumEntity;
-
+using SelleNex.KYSSSQL.Reports;
+using EntityBaseClass = SelleNex.KYSSEntities.Entity.RPEntityBase;
 
 namespace SelleNex.JobProcessors.Import
 {

@@ -14,7 +14,7 @@ namespace SelleNex.JobProcessors.Import
         {
         }
         
-        public TableInfoSettings(string tableName, string loggingText)
+        public TableInfoSettings(string tableName, string loggingText = "")
         {
             this.TableName = tableName;
             this.LoggingText = loggingText;

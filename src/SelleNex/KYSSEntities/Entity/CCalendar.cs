@@ -5,6 +5,12 @@ namespace SelleNex.KYSSEntities.Entity
     /// </summary>
     public class CCalendar : RPEntityBase
     {
+        public enum DBFieldName
+        {
+            CalendarGuid,
+            LastChange
+        }
+
         public string CalendarId { get; set; }
         public string CheckDate { get; set; }
         public string Process { get; set; }
@@ -13,6 +19,11 @@ namespace SelleNex.KYSSEntities.Entity
         public static CCalendar GetByPrimaryKey(string calendarId)
         {
             return GetByColumn<CCalendar>(nameof(CalendarId), calendarId);
+        }
+
+        public static string GetEntityName()
+        {
+            return nameof(CCalendar);
         }
 
         public static CCalendar GetByIdentityField(string calendarId)

@@ -14,8 +14,19 @@ namespace SelleNex.KYSSEntities.Entity
             Closed
         }
 
+        public enum DBFieldName
+        {
+            CalendarGuid,
+            DayBits
+        }
+
         public string CalendarId { get; set; }
         public string Status { get; set; }
+
+        public static string GetEntityName()
+        {
+            return nameof(CCalendarDetail);
+        }
 
         public static List<CCalendarDetail> GetPayrollBatchesList(string calendarId)
         {

@@ -44,6 +44,21 @@ namespace SelleNex.KYSSEntities.Entity
         /// </summary>
         public string ParentCompany { get; set; }
 
+        public string StartDate { get; set; }
+        public string EndDate { get; set; }
+
+        /// <summary>
+        /// Where and when the payroll is delivered.
+        /// </summary>
+        public string DeliveryAddress1 { get; set; }
+        public string DeliveryAddress2 { get; set; }
+        public string DeliveryCity { get; set; }
+        public string DeliveryState { get; set; }
+        public string DeliveryZip { get; set; }
+        public string DeliverAfter { get; set; }
+        public string DeliverBy { get; set; }
+        public string DeliveryMemo { get; set; }
+
         #endregion Properties
 
         public enum DBFieldName
@@ -52,6 +67,11 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         #region Methods
+
+        public static string GetEntityName()
+        {
+            return nameof(CInfo);
+        }
 
         public static CInfo GetByPrimaryKey(string co)
         {

@@ -14,6 +14,13 @@ namespace SelleNex.KYSSEntities.Entity
     {
         #region Properties
 
+        public enum DBFieldName
+        {
+            EndDate,
+            Filing,
+            StartDate
+        }
+
         public string Co { get; set; }
         public string Tcode { get; set; }
         public string Guidfield { get; set; }
@@ -39,6 +46,19 @@ namespace SelleNex.KYSSEntities.Entity
         #endregion Properties
 
         #region Methods
+
+        public static string GetEntityName()
+        {
+            return nameof(CTax);
+        }
+
+        /// <summary>
+        /// The company's first row of the tax code, or a new entity when it has none.
+        /// </summary>
+        public static CTax GetByPrimaryKey(string co, string filing)
+        {
+            return GetList<CTax>("Co = @co COLLATE NOCASE AND Filing = @filing COLLATE NOCASE", new Hashtable { { "co", co }, { "filing", filing } }).FirstOrDefault() ?? new CTax();
+        }
 
         public static CTax CreateEntity(bool isNew)
         {

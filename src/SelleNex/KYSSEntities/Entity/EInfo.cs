@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace SelleNex.KYSSEntities.Entity
@@ -8,18 +9,40 @@ namespace SelleNex.KYSSEntities.Entity
     /// </summary>
     public class EInfo : RPEntityBase
     {
+        #region Properties
+
         public enum DBFieldName
         {
-            GUID
+            GUID,
+            Photo,
+            Suffix
         }
 
         public string Co { get; set; }
         public string Id { get; set; }
         public string Guidfield { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        public static string GetEntityName()
+        {
+            return nameof(EInfo);
+        }
 
         public static EInfo GetByPrimaryKey(string co, string id)
         {
             return GetList<EInfo>("Co = @co COLLATE NOCASE AND Id = @id", new Hashtable { { "co", co }, { "id", id } }).FirstOrDefault() ?? new EInfo();
         }
+
+        public static List<EInfo> GetEmployees(string co)
+        {
+            return GetList<EInfo>("Co = @co COLLATE NOCASE", new Hashtable { { "co", co } }, "Id");
+        }
+
+        #endregion Methods
     }
 }

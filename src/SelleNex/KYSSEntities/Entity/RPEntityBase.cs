@@ -17,13 +17,27 @@ namespace SelleNex.KYSSEntities.Entity
     /// Base of every entity: one row of the table that bears the class's name. The public
     /// properties that an entity class declares map to the same-named columns. A loaded row is
     /// kept by its rowid, so Save updates it and Delete removes it; an entity without one is new
-    /// and Save inserts it.
+    /// and Save inserts it. Columns that the class declares no property for are kept by name, read
+    /// and written through GetProperty and SetProperty, and saved with the row.
     /// </summary>
     public abstract class RPEntityBase
     {
         private static readonly ConcurrentDictionary<Type, PropertyInfo[]> _columns = new ConcurrentDictionary<Type, PropertyInfo[]>();
 
         private long _rowId;
+        private EntityState? _state;
+
+        /// <summary>
+        /// Whether an entity is new (Save inserts it), existing (Save updates it) or to be
+        /// skipped (not saved).
+        /// </summary>
+        public enum EntityState
+        {
+            New,
+            Existing,
+            Skip
+        }
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
         private EntityState _entityState;
 
@@ -38,6 +52,33 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public bool IsNewEntity => _rowId == 0;
+
+        /// <summary>
+        /// New (Save inserts) or Existing (Save updates); set to New to save a loaded row as a
+        /// copy, or to Skip to mark a row that must not be saved.
+        /// </summary>
+        public EntityState CurrentEntityState
+        {
+            get { return _state ?? (IsNewEntity ? EntityState.New : EntityState.Existing); }
+            set
+            {
+                _state = value == EntityState.New ? (EntityState?)null : value;
+                if (value == EntityState.New)
+                {
+                    _rowId = 0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The row's Guidfield, which identifies it in logs.
+        /// </summary>
+        public string IdentityFieldValue => GetPropertySafe("Guidfield");
+
+        /// <summary>
+        /// Notes about the entity that are not errors, such as why a conversion skipped it.
+        /// </summary>
+        public List<string> Messages { get; } = new List<string>();
 
         public bool IsExistingEntity => !IsNewEntity;
 
@@ -96,14 +137,18 @@ namespace SelleNex.KYSSEntities.Entity
                 {
                     var set = columns.Where(c => c.GetValue(this) != null).ToList();
                     set.ForEach(c => parameters[c.Name] = c.GetValue(this));
-                    var sql = $"INSERT INTO {GetTypeName()} ({string.Join(",", set.Select(c => "\"" + c.Name + "\""))}) VALUES ({string.Join(",", set.Select(c => "@" + c.Name))}); SELECT last_insert_rowid();";
+                    _values.Where(v => v.Value != null && !parameters.ContainsKey(v.Key)).ToList().ForEach(v => parameters[v.Key] = v.Value);
+                    var names = parameters.Keys.Cast<string>().ToList();
+                    var sql = $"INSERT INTO {GetTypeName()} ({string.Join(",", names.Select(c => "\"" + c + "\""))}) VALUES ({string.Join(",", names.Select(c => "@" + c))}); SELECT last_insert_rowid();";
                     _rowId = Convert.ToInt64(CommonDataProvider.Instance.GetDataTable(sql, parameters, false, CommonDataProvider.DefaultConnectionName).Rows[0][0]);
                 }
                 else
                 {
                     columns.ToList().ForEach(c => parameters[c.Name] = c.GetValue(this));
+                    _values.Where(v => !parameters.ContainsKey(v.Key)).ToList().ForEach(v => parameters[v.Key] = v.Value);
+                    var names = parameters.Keys.Cast<string>().ToList();
                     parameters["__rowid"] = _rowId;
-                    var sql = $"UPDATE {GetTypeName()} SET {string.Join(",", columns.Select(c => "\"" + c.Name + "\"=@" + c.Name))} WHERE rowid=@__rowid";
+                    var sql = $"UPDATE {GetTypeName()} SET {string.Join(",", names.Select(c => "\"" + c + "\"=@" + c))} WHERE rowid=@__rowid";
                     CommonDataProvider.Instance.ExecuteQuery(sql, parameters, false, CommonDataProvider.DefaultConnectionName);
                 }
                 return true;
@@ -149,38 +194,57 @@ namespace SelleNex.KYSSEntities.Entity
             return values;
         }
 
+        /// <summary>
+        /// The value of a column as text: the property of that name, else the column kept by
+        /// name. A name the entity has neither for is an error.
+        /// </summary>
+        public string GetProperty(string name)
+        {
+            var property = Column(name);
+            if (property == null && !_values.ContainsKey(name))
+            {
+                throw new ArgumentException($"{GetTypeName()} has no field {name}.");
+            }
+            var value = property != null ? property.GetValue(this) : _values[name];
+            return value == null || value is DBNull ? "" : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// As GetProperty, but empty for a name the entity has no field for.
+        /// </summary>
+        public string GetPropertySafe(string name)
+        {
+            return Column(name) != null || _values.ContainsKey(name) ? GetProperty(name) : "";
+        }
+
+        /// <summary>
+        /// Sets the property of that name, converting the value to its type; else keeps the
+        /// value as the column of that name.
+        /// </summary>
+        public void SetProperty(string name, object value)
+        {
+            var property = Column(name);
+            if (property == null)
+            {
+                _values[name] = value is DBNull ? null : value;
+            }
+            else
+            {
+                property.SetValue(this, FromDbValue(value is string text && text == "" && property.PropertyType != typeof(string) ? null : value, property.PropertyType));
+            }
+        }
+
+        private PropertyInfo Column(string name)
+        {
+            return Columns(GetType()).FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
         private bool Failed(string action, Exception ex)
         {
             var message = $"Failed to {action} {GetTypeName()}: {ex.Message}";
             Errors.Add(message);
             Entities.AmbientLogger.Current?.LogError(message);
             return false;
-        }
-
-        /// <summary>
-        /// The value of the named column property as text; an unknown name throws.
-        /// </summary>
-        public string GetProperty(string name)
-        {
-            var property = Columns(GetType()).FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
-            if (property == null)
-            {
-                throw new ArgumentException($"{GetTypeName()} has no property {name}.", nameof(name));
-            }
-            return Convert.ToString(property.GetValue(this), CultureInfo.InvariantCulture);
-        }
-
-        /// <summary>
-        /// Sets the named column property from text; an unknown name throws.
-        /// </summary>
-        public void SetProperty(string name, string value)
-        {
-            var property = Columns(GetType()).FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
-            if (property == null)
-            {
-                throw new ArgumentException($"{GetTypeName()} has no property {name}.", nameof(name));
-            }
-            property.SetValue(this, FromDbValue(value, property.PropertyType));
         }
 
         /// <summary>
@@ -226,9 +290,9 @@ namespace SelleNex.KYSSEntities.Entity
         /// The entities that a query returns: its __rowid column keeps each row, and each other
         /// column sets the same-named property.
         /// </summary>
-        protected static List<T> Query<T>(string sql, Hashtable parameters) where T : RPEntityBase, new()
+        protected static List<T> Query<T>(string sql, Hashtable parameters, string connectionName = CommonDataProvider.DefaultConnectionName) where T : RPEntityBase, new()
         {
-            var table = CommonDataProvider.Instance.GetDataTable(sql, parameters, false, CommonDataProvider.DefaultConnectionName);
+            var table = CommonDataProvider.Instance.GetDataTable(sql, parameters, false, connectionName);
             var columns = Columns(typeof(T));
             var list = new List<T>();
             foreach (DataRow row in table.Rows)
@@ -237,6 +301,13 @@ namespace SelleNex.KYSSEntities.Entity
                 foreach (var property in columns.Where(p => table.Columns.Contains(p.Name)))
                 {
                     property.SetValue(entity, FromDbValue(row[property.Name], property.PropertyType));
+                }
+                foreach (DataColumn column in table.Columns)
+                {
+                    if (column.ColumnName != "__rowid" && !columns.Any(p => string.Equals(p.Name, column.ColumnName, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        entity._values[column.ColumnName] = row[column] is DBNull ? null : row[column];
+                    }
                 }
                 list.Add(entity);
             }

@@ -6,10 +6,18 @@ namespace SelleNex.KYSSEntities.Entity
     public class SJobStatus : RPEntityBase
     {
         public string Job { get; set; }
+        public string PercentComplete { get; set; }
+        public string MessageText { get; set; }
+        public string State { get; set; }
 
         public static SJobStatus GetByPrimaryKey(string job)
         {
             return GetByColumn<SJobStatus>(nameof(Job), job);
+        }
+
+        public static SJobStatus CreateEntity(bool isNew)
+        {
+            return new SJobStatus();
         }
     }
 }

@@ -8,6 +8,12 @@ namespace SelleNex.KYSSEntities.Entity
     /// </summary>
     public class SUsers : RPEntityBase
     {
+        public enum DBFieldName
+        {
+            Company,
+            Title
+        }
+
         public string UserName { get; set; }
         public string Email { get; set; }
         public string UserType { get; set; }

@@ -16,12 +16,19 @@ namespace SelleNex.KYSSSQL.Reports
 
         public string ReportID { get; set; }
         public string Props { get; set; }
+        public string PhysicalReportID { get; set; }
+        public string LastChangeUser { get; set; }
 
         public RReportProperties ReportProperties { get; } = new RReportProperties();
 
         #endregion Properties
 
         #region Methods
+
+        public static RReport GetByPrimaryKey(string reportId)
+        {
+            return GetByColumn<RReport>(nameof(ReportID), reportId);
+        }
 
         public static RReport GetByIdentityField(string reportId)
         {

@@ -1,0 +1,14 @@
+namespace SelleNex.KYSSEntities.Entity
+{
+    /// <summary>
+    /// A condition of a role rule.
+    /// </summary>
+    public class SRoleRuleCondition : RPEntityBase
+    {
+        public enum DBFieldName
+        {
+            RoleRuleGuid,
+            RuleConditionGuid
+        }
+    }
+}

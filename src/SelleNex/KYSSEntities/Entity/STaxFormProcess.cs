@@ -1,0 +1,9 @@
+namespace SelleNex.KYSSEntities.Entity
+{
+    /// <summary>
+    /// A tax form processing setting.
+    /// </summary>
+    public class STaxFormProcess : RPEntityBase
+    {
+    }
+}

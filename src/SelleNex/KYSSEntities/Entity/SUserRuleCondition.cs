@@ -1,0 +1,14 @@
+namespace SelleNex.KYSSEntities.Entity
+{
+    /// <summary>
+    /// A condition of a user rule.
+    /// </summary>
+    public class SUserRuleCondition : RPEntityBase
+    {
+        public enum DBFieldName
+        {
+            UserRuleId,
+            Value
+        }
+    }
+}
