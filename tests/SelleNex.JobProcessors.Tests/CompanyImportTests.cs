@@ -25,7 +25,7 @@ namespace SelleNex.JobProcessors.Tests
                 INSERT INTO ETax (Co, Id, Filing, StartDate, EndDate) VALUES ('M1', '1', 'FITW', '2026-01-01', ''), ('M1', '1', 'PAEIT', '2026-01-01', '');
                 INSERT INTO EPayHist (Co, Id, CheckDate, CheckNumber, Gross) VALUES ('M1', '1', '2026-01-15', '1', 4000), ('M1', '2', '2026-02-15', '2', 5000), ('M1', '1', '2026-03-15', '3', 4000);
                 INSERT INTO EPayHistDetail (Co, Id, CheckDate, CheckNumber, Type, TaxCode, Amount, Wages) SELECT Co, Id, CheckDate, CheckNumber, 'T', 'MED', Gross * 0.0145, Gross FROM EPayHist;");
-            Execute("INSERT INTO CInfo (Co, Name, Guidfield) VALUES ('T1', 'Template', 'g-t1'); INSERT INTO SPath (PathId, Path) VALUES ('Temp', @folder)", new Hashtable { { "folder", Folder } });
+            Execute("INSERT INTO CInfo (Co, Name, Guidfield) VALUES ('T1', 'Template', 'g-t1'); INSERT INTO SPath (PathName, Path) VALUES ('Temp', @folder)", new Hashtable { { "folder", Folder } });
         }
 
         private static void M3(string sql)
@@ -133,16 +133,18 @@ namespace SelleNex.JobProcessors.Tests
             var table = new DataTable();
             table.Columns.Add("Co");
             table.Columns.Add("Name");
-            table.Rows.Add("B1", "One");
-            table.Rows.Add("B1", "Again");
-            table.Rows.Add("B2", "Two");
+            table.Columns.Add("VerifyPayroll");
+            table.Rows.Add("B1", "One", null);
+            table.Rows.Add("B1", "Again", null);
+            table.Rows.Add("B2", null, "1");
 
             var errors = RPCollectionUtility.BulkInsertItems("CInfo", table);
 
-            Assert.Equal(2, Count("SELECT count(*) FROM CInfo WHERE Co IN ('B1', 'B2')"));
+            Assert.Equal("0|1", Scalar("SELECT group_concat(VerifyPayroll, '|') FROM (SELECT VerifyPayroll FROM CInfo WHERE Co IN ('B1', 'B2') ORDER BY Co)"));
             Assert.StartsWith("Row 2 of CInfo:", errors.Single());
             table.Columns.Add("NoSuchColumn");
-            Assert.Equal(3, RPCollectionUtility.BulkInsertItems("CInfo", table).Count);
+            table.Rows.Add("B3", "Three", null, "x");
+            Assert.Contains("NoSuchColumn", RPCollectionUtility.BulkInsertItems("CInfo", table).Last());
         }
     }
 }
