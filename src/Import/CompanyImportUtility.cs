@@ -11,7 +11,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using EntityBaseClass = SelleNex.KYSSEntities.Entity.RPEntityBase;
 
 namespace SelleNex.JobProcessors.Import
 {

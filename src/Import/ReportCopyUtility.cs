@@ -6,7 +6,6 @@ using SelleNex.KYSSEntities.Entity;
 using SelleNex.JobProcessors.JobHelpers;
 using SelleNex.KYSSEntities.MillenniumEntity;
 using SelleNex.KYSSSQL.Reports;
-using EntityBaseClass = SelleNex.KYSSEntities.Entity.RPEntityBase;
 
 namespace SelleNex.JobProcessors.Import
 {

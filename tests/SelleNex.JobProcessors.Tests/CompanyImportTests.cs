@@ -18,7 +18,7 @@ namespace SelleNex.JobProcessors.Tests
             M3(schema);
             M3(@"INSERT INTO CInfo (Co, Name, Guidfield, EIN, DeliveryAddress1, DeliveryCity, StartDate) VALUES ('M1', 'Millbrook Tools', 'g-m1', '12-3456789', '10 Main St', 'Erie', '2020-01-01');
                 INSERT INTO CDept1 (Co, Dept1, Description) VALUES ('M1', '100', 'Shop'), ('M1', '200', 'Office');
-                INSERT INTO CTax (Co, Filing, StartDate, EndDate, PSDCode) VALUES ('M1', 'FITW', '2020-01-01', '2100-12-31', NULL), ('M1', 'PAEIT', '2020-01-01', '2100-12-31', '250101');
+                INSERT INTO CTax (Co, Tcode, Filing, StartDate, EndDate, PSDCode) VALUES ('M1', 'FITW', 'FITW', '2020-01-01', '2100-12-31', NULL), ('M1', 'PAEIT', 'PAEIT', '2020-01-01', '2100-12-31', '250101');
                 INSERT INTO EInfo (Co, Id, FirstName, LastName) VALUES ('M1', '1', 'Ann', 'Lee'), ('M1', '2', 'Bob', 'Kim');
                 INSERT INTO ERate (Co, Id, RateCode, Rate) VALUES ('M1', '1', 'REG', 25), ('M1', '2', 'REG', 30);
                 INSERT INTO EDed (Co, Id, DedCode, Amount) VALUES ('M1', '1', '401K', 50), ('M1', '2', 'MEDINS', 80);

@@ -27,25 +27,17 @@ namespace SelleNex.KYSSEntities.Entity
         private long _rowId;
         private EntityState? _state;
 
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
         /// <summary>
-        /// Whether an entity is new (Save inserts it), existing (Save updates it) or to be
-        /// skipped (not saved).
+        /// What Save is to do with the entity: insert it (New, Add), update it (Existing), or
+        /// nothing, as the import's SaveTable skips it (Skip).
         /// </summary>
         public enum EntityState
         {
             New,
             Existing,
-            Skip
-        }
-        private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-
-        private EntityState _entityState;
-
-        /// <summary>
-        /// What Save is to do with the entity.
-        /// </summary>
-        public enum EntityState
-        {
+            Skip,
             Add
         }
 
@@ -54,8 +46,9 @@ namespace SelleNex.KYSSEntities.Entity
         public bool IsNewEntity => _rowId == 0;
 
         /// <summary>
-        /// New (Save inserts) or Existing (Save updates); set to New to save a loaded row as a
-        /// copy, or to Skip to mark a row that must not be saved.
+        /// New (Save inserts) or Existing (Save updates); setting New or Add makes the next Save
+        /// insert the entity as a new row, also when it was loaded; Skip marks a row that must
+        /// not be saved.
         /// </summary>
         public EntityState CurrentEntityState
         {
@@ -63,7 +56,7 @@ namespace SelleNex.KYSSEntities.Entity
             set
             {
                 _state = value == EntityState.New ? (EntityState?)null : value;
-                if (value == EntityState.New)
+                if (value == EntityState.New || value == EntityState.Add)
                 {
                     _rowId = 0;
                 }
@@ -81,25 +74,6 @@ namespace SelleNex.KYSSEntities.Entity
         public List<string> Messages { get; } = new List<string>();
 
         public bool IsExistingEntity => !IsNewEntity;
-
-        /// <summary>
-        /// Setting Add makes the next Save insert the entity as a new row, also when it was loaded.
-        /// </summary>
-        public EntityState CurrentEntityState
-        {
-            get
-            {
-                return _entityState;
-            }
-            set
-            {
-                _entityState = value;
-                if (value == EntityState.Add)
-                {
-                    _rowId = 0;
-                }
-            }
-        }
 
         /// <summary>
         /// Why the last Save or Delete failed.
