@@ -312,6 +312,7 @@ CREATE TABLE SystemCellPhoneProvider (
     EmailSuffix TEXT
 );
 
+-- The declared types (DATETIME, BIT, MONEY) tell FutureChanges.Net how to compare a field.
 CREATE TABLE EInfo (
     Co TEXT NOT NULL COLLATE NOCASE,
     Id TEXT NOT NULL,
@@ -323,7 +324,10 @@ CREATE TABLE EInfo (
     FirstName TEXT,
     LastName TEXT,
     SSN TEXT,
-    HireDate TEXT,
+    HireDate DATETIME,
+    EmpStatus TEXT,
+    Seasonal BIT,
+    Rate MONEY,
     PRIMARY KEY (Co, Id)
 );
 
@@ -1592,4 +1596,19 @@ CREATE TABLE SUserRuleCondition (
     LastChangeUser TEXT,
     UserRuleId TEXT,
     Value TEXT
+);
+
+-- Requested changes of an employee's field (FieldName: an EInfo column), applied by
+-- FutureChanges.Net from EffectiveDate on while the field still holds PriorValue.
+CREATE TABLE EmployeeFutureChanges (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL,
+    FieldName TEXT NOT NULL,
+    FieldValue TEXT,
+    PriorValue TEXT,
+    EffectiveDate DATETIME NOT NULL,
+    RequestComplete TEXT NOT NULL DEFAULT '0',
+    RequestUser TEXT,
+    LastChange DATETIME,
+    LastChangeUser TEXT
 );

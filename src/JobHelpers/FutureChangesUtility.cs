@@ -1,6 +1,4 @@
 using SelleNex.KYSSEntities.Entity;
-using SelleNex.KYSSEntities.Utility.DbParameterUtility;
-using SelleNex.KYSSEntities.Utility.DTO;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 using SelleNex.KYSSSQL;
 using System;

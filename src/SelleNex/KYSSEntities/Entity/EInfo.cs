@@ -23,6 +23,12 @@ namespace SelleNex.KYSSEntities.Entity
         public string Guidfield { get; set; }
         public string FirstName { get; set; }
         public string LastName { get; set; }
+        public string HireDate { get; set; }
+        public string EmpStatus { get; set; }
+        public string Seasonal { get; set; }
+        public string Rate { get; set; }
+        public string LastChange { get; set; }
+        public string LastChangeUser { get; set; }
 
         #endregion Properties
 
@@ -41,6 +47,11 @@ namespace SelleNex.KYSSEntities.Entity
         public static List<EInfo> GetEmployees(string co)
         {
             return GetList<EInfo>("Co = @co COLLATE NOCASE", new Hashtable { { "co", co } }, "Id");
+        }
+
+        public static EInfo GetEmployee(string co, string id)
+        {
+            return GetByPrimaryKey(co, id);
         }
 
         #endregion Methods

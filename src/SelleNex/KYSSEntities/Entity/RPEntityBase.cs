@@ -222,6 +222,48 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         /// <summary>
+        /// The kind of value the named column holds, by its declared type in the entity's table
+        /// (DATETIME: Date, BIT: Boolean, MONEY: Money, DECIMAL: Decimal, INT: Integer, BIGINT:
+        /// Long, else String); an unknown name throws.
+        /// </summary>
+        public CommonDataProvider.FieldTypes GetPropertyType(string name)
+        {
+            var table = CommonDataProvider.Instance.GetDataTable($"PRAGMA table_info({GetTypeName()})", new Hashtable(), false, CommonDataProvider.DefaultConnectionName);
+            var column = table.Rows.Cast<DataRow>().FirstOrDefault(r => r["name"].ToString().Equals(name, StringComparison.OrdinalIgnoreCase));
+            if (column == null)
+            {
+                throw new ArgumentException($"{GetTypeName()} has no column {name}.", nameof(name));
+            }
+            switch (column["type"].ToString().Split('(')[0].Trim().ToUpperInvariant())
+            {
+                case "DATE":
+                case "DATETIME":
+                case "SMALLDATETIME":
+                    return CommonDataProvider.FieldTypes.Date;
+                case "BIT":
+                case "BOOLEAN":
+                    return CommonDataProvider.FieldTypes.Boolean;
+                case "MONEY":
+                case "SMALLMONEY":
+                    return CommonDataProvider.FieldTypes.Money;
+                case "DECIMAL":
+                case "NUMERIC":
+                case "REAL":
+                case "FLOAT":
+                    return CommonDataProvider.FieldTypes.Decimal;
+                case "INT":
+                case "INTEGER":
+                case "SMALLINT":
+                case "TINYINT":
+                    return CommonDataProvider.FieldTypes.Integer;
+                case "BIGINT":
+                    return CommonDataProvider.FieldTypes.Long;
+                default:
+                    return CommonDataProvider.FieldTypes.String;
+            }
+        }
+
+        /// <summary>
         /// A new entity; with setDefaults its properties take the defaults of their table's
         /// columns (Schema.sql), as a stored row would.
         /// </summary>
