@@ -361,7 +361,7 @@ namespace SelleNex.JobProcessors
             var path = PrintUtility.GetReaderPath("");
             var actualReaderArguments = PrintUtility.GetReaderArguments("");
 
-            var actualPrinterPath = string.Format("\"{0}\"", path);
+            var actualPrinterPath = path;
             var actualPrintArguments = " /t \"" + fileName + "\"  \"" + printer.PrinterName + "\"";
 
             // A configured arguments template replaces the default "/t file printer" arguments;

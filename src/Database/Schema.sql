@@ -227,6 +227,15 @@ CREATE TABLE SStates (
     Name TEXT
 );
 
+-- PrinterCode: the printer key that jobs name; PhysicalPrinter: its share path (\\server\share).
+CREATE TABLE SPrinters (
+    PrinterCode TEXT PRIMARY KEY COLLATE NOCASE,
+    PrinterName TEXT,
+    PhysicalPrinter TEXT,
+    Port TEXT,
+    DeviceDriver TEXT
+);
+
 -- The folders that jobs use, by name (Temp, Reports, ...); Path ends with a separator.
 CREATE TABLE SPath (
     PathName TEXT PRIMARY KEY COLLATE NOCASE,
@@ -1611,4 +1620,47 @@ CREATE TABLE EmployeeFutureChanges (
     RequestUser TEXT,
     LastChange DATETIME,
     LastChangeUser TEXT
+);
+
+CREATE TABLE STaxTask (
+    TaskCode TEXT PRIMARY KEY COLLATE NOCASE
+);
+
+CREATE TABLE STaxTaskSched (
+    TaskCode TEXT NOT NULL COLLATE NOCASE,
+    TaxFormSchedId TEXT NOT NULL COLLATE NOCASE,
+    EffectiveDate TEXT NOT NULL
+);
+
+-- DoesFormApplyQuery: SQL with parameters @Co, @BeginDate, @EndDate; empty for always.
+CREATE TABLE STaxTaskSchedForm (
+    TaxFormSchedId TEXT NOT NULL COLLATE NOCASE,
+    FormCode TEXT NOT NULL COLLATE NOCASE,
+    DoesFormApplyQuery TEXT
+);
+
+CREATE TABLE STaxFormDef (
+    FormCode TEXT PRIMARY KEY COLLATE NOCASE,
+    FormName1 TEXT,
+    FormName2 TEXT,
+    Landscape TEXT,
+    MultiPage TEXT,
+    MaxEmps TEXT
+);
+
+CREATE TABLE STaxFormField (
+    FormCode TEXT NOT NULL COLLATE NOCASE,
+    FieldCode TEXT NOT NULL,
+    FormFieldName TEXT,
+    FormatMask TEXT
+);
+
+CREATE TABLE CompanyTaxFormData (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    TaskCode TEXT NOT NULL COLLATE NOCASE,
+    PeriodEnd TEXT NOT NULL,
+    Employee TEXT,
+    FieldCode TEXT NOT NULL,
+    FieldValue TEXT,
+    SpecialWage TEXT
 );

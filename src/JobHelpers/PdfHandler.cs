@@ -46,8 +46,8 @@ namespace SelleNex.JobProcessors.JobHelpers
                         isLandscape = true;
                     }
                     AcroFields.Item af = AcroFields.GetFieldItem(pdfFieldName);
-                    IList<AcroFields.FieldPosition> f = AcroFields.GetFieldPositions(pdfFieldName);
-                    AcroFields.FieldPosition boxPosition = f[0];
+                    float[] f = AcroFields.GetFieldPositions(pdfFieldName);
+                    var boxPosition = new { position = new Rectangle(f[1], f[2], f[3], f[4]) };
                     // The first pass scales the image so that its height matches the box height.
                     // For example, a 40 pt box and a 200 pt tall image give 0.2.
                     var percentage = ((boxPosition.position.Height) / imageHeight);
@@ -541,8 +541,8 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                                     if (bc2dXS)
                                     {
-                                        BarcodePDF417 pdf417 = new BarcodePDF417();
-                                        pdf417.Options = BarcodePDF417.PDF417_FORCE_BINARY;
+                                        BarcodePdf417 pdf417 = new BarcodePdf417();
+                                        pdf417.Options = BarcodePdf417.PDF417_FORCE_BINARY;
                                         if (fld.FieldCode == "LABarCodeVB")
                                         {
                                             pdf417.ErrorLevel = 4;
@@ -631,7 +631,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                 const int rotate270Degree = 270; // 180 + 90
 
                 // Now set the rotate in the page dictonary in the PdfReader instance
-                PdfNumber rotate = pageDict.GetAsNumber(PdfName.ROTATE);
+                PdfNumber rotate = pageDict.GetAsNumber(PdfName.Rotate);
                 int rotation = rotate270Degree;
                 if (rotate != null)
                 {
@@ -639,7 +639,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                     rotation %= 360; //If its over 360 put it back to 0.
                 }
 
-                pageDict.Put(PdfName.ROTATE, new PdfNumber(rotation));  //replace it with the new rotation
+                pageDict.Put(PdfName.Rotate, new PdfNumber(rotation));  //replace it with the new rotation
             }
             stamper.RotateContents = true;
             return true;
@@ -650,7 +650,7 @@ namespace SelleNex.JobProcessors.JobHelpers
         /// </summary>
         public virtual bool GenerateDebugFile(string fileName)
         {
-            Document document = new Document(PageSize.LETTER);
+            Document document = new Document(PageSize.Letter);
             FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None);
             PdfWriter writer = PdfWriter.GetInstance(document, fs);
 
@@ -758,7 +758,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                             writer.AddPage(page);
                         }
                     }
-                    PRAcroForm form = reader.AcroForm;
+                    PrAcroForm form = reader.AcroForm;
                     if (form != null && writer != null)
                     {
                         msg = "Document has a form. Copying.";

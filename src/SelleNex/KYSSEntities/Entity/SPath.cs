@@ -12,5 +12,10 @@ namespace SelleNex.KYSSEntities.Entity
         {
             return GetByColumn<SPath>(nameof(PathName), pathName);
         }
+
+        public static SPath GetPath(string pathName)
+        {
+            return GetByPrimaryKey(pathName);
+        }
     }
 }

@@ -10,5 +10,10 @@ namespace SelleNex.KYSSEntities.Entity
         public string PhysicalPrinter { get; set; }
         public string Port { get; set; }
         public string DeviceDriver { get; set; }
+
+        public static SPrinters GetByPrimaryKey(string printerCode)
+        {
+            return GetByColumn<SPrinters>(nameof(PrinterCode), printerCode);
+        }
     }
 }
