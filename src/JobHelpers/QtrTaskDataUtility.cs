@@ -45,6 +45,13 @@ namespace SelleNex.JobProcessors.JobHelpers
         private TaxFormWageList WageList { get; set; }
         private List<CompanyTaxFormData> EmployeeData { get; set; }
 
+        /// <summary>
+        /// How many lines the first page and each later one hold, fixed before the pages switch
+        /// FormDefinition to the continuation sheet.
+        /// </summary>
+        private int FirstPageLines { get; set; }
+        private int LaterPageLines { get; set; }
+
         #endregion Properties
 
         #region Methods
@@ -65,6 +72,8 @@ namespace SelleNex.JobProcessors.JobHelpers
             IsMultiPage = FormDefinition.MultiPage.ToBool();
             IsWageListing = FormDefinition.MaxEmps.ToInt() > 0 && WageList.WageListData.Count > 0;
             ForceSinglePage = FormDefinition.MaxEmps.ToInt() == 0 && !IsMultiPage;
+            FirstPageLines = IsWageListing ? FormDefinition.MaxEmps.ToInt() : 0;
+            LaterPageLines = (IsWageListing && NextFormDefinition != null ? NextFormDefinition : FormDefinition).MaxEmps.ToInt();
             TotalPages = 1;
             while (IsWageListing && LinesBefore(TotalPages + 1) < WageList.WageListData.Count)
             {
@@ -120,9 +129,7 @@ namespace SelleNex.JobProcessors.JobHelpers
         /// </summary>
         private int LinesBefore(int page)
         {
-            var first = IsWageListing ? FormDefinition.MaxEmps.ToInt() : 0;
-            var later = (IsWageListing && NextFormDefinition != null ? NextFormDefinition : FormDefinition).MaxEmps.ToInt();
-            return page <= 1 ? 0 : first + (page - 2) * later;
+            return page <= 1 ? 0 : FirstPageLines + (page - 2) * LaterPageLines;
         }
 
         private static List<T> Lines<T>(IEnumerable<CompanyTaxFormData> rows) where T : TaxFormWageListData, new()
