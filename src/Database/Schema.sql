@@ -211,7 +211,8 @@ CREATE TABLE STaxCodes (
     TaxType TEXT,
     DepositWith TEXT,
     EeTax TEXT,
-    Priority TEXT
+    Priority TEXT,
+    RelatedTcode TEXT
 );
 
 CREATE TABLE STaxTable (
@@ -414,6 +415,7 @@ CREATE TABLE CAccr (
     LastChange TEXT,
     LastChangeUser TEXT,
     Type TEXT,
+    Frequency TEXT,
     PRIMARY KEY (Co, Bcode)
 );
 
@@ -431,7 +433,25 @@ CREATE TABLE EAccr (
     AvailableHours REAL,
     AvailableDollars REAL,
     ProbationHours REAL,
-    ProbationDollars REAL
+    ProbationDollars REAL,
+    AllowNegativeOverride TEXT,
+    Amount TEXT,
+    CarryOverMaximum TEXT,
+    Hours TEXT,
+    LastAccrueDate TEXT,
+    LastClearDate TEXT,
+    LengthOfService TEXT,
+    MaxNegativeAllowedOverride TEXT,
+    Maximum TEXT,
+    OverrideAmount TEXT,
+    OverrideHours TEXT,
+    OverrideRate TEXT,
+    Rate TEXT,
+    TotalDollars TEXT,
+    TotalHours TEXT,
+    UseDollars TEXT,
+    UsedDollars TEXT,
+    UsedHours TEXT
 );
 
 CREATE TABLE EAccrPrecalc (
@@ -445,7 +465,25 @@ CREATE TABLE EAccrPrecalc (
     AvailableHours REAL,
     AvailableDollars REAL,
     ProbationHours REAL,
-    ProbationDollars REAL
+    ProbationDollars REAL,
+    AllowNegativeOverride TEXT,
+    Amount TEXT,
+    CarryOverMaximum TEXT,
+    Hours TEXT,
+    LastAccrueDate TEXT,
+    LastClearDate TEXT,
+    LengthOfService TEXT,
+    MaxNegativeAllowedOverride TEXT,
+    Maximum TEXT,
+    OverrideAmount TEXT,
+    OverrideHours TEXT,
+    OverrideRate TEXT,
+    Rate TEXT,
+    TotalDollars TEXT,
+    TotalHours TEXT,
+    UseDollars TEXT,
+    UsedDollars TEXT,
+    UsedHours TEXT
 );
 
 CREATE TABLE EAccrBankBalance (
@@ -629,7 +667,8 @@ CREATE TABLE CAgency (
     LastChange TEXT,
     LastChangeUser TEXT,
     Agency TEXT,
-    State TEXT
+    State TEXT,
+    Id TEXT COLLATE NOCASE
 );
 
 CREATE TABLE CAutoPost (
@@ -679,7 +718,8 @@ CREATE TABLE CCalcCodes (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    CalcCode TEXT
+    CalcCode TEXT,
+    Code TEXT COLLATE NOCASE
 );
 
 CREATE TABLE CCalendarSchedule (
@@ -752,7 +792,9 @@ CREATE TABLE CDed (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    DedCode TEXT
+    DedCode TEXT,
+    Dcode TEXT COLLATE NOCASE,
+    DedType TEXT
 );
 
 CREATE TABLE CDept1 (
@@ -761,7 +803,9 @@ CREATE TABLE CDept1 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept1 TEXT,
-    Description TEXT
+    Description TEXT,
+    Cc1 TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CDept2 (
@@ -770,7 +814,9 @@ CREATE TABLE CDept2 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept2 TEXT,
-    Description TEXT
+    Description TEXT,
+    Cc2 TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CDept3 (
@@ -779,7 +825,9 @@ CREATE TABLE CDept3 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept3 TEXT,
-    Description TEXT
+    Description TEXT,
+    Cc3 TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CDept4 (
@@ -788,7 +836,9 @@ CREATE TABLE CDept4 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept4 TEXT,
-    Description TEXT
+    Description TEXT,
+    Cc4 TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CDept5 (
@@ -797,7 +847,9 @@ CREATE TABLE CDept5 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept5 TEXT,
-    Description TEXT
+    Description TEXT,
+    Cc5 TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CEEOClass (
@@ -837,7 +889,8 @@ CREATE TABLE CEmpType (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    EmployeeType TEXT
+    EmployeeType TEXT,
+    EmpType TEXT
 );
 
 CREATE TABLE CEthnicity (
@@ -878,7 +931,8 @@ CREATE TABLE CFreq (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    FreqCode TEXT
+    FreqCode TEXT,
+    Frequency TEXT
 );
 
 CREATE TABLE CGLAccounts (
@@ -910,7 +964,11 @@ CREATE TABLE CInsPlan (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    CompanyCoveragePeriodMonthDay TEXT
+    CompanyCoveragePeriodMonthDay TEXT,
+    Icode TEXT COLLATE NOCASE,
+    StartDate TEXT,
+    EndDate TEXT,
+    Allow125 TEXT
 );
 
 CREATE TABLE CInsPlanRate (
@@ -1000,7 +1058,8 @@ CREATE TABLE CPosition (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Position TEXT
+    Position TEXT,
+    PositionCode TEXT COLLATE NOCASE
 );
 
 CREATE TABLE CRaiseReasons (
@@ -1156,7 +1215,8 @@ CREATE TABLE CWCCodes (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    WCCode TEXT
+    WCCode TEXT,
+    Wcc TEXT
 );
 
 CREATE TABLE CWCRates (
@@ -1204,7 +1264,19 @@ CREATE TABLE EDed (
     DedCode TEXT,
     Amount NUMERIC,
     StartDate TEXT,
-    EndDate TEXT
+    EndDate TEXT,
+    Dcode TEXT COLLATE NOCASE,
+    AnnualMaximum TEXT,
+    Arrear TEXT,
+    CalcCode TEXT COLLATE NOCASE,
+    Goal TEXT,
+    LastDate TEXT,
+    Maximum TEXT,
+    Minimum TEXT,
+    MiscInfo TEXT,
+    PaidTowardsGoal TEXT,
+    Rate TEXT,
+    Units TEXT
 );
 
 CREATE TABLE EDep (
@@ -1214,7 +1286,30 @@ CREATE TABLE EDep (
     LastChangeUser TEXT,
     BankName TEXT,
     EmployeeGuid TEXT,
-    Id TEXT
+    Id TEXT,
+    DependentID TEXT COLLATE NOCASE,
+    einsID TEXT COLLATE NOCASE,
+    Address1 TEXT,
+    Address2 TEXT,
+    Beneficiary TEXT,
+    BirthDate TEXT,
+    City TEXT,
+    Country TEXT,
+    Dependent TEXT,
+    EndDate TEXT,
+    FirstName TEXT,
+    Handicapped TEXT,
+    LastName TEXT,
+    MiddleName TEXT,
+    Relationship TEXT,
+    Sex TEXT,
+    Smoker TEXT,
+    Ssn TEXT,
+    StartDate TEXT,
+    State TEXT,
+    StudentStatus TEXT,
+    Telephone TEXT,
+    Zip TEXT
 );
 
 CREATE TABLE EDept (
@@ -1233,7 +1328,18 @@ CREATE TABLE EDirDep (
     LastChange TEXT,
     LastChangeUser TEXT,
     Id TEXT,
-    Priority TEXT
+    Priority TEXT,
+    Account TEXT,
+    Transit TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    Amount TEXT,
+    AmountCode TEXT COLLATE NOCASE,
+    Checking TEXT,
+    ExcludeSpecial TEXT,
+    NameOnAccount TEXT,
+    PrenoteDate TEXT,
+    Sequence TEXT
 );
 
 CREATE TABLE EEdu (
@@ -1252,7 +1358,21 @@ CREATE TABLE EEmerg (
     LastChangeUser TEXT,
     EmpContact TEXT,
     Priority TEXT,
-    Id TEXT
+    Id TEXT,
+    IsPrimaryContact TEXT,
+    Name TEXT,
+    Relationship TEXT,
+    Address1 TEXT,
+    Address2 TEXT,
+    City TEXT,
+    County TEXT,
+    State TEXT,
+    Zip TEXT,
+    Country TEXT,
+    HomePhone TEXT,
+    WorkPhone TEXT,
+    CellPhone TEXT,
+    EmailAddress TEXT
 );
 
 CREATE TABLE EEvent (
@@ -1282,7 +1402,34 @@ CREATE TABLE EIns (
     LastChangeUser TEXT,
     CoveragePeriodStartDateTime TEXT,
     EmployeeOtherInsuranceGuid TEXT,
-    Id TEXT
+    Id TEXT,
+    Icode TEXT COLLATE NOCASE,
+    StartDate TEXT,
+    EndDate TEXT,
+    EinsID TEXT COLLATE NOCASE,
+    Arrear TEXT,
+    BankAccount3rdParty TEXT,
+    BankAccount3rdPartyER TEXT,
+    BankTransit3rdParty TEXT,
+    BankTransit3rdPartyER TEXT,
+    CalculatedAnnualPremium TEXT,
+    CalculatedContribution TEXT,
+    CalculatedCoverage TEXT,
+    CalculatedDeduction TEXT,
+    CalculatedDeductionDate TEXT,
+    CobraAdminFee TEXT,
+    LastDate TEXT,
+    LastPlanType TEXT,
+    OvCoverageAmount TEXT,
+    OvDedFreqCalc TEXT,
+    OvDepPlan TEXT,
+    OvERContribution TEXT,
+    OvERContributionMax TEXT,
+    OvPremiumAmount TEXT,
+    Physician TEXT,
+    PrenoteDate TEXT,
+    Priority TEXT,
+    S125 TEXT
 );
 
 CREATE TABLE EInsCoveredDep (
@@ -1290,7 +1437,11 @@ CREATE TABLE EInsCoveredDep (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Id TEXT
+    Id TEXT,
+    EinsID TEXT COLLATE NOCASE,
+    DependentID TEXT COLLATE NOCASE,
+    StartDate TEXT,
+    EndDate TEXT
 );
 
 CREATE TABLE ELaborDist (
@@ -1406,7 +1557,10 @@ CREATE TABLE ERate (
     RateCode TEXT,
     Rate NUMERIC,
     StartDate TEXT,
-    EndDate TEXT
+    EndDate TEXT,
+    Salary TEXT,
+    RatePer TEXT,
+    "Union" TEXT
 );
 
 CREATE TABLE EReview (
@@ -1436,7 +1590,19 @@ CREATE TABLE ETax (
     Filing TEXT,
     FilingStatus TEXT,
     StartDate TEXT,
-    EndDate TEXT
+    EndDate TEXT,
+    Tcode TEXT COLLATE NOCASE,
+    AdditionalAmount TEXT,
+    AdditionalPercentage TEXT,
+    AddlDeductions TEXT,
+    AddlIncome TEXT,
+    Exemptions TEXT,
+    Exemptions2 TEXT,
+    Exemptions3 TEXT,
+    OverrideTaxCalc TEXT,
+    RelatedEETax TEXT,
+    RelatedERTax TEXT,
+    TaxCredits TEXT
 );
 
 CREATE TABLE EWorkComp (
@@ -1663,4 +1829,154 @@ CREATE TABLE CompanyTaxFormData (
     FieldCode TEXT NOT NULL,
     FieldValue TEXT,
     SpecialWage TEXT
+);
+
+-- File imports (FileImport.Net, DataImport.Net): the import types and schedules with their column
+-- configurations, the file logs, and the employee and company records that the imports read and write.
+
+CREATE TABLE SFileImportType (
+    SFileImportTypeID TEXT COLLATE NOCASE,
+    Code TEXT COLLATE NOCASE,
+    Description TEXT,
+    SFileImportEntityTypeID TEXT COLLATE NOCASE
+);
+
+CREATE TABLE SFileImportEntityType (
+    SFileImportEntityTypeID TEXT COLLATE NOCASE,
+    EntityName TEXT
+);
+
+CREATE TABLE SFileImportColumnMapping (
+    SFileImportColumnMappingID TEXT COLLATE NOCASE,
+    Code TEXT COLLATE NOCASE,
+    Description TEXT,
+    SFileImportTypeID TEXT COLLATE NOCASE,
+    FileFormat TEXT,
+    Delimiter TEXT,
+    HasFieldsEnclosedInQuotes TEXT,
+    GetColumnNamesFromHeader TEXT,
+    SkipNumberOfLines TEXT,
+    RequiredColumns TEXT
+);
+
+CREATE TABLE SFileImportColumnMappingDetail (
+    SFileImportColumnMappingID TEXT COLLATE NOCASE,
+    ColumnName TEXT,
+    ColumnSequence TEXT,
+    EntityField TEXT,
+    EntityCode TEXT COLLATE NOCASE,
+    SFileImportColumnTypeID TEXT COLLATE NOCASE,
+    SFileImportTransformTypeID TEXT COLLATE NOCASE
+);
+
+CREATE TABLE SFileImportColumnType (
+    SFileImportColumnTypeID TEXT COLLATE NOCASE,
+    Code TEXT COLLATE NOCASE,
+    IsCoLookup TEXT,
+    IsEeLookup TEXT,
+    IsItemLookup TEXT,
+    IsPivot TEXT,
+    IsData TEXT,
+    DoNotImport TEXT
+);
+
+CREATE TABLE SFileImportCodeMapping (
+    SFileImportColumnMappingID TEXT COLLATE NOCASE,
+    EntityField TEXT,
+    FileCode TEXT COLLATE NOCASE,
+    MappedValue TEXT
+);
+
+CREATE TABLE SFileImportTransformType (
+    SFileImportTransformTypeID TEXT COLLATE NOCASE,
+    Code TEXT COLLATE NOCASE,
+    Pattern TEXT,
+    Replacement TEXT
+);
+
+CREATE TABLE SFileImportSchedule (
+    SFileImportScheduleID TEXT COLLATE NOCASE,
+    SFileImportTypeID TEXT COLLATE NOCASE,
+    SFileImportColumnMappingID TEXT COLLATE NOCASE,
+    Co TEXT COLLATE NOCASE,
+    Description TEXT,
+    Active TEXT,
+    NextImportDate TEXT,
+    ImportPath TEXT,
+    FileNamePattern TEXT,
+    ArchivePath TEXT,
+    EndDateMethod TEXT,
+    EndDateValue TEXT,
+    IsReplacementFile TEXT,
+    SendEmailSummaryTo TEXT,
+    LastFile TEXT,
+    LastDate TEXT,
+    LastStatus TEXT,
+    Guidfield TEXT
+);
+
+CREATE TABLE CFileImportLog (
+    Co TEXT COLLATE NOCASE,
+    Code TEXT COLLATE NOCASE,
+    Description TEXT,
+    FileName TEXT,
+    ImportDate TEXT,
+    JobId TEXT,
+    ErrorLog TEXT,
+    Summary TEXT,
+    Guidfield TEXT
+);
+
+CREATE TABLE CNewHireWizardPref (
+    Co TEXT COLLATE NOCASE
+);
+
+CREATE TABLE CNewHireWizardPrefField (
+    Co TEXT COLLATE NOCASE,
+    Section TEXT,
+    FieldName TEXT,
+    Required TEXT,
+    DefaultValue TEXT
+);
+
+CREATE TABLE EDisability (
+    Co TEXT COLLATE NOCASE,
+    ID TEXT COLLATE NOCASE,
+    DisabilityCode TEXT COLLATE NOCASE,
+    DisclosureDate TEXT,
+    Notes TEXT,
+    Guidfield TEXT
+);
+
+CREATE TABLE EVeteranStatus (
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    VeteranCode TEXT COLLATE NOCASE,
+    ServiceBranch TEXT,
+    ServiceCategory TEXT,
+    ActiveDuty TEXT,
+    DischargeDate TEXT,
+    ServiceRelatedDisability TEXT,
+    Guidfield TEXT
+);
+
+CREATE TABLE SGenders (
+    Gender TEXT
+);
+
+CREATE TABLE STaxCodeDetails (
+    Tcode TEXT COLLATE NOCASE,
+    StartDate TEXT,
+    EndDate TEXT,
+    FilingStatuses TEXT,
+    UseExemptions1 TEXT,
+    UseExemptions2 TEXT
+);
+
+CREATE TABLE SVeteranCodes (
+    VeteranCode TEXT COLLATE NOCASE
+);
+
+CREATE TABLE SVeteranServiceCategory (
+    ServiceCategoryCode TEXT COLLATE NOCASE
 );

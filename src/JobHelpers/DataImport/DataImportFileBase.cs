@@ -1,10 +1,5 @@
 using SelleNex.KYSSEntities.Entity;
-using SelleNex.KYSSEntities.Utility.ExceptionExtensions;
-using SelleNex.KYSSEntities.Utility.FectoryExtensions;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
-using SelleNex.KYSSEntities.Utility.StructListEnumsExtensions;
-using SelleNex.KYSSEntities.Utility.SwitchTypeExtensions;
-using SelleNex.KYSSEntities.Utility.TimeExtensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -13,27 +13,8 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
     ///     there's already a lot of data coming in and modifying imports opens the case that Client's data could be
     ///     overriden via a bug within the code, requiring attempted recovery via SQL backup.
     /// </summary>
-    public class GenericImport : DataImportFileBase
+    public partial class GenericImport : DataImportFileBase
     {
-        #region Properties
-
-        /// <summary>
-        /// The cut-off date written as the end date on coverages that are ended; it is compared
-        /// after ToDate conversion.
-        /// </summary>
-        private string m_PreprocessEndDate;
-        /// <summary>
-        /// Distinct item codes found in the insurance plans to import, filled by EInsPreprocess.
-        /// </summary>
-        private List<string> m_ItemCodesForImport;
-        /// <summary>
-        /// Distinct employee IDs found in the insurance plans to import. Employees absent from this
-        /// list have their matching coverages ended.
-        /// </summary>
-        private List<string> m_IDsForImport;
-
-        #endregion Properties
-
         /// <summary>
         /// Upserts one pending disability status keyed on Co and ID. An existing record only has
         /// its code, disclosure date and notes overwritten, and its other fields keep their stored

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using SelleNex.KYSSEntities.Utility.System.Data;
 using System.Transactions;
 using System.Web;
 
@@ -16,8 +15,19 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
     {
         public GenericImport() { }
 
+        /// <summary>
+        /// The cut-off date written as the end date on coverages that are ended; it is compared
+        /// after ToDate conversion.
+        /// </summary>
         private string m_PreprocessEndDate = string.Empty;
+        /// <summary>
+        /// Distinct item codes found in the insurance plans to import, filled by EInsPreprocess.
+        /// </summary>
         private List<string> m_ItemCodesForImport = new List<string>();
+        /// <summary>
+        /// Distinct employee IDs found in the insurance plans to import. Employees absent from this
+        /// list have their matching coverages ended.
+        /// </summary>
         private List<string> m_IDsForImport = new List<string>();
 
         /// <summary>

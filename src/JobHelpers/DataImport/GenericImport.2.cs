@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Transactions;
 using SelleNex.KYSSEntities.Entity;
-using SelleNex.KYSSEntities.DataObject;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
-using SelleNex.JobProcessors.JobControl;
 using Microsoft.VisualBasic.FileIO;
 
 namespace SelleNex.JobProcessors.JobHelpers.DataImport

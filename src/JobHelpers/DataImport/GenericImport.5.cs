@@ -1,9 +1,4 @@
-using Ionic.Zlib;
-using Microsoft.EntityFrameworkCore.Query;
-using SelleNex.KYSSEntities.Database;
 using SelleNex.KYSSEntities.Entity;
-using SelleNex.KYSSEntities.Entity.DataTables;
-using SelleNex.KYSSEntities.Utility.MiscClasses;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 using System;
 using System.Collections.Generic;

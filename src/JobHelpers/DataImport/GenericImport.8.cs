@@ -1,12 +1,8 @@
 using System;
 using System.Data;
 using System.Linq;
-using SelleNex.KYSSEntities.Data.Import;
-using SelleNex.KYSSEntities.Data.Import.EPIC;
 using SelleNex.KYSSEntities.Entity;
-using SelleNex.KYSSEntities.Shared;
 using SelleNex.KYSSEntities.Utility;
-using SelleNex.KYSSEntities.Utility.SettingsRetrieval;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 
 namespace SelleNex.JobProcessors.JobHelpers.DataImport

@@ -5,14 +5,12 @@ using System.Data;
 
 using Microsoft.VisualBasic;
 
-using Twilio;
 
 
 using SelleNex.KYSSSQL;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSEntities.Utility;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
-using Ionic.Zip;
 using Microsoft.Extensions.Logging;
 using ExcelDataReader;
 

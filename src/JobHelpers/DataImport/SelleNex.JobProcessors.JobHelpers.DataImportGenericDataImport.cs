@@ -1,7 +1,5 @@
-using SelleNex.DataFramework.Entity;
 using SelleNex.KYSSEntities;
 using SelleNex.KYSSEntities.Entity;
-using SelleNex.KYSSEntities.Handler;
 using SelleNex.KYSSEntities.Utility;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 using System;

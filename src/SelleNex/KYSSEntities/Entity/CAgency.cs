@@ -1,7 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's agency.
+    /// An agency that a company pays on its employees' behalf.
     /// </summary>
     public class CAgency : RPEntityBase
     {
@@ -11,9 +14,25 @@ namespace SelleNex.KYSSEntities.Entity
             State
         }
 
+        #region Properties
+
+        public string Co { get; set; }
+        public string Id { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        public static List<CAgency> GetList(string co)
+        {
+            return GetList<CAgency>("Co = @co", new Hashtable { { "co", co } });
+        }
+
         public static string GetEntityName()
         {
             return nameof(CAgency);
         }
+
+        #endregion Methods
     }
 }

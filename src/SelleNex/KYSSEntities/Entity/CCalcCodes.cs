@@ -1,7 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's calc code.
+    /// A calculation code of a company.
     /// </summary>
     public class CCalcCodes : RPEntityBase
     {
@@ -10,9 +13,25 @@ namespace SelleNex.KYSSEntities.Entity
             CalcCode
         }
 
+        #region Properties
+
+        public string Co { get; set; }
+        public string Code { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        public static List<CCalcCodes> GetList(string co)
+        {
+            return GetList<CCalcCodes>("Co = @co", new Hashtable { { "co", co } });
+        }
+
         public static string GetEntityName()
         {
             return nameof(CCalcCodes);
         }
+
+        #endregion Methods
     }
 }

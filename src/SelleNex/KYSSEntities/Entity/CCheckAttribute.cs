@@ -1,7 +1,8 @@
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's check attribute.
+    /// A check attribute (pay type) of a company.
     /// </summary>
     public class CCheckAttribute : RPEntityBase
     {
@@ -9,6 +10,12 @@ namespace SelleNex.KYSSEntities.Entity
         {
             CompanyLevel
         }
+
+        #region Properties
+
+        public string PayType { get; set; }
+
+        #endregion Properties
 
         public static string GetEntityName()
         {

@@ -1,7 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's level 3 cost center.
+    /// A cost center of level 3 of a company.
     /// </summary>
     public class CDept3 : RPEntityBase
     {
@@ -10,9 +13,29 @@ namespace SelleNex.KYSSEntities.Entity
             Dept3
         }
 
+        #region Properties
+
+        public string Co { get; set; }
+        public string Cc3 { get; set; }
+        public string Active { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        /// <summary>
+        /// The company's codes; with activeOnly, those not marked inactive (Active "0").
+        /// </summary>
+        public static List<CDept3> GetList(string co, bool activeOnly)
+        {
+            return GetList<CDept3>("Co = @co" + (activeOnly ? " AND IFNULL(Active, '1') <> '0'" : ""), new Hashtable { { "co", co } });
+        }
+
         public static string GetEntityName()
         {
             return nameof(CDept3);
         }
+
+        #endregion Methods
     }
 }

@@ -1,7 +1,8 @@
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's earning.
+    /// An earning code of a company.
     /// </summary>
     public class CEarn : RPEntityBase
     {
@@ -9,6 +10,13 @@ namespace SelleNex.KYSSEntities.Entity
         {
             EarnCode
         }
+
+        #region Properties
+
+        public string Co { get; set; }
+        public string Ecode { get; set; }
+
+        #endregion Properties
 
         public static string GetEntityName()
         {

@@ -1,7 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's employee type.
+    /// An employee type of a company.
     /// </summary>
     public class CEmpType : RPEntityBase
     {
@@ -10,9 +13,25 @@ namespace SelleNex.KYSSEntities.Entity
             EmployeeType
         }
 
+        #region Properties
+
+        public string Co { get; set; }
+        public string EmpType { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        public static List<CEmpType> GetList(string co)
+        {
+            return GetList<CEmpType>("Co = @co", new Hashtable { { "co", co } });
+        }
+
         public static string GetEntityName()
         {
             return nameof(CEmpType);
         }
+
+        #endregion Methods
     }
 }

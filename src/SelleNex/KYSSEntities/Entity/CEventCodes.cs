@@ -1,7 +1,8 @@
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's event code.
+    /// An event code of a company.
     /// </summary>
     public class CEventCodes : RPEntityBase
     {
@@ -9,6 +10,13 @@ namespace SelleNex.KYSSEntities.Entity
         {
             Eventcode
         }
+
+        #region Properties
+
+        public string Co { get; set; }
+        public string EventCode { get; set; }
+
+        #endregion Properties
 
         public static string GetEntityName()
         {

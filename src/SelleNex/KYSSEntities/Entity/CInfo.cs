@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -44,9 +45,12 @@ namespace SelleNex.KYSSEntities.Entity
         /// </summary>
         public string ParentCompany { get; set; }
 
+        /// <summary>
+        /// The check date of the calendar entry that the company is processing.
+        /// </summary>
+        public DateTime CurrentCheckDate => CCalendar.GetByIdentityField(CalendarId).CheckDate.ToDate();
         public string StartDate { get; set; }
         public string EndDate { get; set; }
-
         /// <summary>
         /// Where and when the payroll is delivered.
         /// </summary>
@@ -63,15 +67,11 @@ namespace SelleNex.KYSSEntities.Entity
 
         public enum DBFieldName
         {
+            Co,
             Ein
         }
 
         #region Methods
-
-        public static string GetEntityName()
-        {
-            return nameof(CInfo);
-        }
 
         public static CInfo GetByPrimaryKey(string co)
         {
@@ -112,6 +112,11 @@ namespace SelleNex.KYSSEntities.Entity
                 where.Add($"\"{item.Key}\" {(exactMatch ? "=" : "LIKE")} @p{where.Count} COLLATE NOCASE");
             }
             return GetList<CInfo>(string.Join(" AND ", where), parameters, nameof(Co));
+        }
+
+        public static string GetEntityName()
+        {
+            return nameof(CInfo);
         }
 
         #endregion Methods

@@ -1,7 +1,8 @@
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's job code.
+    /// A job code of a company.
     /// </summary>
     public class CJob : RPEntityBase
     {
@@ -9,6 +10,13 @@ namespace SelleNex.KYSSEntities.Entity
         {
             JobCode
         }
+
+        #region Properties
+
+        public string Co { get; set; }
+        public string JobCode { get; set; }
+
+        #endregion Properties
 
         public static string GetEntityName()
         {

@@ -1,7 +1,8 @@
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's pay grade.
+    /// A pay grade of a company.
     /// </summary>
     public class CPayGrades : RPEntityBase
     {
@@ -9,6 +10,13 @@ namespace SelleNex.KYSSEntities.Entity
         {
             PayLevel
         }
+
+        #region Properties
+
+        public string Co { get; set; }
+        public string PayGrade { get; set; }
+
+        #endregion Properties
 
         public static string GetEntityName()
         {

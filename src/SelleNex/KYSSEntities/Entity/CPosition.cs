@@ -1,7 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's position.
+    /// A position code of a company.
     /// </summary>
     public class CPosition : RPEntityBase
     {
@@ -10,9 +13,25 @@ namespace SelleNex.KYSSEntities.Entity
             Position
         }
 
+        #region Properties
+
+        public string Co { get; set; }
+        public string PositionCode { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        public static List<CPosition> GetList(string co)
+        {
+            return GetList<CPosition>("Co = @co", new Hashtable { { "co", co } });
+        }
+
         public static string GetEntityName()
         {
             return nameof(CPosition);
         }
+
+        #endregion Methods
     }
 }

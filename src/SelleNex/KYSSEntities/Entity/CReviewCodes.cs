@@ -1,7 +1,8 @@
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's review code.
+    /// A review code of a company.
     /// </summary>
     public class CReviewCodes : RPEntityBase
     {
@@ -9,6 +10,13 @@ namespace SelleNex.KYSSEntities.Entity
         {
             Code
         }
+
+        #region Properties
+
+        public string Co { get; set; }
+        public string ReviewCode { get; set; }
+
+        #endregion Properties
 
         public static string GetEntityName()
         {

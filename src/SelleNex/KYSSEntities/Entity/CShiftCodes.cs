@@ -1,7 +1,8 @@
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's shift code.
+    /// A shift code of a company.
     /// </summary>
     public class CShiftCodes : RPEntityBase
     {
@@ -9,6 +10,13 @@ namespace SelleNex.KYSSEntities.Entity
         {
             ShiftCode
         }
+
+        #region Properties
+
+        public string Co { get; set; }
+        public string ShiftCode { get; set; }
+
+        #endregion Properties
 
         public static string GetEntityName()
         {

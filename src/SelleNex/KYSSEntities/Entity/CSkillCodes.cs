@@ -1,7 +1,8 @@
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's skill code.
+    /// A skill code of a company.
     /// </summary>
     public class CSkillCodes : RPEntityBase
     {
@@ -9,6 +10,13 @@ namespace SelleNex.KYSSEntities.Entity
         {
             Skillcode
         }
+
+        #region Properties
+
+        public string Co { get; set; }
+        public string SkillCode { get; set; }
+
+        #endregion Properties
 
         public static string GetEntityName()
         {

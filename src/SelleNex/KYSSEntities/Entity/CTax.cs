@@ -101,6 +101,31 @@ namespace SelleNex.KYSSEntities.Entity
                 .FirstOrDefault(t => t.StartDate.ToDate() <= effectiveDate && t.EndDate.ToDate() >= effectiveDate) ?? new STaxTable();
         }
 
+        /// <summary>
+        /// The company's taxes in effect on the date (a blank EndDate is open).
+        /// </summary>
+        public static List<CTax> GetCompanyTaxCodes(string co, string date)
+        {
+            return GetList<CTax>("Co = @co", new Hashtable { { "co", co } })
+                .Where(t => t.StartDate.ToDate() <= date.ToDate() && (string.IsNullOrEmpty(t.EndDate) || t.EndDate.ToDate() >= date.ToDate())).ToList();
+        }
+
+        /// <summary>
+        /// The company's tax of the code in effect on the date; a new entity when none is.
+        /// </summary>
+        public static CTax GetByTCode(string co, string tcode, DateTime date)
+        {
+            return GetCompanyTaxCodes(co, date.ToShortDateString()).FirstOrDefault(t => t.Tcode.EqualsIgnoreCase(tcode)) ?? new CTax();
+        }
+
+        /// <summary>
+        /// The filing statuses that the tax code takes today.
+        /// </summary>
+        public List<string> ValidFilingStatuses()
+        {
+            return STaxCodeDetails.GetByTCode(Tcode, DateTime.Today.ToShortDateString()).ValidFilingStatuses();
+        }
+
         private bool IsInEffect(DateTime date)
         {
             return StartDate.ToDate() <= date && EndDate.ToDate() >= date;

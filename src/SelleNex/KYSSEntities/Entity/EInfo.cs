@@ -1,29 +1,92 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
+using SelleNex.KYSSSQL;
 
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// An employee of a company, by company code and employee id.
+    /// An employee of a company, by company code and employee id. The NotMapped members carry a
+    /// new hire's or a change's taxes, direct deposits, emergency contacts, disability and
+    /// veteran status while a file is imported.
     /// </summary>
     public class EInfo : RPEntityBase
     {
-        #region Properties
-
         public enum DBFieldName
         {
+            Co,
+            EmpNo,
+            SocSecNo,
             GUID,
             Photo,
             Suffix
         }
 
+        #region Properties
+
         public string Co { get; set; }
         public string Id { get; set; }
-        public string Guidfield { get; set; }
         public string FirstName { get; set; }
         public string LastName { get; set; }
+        public string Ssn { get; set; }
         public string HireDate { get; set; }
+        public string Guidfield { get; set; }
+        [NotMapped]
+        public string EmployeePSDCode { get; set; }
+        [NotMapped]
+        public string EmployerPSDCode { get; set; }
+        [NotMapped]
+        public string FederalFilingStatus { get; set; }
+        [NotMapped]
+        public string FederalTaxCode { get; set; }
+        [NotMapped]
+        public string SITWFilingStatus { get; set; }
+        [NotMapped]
+        public string SITWTaxCode { get; set; }
+        [NotMapped]
+        public string UnemploymentState { get; set; }
+        [NotMapped]
+        public decimal FederalAdditionalAmount { get; set; }
+        [NotMapped]
+        public decimal FederalAdditionalPercentage { get; set; }
+        [NotMapped]
+        public decimal FederalExemptions { get; set; }
+        [NotMapped]
+        public decimal FederalExemptions2 { get; set; }
+        [NotMapped]
+        public decimal FederalOtherDeductionsAmount { get; set; }
+        [NotMapped]
+        public decimal FederalOtherIncomeAmount { get; set; }
+        [NotMapped]
+        public decimal SITWAdditionalAmount { get; set; }
+        [NotMapped]
+        public decimal SITWAdditionalPercentage { get; set; }
+        [NotMapped]
+        public decimal SITWExemptions { get; set; }
+        [NotMapped]
+        public decimal SITWExemptions2 { get; set; }
+        [NotMapped]
+        public decimal SITWExemptions3 { get; set; }
+        [NotMapped]
+        public decimal SITWOtherDeductionsAmount { get; set; }
+        [NotMapped]
+        public decimal SITWOtherIncomeAmount { get; set; }
+        [NotMapped]
+        public decimal SITWTaxCredits { get; set; }
+        [NotMapped]
+        public bool FederalOverrideTaxCalc { get; set; }
+        [NotMapped]
+        public bool SITWOverrideTaxCalc { get; set; }
+        public EDisability DisabilityStatus { get; set; }
+        public EDirDep PrimaryDirectDeposit { get; set; }
+        public EDirDep SecondaryDirectDeposit { get; set; }
+        public EEmerg PrimaryEmergencyContact { get; set; }
+        public EEmerg SecondaryEmergencyContact { get; set; }
+        public EVeteranStatus VeteranStatus { get; set; }
+        public ETax LocalTax1 { get; set; }
+        public ETax LocalTax2 { get; set; }
         public string EmpStatus { get; set; }
         public string Seasonal { get; set; }
         public string Rate { get; set; }
@@ -34,9 +97,9 @@ namespace SelleNex.KYSSEntities.Entity
 
         #region Methods
 
-        public static string GetEntityName()
+        public static EInfo CreateEntity(bool isNew = true)
         {
-            return nameof(EInfo);
+            return new EInfo();
         }
 
         public static EInfo GetByPrimaryKey(string co, string id)
@@ -44,14 +107,46 @@ namespace SelleNex.KYSSEntities.Entity
             return GetList<EInfo>("Co = @co COLLATE NOCASE AND Id = @id", new Hashtable { { "co", co }, { "id", id } }).FirstOrDefault() ?? new EInfo();
         }
 
+        public static EInfo GetEmployee(string co, string id)
+        {
+            return GetByPrimaryKey(co, id);
+        }
+
         public static List<EInfo> GetEmployees(string co)
         {
             return GetList<EInfo>("Co = @co COLLATE NOCASE", new Hashtable { { "co", co } }, "Id");
         }
 
-        public static EInfo GetEmployee(string co, string id)
+        /// <summary>
+        /// The employees whose fields (the keys) hold the values, or with useLike match them as
+        /// LIKE patterns.
+        /// </summary>
+        public static List<EInfo> FindEmployee(Hashtable values, bool useLike)
         {
-            return GetByPrimaryKey(co, id);
+            return useLike ? GetListByPatterns<EInfo>(values) : GetListByValues<EInfo>(values);
+        }
+
+        /// <summary>
+        /// How many of the company's employees the SQL filter selects.
+        /// </summary>
+        public static int GetEmployeeCountBySQLFilter(string co, string sqlFilter)
+        {
+            var table = CommonDataProvider.Instance.GetDataTable("SELECT count(*) FROM EInfo WHERE Co = @co AND (" + sqlFilter + ")", new Hashtable { { "co", co } }, false, CommonDataProvider.DefaultConnectionName);
+            return Convert.ToInt32(table.Rows[0][0]);
+        }
+
+        /// <summary>
+        /// The next free numeric employee id of the company, right-aligned in six characters.
+        /// </summary>
+        public static string GetNewEmployeeID(string co)
+        {
+            var table = CommonDataProvider.Instance.GetDataTable("SELECT IFNULL(MAX(CAST(TRIM(Id) AS INTEGER)), 0) + 1 FROM EInfo WHERE Co = @co", new Hashtable { { "co", co } }, false, CommonDataProvider.DefaultConnectionName);
+            return Convert.ToString(table.Rows[0][0]).PadLeft(6, ' ');
+        }
+
+        public static string GetEntityName()
+        {
+            return nameof(EInfo);
         }
 
         #endregion Methods

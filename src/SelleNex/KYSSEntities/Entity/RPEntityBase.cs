@@ -4,11 +4,13 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Extensions.Logging;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
 using SelleNex.KYSSSQL;
 
 namespace SelleNex.KYSSEntities.Entity
@@ -18,7 +20,8 @@ namespace SelleNex.KYSSEntities.Entity
     /// properties that an entity class declares map to the same-named columns. A loaded row is
     /// kept by its rowid, so Save updates it and Delete removes it; an entity without one is new
     /// and Save inserts it. Columns that the class declares no property for are kept by name, read
-    /// and written through GetProperty and SetProperty, and saved with the row.
+    /// and written through GetProperty and SetProperty, and saved with the row. A property marked
+    /// NotMapped is no column.
     /// </summary>
     public abstract class RPEntityBase
     {
@@ -28,6 +31,11 @@ namespace SelleNex.KYSSEntities.Entity
         private EntityState? _state;
 
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// The column values as loaded or last saved; null for an entity not yet saved.
+        /// </summary>
+        private Dictionary<string, object> _stored;
 
         /// <summary>
         /// What Save is to do with the entity: insert it (New, Add), update it (Existing), or
@@ -76,9 +84,14 @@ namespace SelleNex.KYSSEntities.Entity
         public bool IsExistingEntity => !IsNewEntity;
 
         /// <summary>
+        /// Whether any column differs from its loaded or saved value.
+        /// </summary>
+        public bool IsEntityModified => GetChangedFields().Count > 0;
+
+        /// <summary>
         /// Why the last Save or Delete failed.
         /// </summary>
-        public List<string> Errors { get; } = new List<string>();
+        public List<string> Errors { get; set; } = new List<string>();
 
         /// <summary>
         /// Why the last failed Save or Delete failed; null when none has.
@@ -125,6 +138,7 @@ namespace SelleNex.KYSSEntities.Entity
                     var sql = $"UPDATE {GetTypeName()} SET {string.Join(",", names.Select(c => "\"" + c + "\"=@" + c))} WHERE rowid=@__rowid";
                     CommonDataProvider.Instance.ExecuteQuery(sql, parameters, false, CommonDataProvider.DefaultConnectionName);
                 }
+                _stored = columns.ToDictionary(c => c.Name, c => c.GetValue(this));
                 return true;
             }
             catch (Exception ex)
@@ -205,6 +219,101 @@ namespace SelleNex.KYSSEntities.Entity
             else
             {
                 property.SetValue(this, FromDbValue(value is string text && text == "" && property.PropertyType != typeof(string) ? null : value, property.PropertyType));
+            }
+        }
+
+        /// <summary>
+        /// The columns whose values differ from those loaded or last saved (for a new entity, those
+        /// set), by name with their current values.
+        /// </summary>
+        public Hashtable GetChangedFields()
+        {
+            var changed = new Hashtable();
+            foreach (var column in Columns(GetType()))
+            {
+                var value = column.GetValue(this);
+                var stored = _stored == null ? FromDbValue(null, column.PropertyType) : _stored[column.Name];
+                if (!Equals(value, stored))
+                {
+                    changed[column.Name] = value;
+                }
+            }
+            return changed;
+        }
+
+        /// <summary>
+        /// Sets the entity's property named (in any case) from its text, converted to the property's
+        /// type ("" gives the type's default). A name that the entity lacks throws unless
+        /// throwIfMissing is false; a read-only property throws.
+        /// </summary>
+        public static void SetProperty(RPEntityBase entity, string name, string value, bool throwIfMissing = true)
+        {
+            var property = FindProperty(entity, name, throwIfMissing);
+            if (property == null)
+            {
+                return;
+            }
+            if (!property.CanWrite)
+            {
+                throw new ArgumentException("Property set method not found.");
+            }
+            var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+            if (type == typeof(string) || !IsColumnType(type))
+            {
+                property.SetValue(entity, type == typeof(string) ? value : null);
+            }
+            else if (string.IsNullOrEmpty(value))
+            {
+                property.SetValue(entity, FromDbValue(null, property.PropertyType));
+            }
+            else if (type == typeof(bool))
+            {
+                property.SetValue(entity, StringExtensionsClass.ToBool(value));
+            }
+            else
+            {
+                property.SetValue(entity, FromDbValue(value, type));
+            }
+        }
+
+        /// <summary>
+        /// The text of the entity's property named (in any case); null for a property that holds
+        /// no column value. A name that the entity lacks throws unless throwIfMissing is false.
+        /// </summary>
+        public static string GetProperty(RPEntityBase entity, string name, bool throwIfMissing = true)
+        {
+            var property = FindProperty(entity, name, throwIfMissing);
+            if (property == null || !IsColumnType(property.PropertyType))
+            {
+                return null;
+            }
+            return Convert.ToString(property.GetValue(entity), CultureInfo.InvariantCulture);
+        }
+
+        private static PropertyInfo FindProperty(RPEntityBase entity, string name, bool throwIfMissing)
+        {
+            var property = entity.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+            if (property == null && throwIfMissing)
+            {
+                throw new ArgumentException($"{entity.GetTypeName()} has no field {name}.");
+            }
+            return property;
+        }
+
+        /// <summary>
+        /// Takes into each blank column of this entity the same-named column of the source, if it
+        /// has one.
+        /// </summary>
+        protected void CopyBlankFieldsFrom(RPEntityBase source)
+        {
+            var sourceColumns = Columns(source.GetType());
+            foreach (var column in Columns(GetType()).Where(c => string.IsNullOrEmpty(Convert.ToString(c.GetValue(this)))))
+            {
+                var from = sourceColumns.FirstOrDefault(c => c.Name.Equals(column.Name, StringComparison.OrdinalIgnoreCase) && c.PropertyType == column.PropertyType);
+                if (from != null)
+                {
+                    column.SetValue(this, from.GetValue(source));
+                }
             }
         }
 
@@ -294,6 +403,35 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         /// <summary>
+        /// The rows whose columns (the keys, in any case) hold the values of the table; an empty
+        /// table selects all.
+        /// </summary>
+        protected static List<T> GetListByValues<T>(Hashtable values) where T : RPEntityBase, new()
+        {
+            var parameters = new Hashtable();
+            var where = values.Keys.Cast<object>().Select((key, i) =>
+            {
+                parameters["p" + i] = values[key];
+                return $"\"{key}\" = @p{i} COLLATE NOCASE";
+            }).ToList();
+            return GetList<T>(string.Join(" AND ", where), parameters);
+        }
+
+        /// <summary>
+        /// The rows whose columns (the keys, in any case) match the values as LIKE patterns.
+        /// </summary>
+        protected static List<T> GetListByPatterns<T>(Hashtable values) where T : RPEntityBase, new()
+        {
+            var parameters = new Hashtable();
+            var where = values.Keys.Cast<object>().Select((key, i) =>
+            {
+                parameters["p" + i] = values[key];
+                return $"\"{key}\" LIKE @p{i}";
+            }).ToList();
+            return GetList<T>(string.Join(" AND ", where), parameters);
+        }
+
+        /// <summary>
         /// The rows that the where clause selects, in the given order (else as stored); values
         /// come as parameters.
         /// </summary>
@@ -325,6 +463,7 @@ namespace SelleNex.KYSSEntities.Entity
                         entity._values[column.ColumnName] = row[column] is DBNull ? null : row[column];
                     }
                 }
+                entity._stored = columns.ToDictionary(c => c.Name, c => c.GetValue(entity));
                 list.Add(entity);
             }
             return list;
@@ -333,7 +472,7 @@ namespace SelleNex.KYSSEntities.Entity
         private static PropertyInfo[] Columns(Type type)
         {
             return _columns.GetOrAdd(type, t => t.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.DeclaringType != typeof(RPEntityBase) && p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && IsColumnType(p.PropertyType))
+                .Where(p => p.DeclaringType != typeof(RPEntityBase) && !Attribute.IsDefined(p, typeof(NotMappedAttribute)) && p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && IsColumnType(p.PropertyType))
                 .ToArray());
         }
 

@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Collections.Generic;
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
@@ -11,6 +14,11 @@ namespace SelleNex.KYSSEntities.Entity
         public static SStates GetByName(string name)
         {
             return GetByColumn<SStates>(nameof(Name), name);
+        }
+
+        public static List<SStates> GetList()
+        {
+            return GetList<SStates>("", new Hashtable());
         }
     }
 }
