@@ -93,8 +93,8 @@ namespace SelleNex.JobRunner
         }
 
         /// <summary>
-        /// Runs each active .Net job (or only the named one) whose predecessor, if any, is done,
-        /// until none is left; returns how many ran.
+        /// Runs each active .Net job (or only the named one) whose predecessors, if any (one job id
+        /// or a comma list), are all done, until none is left; returns how many ran.
         /// </summary>
         public static int RunQueue(string jobId, TextWriter output)
         {
@@ -143,7 +143,8 @@ namespace SelleNex.JobRunner
             var rows = Query(@"SELECT j.Job FROM SJob j
                 WHERE j.JobClass LIKE @suffix
                 AND (j.Job = @job OR (@job = '' AND j.State = 'active'))
-                AND (IFNULL(j.PredecessorJob, '') = '' OR EXISTS (SELECT 1 FROM SJob p WHERE p.Job = j.PredecessorJob AND p.State = 'done'))
+                AND (IFNULL(j.PredecessorJob, '') = '' OR (SELECT count(*) FROM SJob p WHERE p.State = 'done'
+                    AND instr(',' || j.PredecessorJob || ',', ',' || p.Job || ',') > 0) = length(j.PredecessorJob) - length(replace(j.PredecessorJob, ',', '')) + 1)
                 ORDER BY j.rowid LIMIT 1", parameters);
             return rows.Rows.Count == 0 ? null : SJob.GetByIdentityField(rows.Rows[0][0].ToString());
         }

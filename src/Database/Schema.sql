@@ -338,6 +338,19 @@ CREATE TABLE EInfo (
     EmpStatus TEXT,
     Seasonal BIT,
     Rate MONEY,
+    BirthDate TEXT,
+    MaritalStatus TEXT,
+    TaxForm TEXT,
+    RehireDate TEXT,
+    TermDate TEXT,
+    LOSDate TEXT,
+    EmpType TEXT,
+    UnionCode TEXT,
+    Owner TEXT,
+    OwnerRelated TEXT,
+    OwnerPercent TEXT,
+    ACAFTECalcType TEXT,
+    Salary TEXT,
     PRIMARY KEY (Co, Id)
 );
 
@@ -570,7 +583,8 @@ CREATE TABLE CAddress (
     Other1 TEXT,
     Other2 TEXT,
     Notes TEXT,
-    LastChange TEXT
+    LastChange TEXT,
+    Name TEXT
 );
 
 CREATE TABLE CHROptionCode (
@@ -865,7 +879,9 @@ CREATE TABLE CEarn (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    EarnCode TEXT
+    EarnCode TEXT,
+    Ecode TEXT,
+    ExcludeACA TEXT
 );
 
 CREATE TABLE CEmpFilter (
@@ -881,7 +897,9 @@ CREATE TABLE CEmpStatus (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    EmpStatus TEXT
+    EmpStatus TEXT,
+    Status TEXT,
+    StatusType TEXT
 );
 
 CREATE TABLE CEmpType (
@@ -890,7 +908,8 @@ CREATE TABLE CEmpType (
     LastChange TEXT,
     LastChangeUser TEXT,
     EmployeeType TEXT,
-    EmpType TEXT
+    EmpType TEXT,
+    BaseEmpType TEXT
 );
 
 CREATE TABLE CEthnicity (
@@ -968,7 +987,25 @@ CREATE TABLE CInsPlan (
     Icode TEXT COLLATE NOCASE,
     StartDate TEXT,
     EndDate TEXT,
-    Allow125 TEXT
+    Allow125 TEXT,
+    InsPlanID TEXT,
+    InsType TEXT,
+    MinCostPlan TEXT NOT NULL DEFAULT '',
+    ContributionReducesPremium TEXT,
+    AffordabilityCalcMethod TEXT,
+    CoverageStartCode TEXT,
+    CoverageEndCode TEXT,
+    SelfCovered TEXT,
+    SpousePremiumDesc TEXT NOT NULL DEFAULT '',
+    ChildPremiumDesc TEXT,
+    FamilyPremiumDesc TEXT,
+    OfferCode TEXT,
+    OfferQualifying TEXT,
+    OfferPercent TEXT,
+    OfferTransition TEXT,
+    OfferQOTransition TEXT,
+    MeetsMinimumEssentialCoverage TEXT,
+    MeetsMinimumValue TEXT
 );
 
 CREATE TABLE CInsPlanRate (
@@ -976,7 +1013,10 @@ CREATE TABLE CInsPlanRate (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Description TEXT
+    Description TEXT,
+    InsPlanID TEXT,
+    MinAge TEXT NOT NULL DEFAULT '0',
+    Employee TEXT
 );
 
 CREATE TABLE CInterviewType (
@@ -1108,7 +1148,10 @@ CREATE TABLE CService (
     LastChange TEXT,
     LastChangeUser TEXT,
     Service TEXT,
-    ServiceGroup TEXT
+    ServiceGroup TEXT,
+    ServiceLevel TEXT,
+    StartDate TEXT,
+    EndDate TEXT
 );
 
 CREATE TABLE CShiftCodes (
@@ -1199,7 +1242,8 @@ CREATE TABLE CUnions (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    UnionCode TEXT
+    UnionCode TEXT,
+    HealthInsuranceOffered TEXT
 );
 
 CREATE TABLE CUserPreferences (
@@ -1429,7 +1473,9 @@ CREATE TABLE EIns (
     Physician TEXT,
     PrenoteDate TEXT,
     Priority TEXT,
-    S125 TEXT
+    S125 TEXT,
+    IsCobra TEXT,
+    OvPremium TEXT
 );
 
 CREATE TABLE EInsCoveredDep (
@@ -1979,4 +2025,208 @@ CREATE TABLE SVeteranCodes (
 
 CREATE TABLE SVeteranServiceCategory (
     ServiceCategoryCode TEXT COLLATE NOCASE
+);
+
+-- ACA: the companies' settings, employees' YTD and type history, and the affordability,
+-- coverage and form rows the ACA jobs write. Flags are stored as 'True'/'False'.
+CREATE TABLE SCompanySet (
+    CompanySet TEXT NOT NULL COLLATE NOCASE,
+    Co TEXT NOT NULL COLLATE NOCASE
+);
+
+CREATE TABLE CAffordableCareAct (
+    Co TEXT PRIMARY KEY COLLATE NOCASE,
+    OfferMethod TEXT,
+    AffordabilityCalcMethod TEXT,
+    AffordabilityCalcFreq TEXT,
+    FTECalcType TEXT,
+    OfferQualifying TEXT,
+    OfferPercent TEXT,
+    OfferTransition TEXT,
+    OfferQOTransition TEXT,
+    MemberOfAggregateGroup TEXT
+);
+
+CREATE TABLE CAffordableCareActSetup (
+    Co TEXT PRIMARY KEY COLLATE NOCASE,
+    InitialMeasurementPeriodMonths TEXT,
+    InitialAdminPeriodMonths TEXT
+);
+
+CREATE TABLE SEmpType (
+    EmpTypeCode TEXT PRIMARY KEY COLLATE NOCASE,
+    IsFullTime TEXT,
+    AcaType TEXT
+);
+
+CREATE TABLE EInfoEmpTypeHistory (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL,
+    EmpType TEXT,
+    StartDate TEXT,
+    EndDate TEXT
+);
+
+-- Year-to-date totals of an earning (Det E), deduction (D) or tax (T), with each month's hours
+-- and taxable wages.
+CREATE TABLE EYtd (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL,
+    Year TEXT NOT NULL,
+    Det TEXT NOT NULL,
+    DetCode TEXT NOT NULL,
+    mhours1 TEXT,
+    mhours2 TEXT,
+    mhours3 TEXT,
+    mhours4 TEXT,
+    mhours5 TEXT,
+    mhours6 TEXT,
+    mhours7 TEXT,
+    mhours8 TEXT,
+    mhours9 TEXT,
+    mhours10 TEXT,
+    mhours11 TEXT,
+    mhours12 TEXT,
+    mtaxable1 TEXT,
+    mtaxable2 TEXT,
+    mtaxable3 TEXT,
+    mtaxable4 TEXT,
+    mtaxable5 TEXT,
+    mtaxable6 TEXT,
+    mtaxable7 TEXT,
+    mtaxable8 TEXT,
+    mtaxable9 TEXT,
+    mtaxable10 TEXT,
+    mtaxable11 TEXT,
+    mtaxable12 TEXT
+);
+
+-- The employer's monthly contribution (Employee: to employee only) to a plan from MinAge on.
+CREATE TABLE CInsPlanContribution (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    InsPlanID TEXT NOT NULL,
+    MinAge TEXT NOT NULL DEFAULT '0',
+    Employee TEXT
+);
+
+CREATE TABLE EmployeeACAAffordability (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL,
+    Year TEXT NOT NULL,
+    Month TEXT NOT NULL,
+    AllowRecalc TEXT NOT NULL DEFAULT 'True',
+    PayPeriods TEXT,
+    GrossPay TEXT,
+    HoursWorked TEXT,
+    FITW_Wages TEXT,
+    OfferedInsurance TEXT,
+    DeclinedCoverage TEXT,
+    ThirdPartyInsuranceOffered TEXT,
+    ThirdPartyInsuranceSource TEXT,
+    ActCoverageCode TEXT,
+    ActCoverageCost TEXT,
+    ActCoverageLevel TEXT,
+    MinCoverageCode TEXT,
+    MinCoverageCost TEXT,
+    CalcMethod TEXT NOT NULL DEFAULT '',
+    IsAffordable TEXT,
+    AffordabilityNote TEXT,
+    IsFTE TEXT,
+    FTENote TEXT,
+    Exclude TEXT,
+    ExcludeCode TEXT,
+    ExcludeNote TEXT
+);
+
+-- An employee's yearly coverage: per month N its offer code, cost, safe-harbor code,
+-- self-insured flag and whether the calculation may rewrite it.
+CREATE TABLE EmployeeACACoverage (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL,
+    Year TEXT NOT NULL,
+    CoverageGuid TEXT,
+    IsCorrection TEXT NOT NULL DEFAULT 'False',
+    AllowRecalc TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc1 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc2 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc3 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc4 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc5 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc6 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc7 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc8 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc9 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc10 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc11 TEXT NOT NULL DEFAULT 'True',
+    AllowRecalc12 TEXT NOT NULL DEFAULT 'True',
+    Month1CoverageCode TEXT, Month1Cost TEXT, Month1SafeHarborCode TEXT, SelfInsured1 TEXT,
+    Month2CoverageCode TEXT, Month2Cost TEXT, Month2SafeHarborCode TEXT, SelfInsured2 TEXT,
+    Month3CoverageCode TEXT, Month3Cost TEXT, Month3SafeHarborCode TEXT, SelfInsured3 TEXT,
+    Month4CoverageCode TEXT, Month4Cost TEXT, Month4SafeHarborCode TEXT, SelfInsured4 TEXT,
+    Month5CoverageCode TEXT, Month5Cost TEXT, Month5SafeHarborCode TEXT, SelfInsured5 TEXT,
+    Month6CoverageCode TEXT, Month6Cost TEXT, Month6SafeHarborCode TEXT, SelfInsured6 TEXT,
+    Month7CoverageCode TEXT, Month7Cost TEXT, Month7SafeHarborCode TEXT, SelfInsured7 TEXT,
+    Month8CoverageCode TEXT, Month8Cost TEXT, Month8SafeHarborCode TEXT, SelfInsured8 TEXT,
+    Month9CoverageCode TEXT, Month9Cost TEXT, Month9SafeHarborCode TEXT, SelfInsured9 TEXT,
+    Month10CoverageCode TEXT, Month10Cost TEXT, Month10SafeHarborCode TEXT, SelfInsured10 TEXT,
+    Month11CoverageCode TEXT, Month11Cost TEXT, Month11SafeHarborCode TEXT, SelfInsured11 TEXT,
+    Month12CoverageCode TEXT, Month12Cost TEXT, Month12SafeHarborCode TEXT, SelfInsured12 TEXT
+);
+
+CREATE TABLE EmployeeACACoverageDependents (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL,
+    CoverageGuid TEXT,
+    DependentID TEXT NOT NULL,
+    FirstName TEXT,
+    LastName TEXT,
+    BirthDate TEXT,
+    Ssn TEXT,
+    Month1 TEXT,
+    Month2 TEXT,
+    Month3 TEXT,
+    Month4 TEXT,
+    Month5 TEXT,
+    Month6 TEXT,
+    Month7 TEXT,
+    Month8 TEXT,
+    Month9 TEXT,
+    Month10 TEXT,
+    Month11 TEXT,
+    Month12 TEXT
+);
+
+CREATE TABLE CAffordableCareActForm (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Guidfield TEXT COLLATE NOCASE,
+    PeriodEnd TEXT,
+    IsCorrection TEXT NOT NULL DEFAULT 'False',
+    AllowRecalc TEXT NOT NULL DEFAULT 'True',
+    FormCode TEXT,
+    FTECount TEXT,
+    AggregateGroup TEXT,
+    Name TEXT,
+    Ein TEXT,
+    Address1 TEXT,
+    Address2 TEXT,
+    City TEXT,
+    State TEXT,
+    Zip TEXT,
+    CalculationDate TEXT
+);
+
+-- The company ACA form (with its employees' form) for a range of full-time employee counts.
+CREATE TABLE SAffordableCareActFormOptions (
+    FormCode TEXT NOT NULL,
+    EmployeeFormCode TEXT,
+    MinFTE TEXT,
+    MaxFTE TEXT,
+    StartDate TEXT,
+    EndDate TEXT
+);
+
+CREATE TABLE CompanyTaxFormSettings (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    TaxForm TEXT NOT NULL,
+    FormAddressGuid TEXT
 );

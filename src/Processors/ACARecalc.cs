@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 
 using SelleNex.JobProcessors.JobHelpers;
-using SelleNex.JobProcessors.Utility;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSSQL.Reports;
 using SelleNex.KYSSSQL;
@@ -157,7 +156,7 @@ namespace SelleNex.JobProcessors.Processors
                     processDate = processDate.AddDays(-1);
 
                     Hashtable Props = new Hashtable();
-                    Props.Add(nameof(CCalendar.DBFieldName.ProcessDate), processDate);
+                    Props.Add(nameof(CCalendar.DBFieldName.CheckDate), processDate);
                     Props.Add("IsRecalc", true.ToString());
                     // The dependency string grows with every queued job, so month n of a company
                     // depends on all earlier months of that company and on the last job of the

@@ -1,7 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's address of one type (AddressType), valid from StartDate to EndDate.
+    /// An address of a company, of a type (ACA, …), in use from its start to its end date.
     /// </summary>
     public class CAddress : RPEntityBase
     {
@@ -11,6 +14,7 @@ namespace SelleNex.KYSSEntities.Entity
         public string AddressType { get; set; }
         public string StartDate { get; set; }
         public string EndDate { get; set; }
+        public string Name { get; set; }
         public string Address1 { get; set; }
         public string Address2 { get; set; }
         public string City { get; set; }
@@ -35,6 +39,16 @@ namespace SelleNex.KYSSEntities.Entity
         public static CAddress CreateEntity(bool isNew)
         {
             return new CAddress();
+        }
+
+        public static CAddress GetByIdentityField(string guid)
+        {
+            return GetByColumn<CAddress>(nameof(Guidfield), guid);
+        }
+
+        public static List<CAddress> GetAddressesByType(string co, string addressType)
+        {
+            return GetList<CAddress>("Co = @co COLLATE NOCASE AND AddressType = @type COLLATE NOCASE", new Hashtable { { "co", co }, { "type", addressType } });
         }
 
         #endregion Methods

@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -15,8 +17,14 @@ namespace SelleNex.KYSSEntities.Entity
 
         public string Co { get; set; }
         public string Ecode { get; set; }
+        public string ExcludeACA { get; set; }
 
         #endregion Properties
+
+        public static List<CEarn> GetList(string co)
+        {
+            return GetList<CEarn>("Co = @co COLLATE NOCASE", new Hashtable { { "co", co } });
+        }
 
         public static string GetEntityName()
         {

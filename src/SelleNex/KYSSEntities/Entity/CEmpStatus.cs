@@ -1,7 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
+
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A company's employee status.
+    /// A company's employee status and its type (A active, T terminated, R retired).
     /// </summary>
     public class CEmpStatus : RPEntityBase
     {
@@ -10,9 +13,18 @@ namespace SelleNex.KYSSEntities.Entity
             EmpStatus
         }
 
+        public string Co { get; set; }
+        public string Status { get; set; }
+        public string StatusType { get; set; }
+
         public static string GetEntityName()
         {
             return nameof(CEmpStatus);
+        }
+
+        public static List<CEmpStatus> GetList(string co)
+        {
+            return GetList<CEmpStatus>("Co = @co COLLATE NOCASE", new Hashtable { { "co", co } });
         }
     }
 }

@@ -17,6 +17,7 @@ namespace SelleNex.KYSSEntities.Entity
 
         public string Co { get; set; }
         public string EmpType { get; set; }
+        public string BaseEmpType { get; set; }
 
         #endregion Properties
 

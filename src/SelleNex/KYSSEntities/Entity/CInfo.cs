@@ -44,6 +44,11 @@ namespace SelleNex.KYSSEntities.Entity
         /// The company that this one belongs to; its own Co when it stands alone.
         /// </summary>
         public string ParentCompany { get; set; }
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
 
         /// <summary>
         /// The check date of the calendar entry that the company is processing.
@@ -68,7 +73,9 @@ namespace SelleNex.KYSSEntities.Entity
         public enum DBFieldName
         {
             Co,
-            Ein
+            Ein,
+            SBGroupId,
+            ParentCompany
         }
 
         #region Methods
@@ -117,6 +124,32 @@ namespace SelleNex.KYSSEntities.Entity
         public static string GetEntityName()
         {
             return nameof(CInfo);
+        }
+
+        /// <summary>
+        /// The companies that subscribe to the service on the date and match the search values
+        /// (column name of DBFieldName, or CompanySet for the members of a company set): all of
+        /// them, or with matchAny any one.
+        /// </summary>
+        public static List<CInfo> SearchCompaniesWithService(Hashtable searchParams, bool matchAny, string service, DateTime date)
+        {
+            var parameters = new Hashtable { { "service", service }, { "date", date.Date } };
+            var filters = new List<string>();
+            foreach (DictionaryEntry item in searchParams)
+            {
+                var name = item.Key.ToString();
+                parameters[name] = item.Value;
+                filters.Add(name == nameof(SCompanySet.DBFieldName.CompanySet)
+                    ? "Co IN (SELECT Co FROM SCompanySet WHERE CompanySet = @CompanySet COLLATE NOCASE)"
+                    : $"{(DBFieldName)Enum.Parse(typeof(DBFieldName), name)} = @{name} COLLATE NOCASE");
+            }
+            var where = @"EXISTS (SELECT 1 FROM CService s WHERE s.Co = CInfo.Co COLLATE NOCASE AND s.Service = @service COLLATE NOCASE
+                AND date(s.StartDate) <= date(@date) AND (IFNULL(s.EndDate, '') = '' OR date(s.EndDate) >= date(@date)))";
+            if (filters.Count > 0)
+            {
+                where += " AND (" + string.Join(matchAny ? " OR " : " AND ", filters) + ")";
+            }
+            return GetList<CInfo>(where, parameters, "Co");
         }
 
         #endregion Methods

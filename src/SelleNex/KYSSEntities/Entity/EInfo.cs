@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using SelleNex.KYSSSQL;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -92,6 +93,35 @@ namespace SelleNex.KYSSEntities.Entity
         public string Rate { get; set; }
         public string LastChange { get; set; }
         public string LastChangeUser { get; set; }
+        public string BirthDate { get; set; }
+        public string MaritalStatus { get; set; }
+
+        /// <summary>
+        /// W2, or 1099… for a contractor.
+        /// </summary>
+        public string TaxForm { get; set; }
+        public string RehireDate { get; set; }
+        public string TermDate { get; set; }
+
+        /// <summary>
+        /// The date the employee's length of service counts from.
+        /// </summary>
+        public DateTime LOSDate { get; set; }
+        public string EmpType { get; set; }
+        public string UnionCode { get; set; }
+        public string Owner { get; set; }
+        public string OwnerRelated { get; set; }
+        public string OwnerPercent { get; set; }
+
+        /// <summary>
+        /// How full time is measured for the employee (Hours, EmpType); empty takes the company's.
+        /// </summary>
+        public string ACAFTECalcType { get; set; }
+
+        /// <summary>
+        /// The yearly salary; empty for an hourly employee, paid Rate an hour.
+        /// </summary>
+        public string Salary { get; set; }
 
         #endregion Properties
 
@@ -147,6 +177,25 @@ namespace SelleNex.KYSSEntities.Entity
         public static string GetEntityName()
         {
             return nameof(EInfo);
+        }
+
+        /// <summary>
+        /// The employee's age in whole years on the date.
+        /// </summary>
+        public int GetAge(DateTime date)
+        {
+            var birth = BirthDate.ToDate();
+            var age = date.Year - birth.Year;
+            return birth.AddYears(age) > date ? age - 1 : age;
+        }
+
+        /// <summary>
+        /// The yearly pay that ACA affordability is measured against: the salary, else the hourly
+        /// rate for 2080 hours.
+        /// </summary>
+        public double GetACAAnnualSalary(DateTime date)
+        {
+            return Salary.ToDouble() > 0 ? Salary.ToDouble() : Rate.ToDouble() * 2080;
         }
 
         #endregion Methods

@@ -19,7 +19,8 @@ namespace SelleNex.KYSSEntities.Entity
         public string ResultCode { get; set; }
 
         /// <summary>
-        /// The job that must be done before this one runs; empty for none.
+        /// The job that must be done before this one runs, or a comma list of jobs that all must
+        /// be; empty for none.
         /// </summary>
         public string PredecessorJob { get; set; }
 

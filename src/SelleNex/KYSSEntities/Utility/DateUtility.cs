@@ -46,5 +46,13 @@ namespace SelleNex.KYSSEntities.Utility
             }
             return date;
         }
+
+        /// <summary>
+        /// The first day of the month after the date's month.
+        /// </summary>
+        public static DateTime FirstOfNextMonth(DateTime date)
+        {
+            return new DateTime(date.Year, date.Month, 1).AddMonths(1);
+        }
     }
 }

@@ -1,0 +1,54 @@
+using System;
+using System.Collections;
+using System.Linq;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
+
+namespace SelleNex.KYSSEntities.Entity
+{
+    /// <summary>
+    /// A company's ACA form of one year (PeriodEnd): its form code, full-time employee count,
+    /// name, address and EIN; AllowRecalc lets the coverage calculation rewrite it.
+    /// </summary>
+    public class CAffordableCareActForm : RPEntityBase
+    {
+        #region Properties
+
+        public string Co { get; set; }
+        public string Guidfield { get; set; }
+        public string PeriodEnd { get; set; }
+        public string IsCorrection { get; set; }
+        public string AllowRecalc { get; set; }
+        public string FormCode { get; set; }
+        public string FTECount { get; set; }
+        public string AggregateGroup { get; set; }
+        public string Name { get; set; }
+        public string Ein { get; set; }
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
+        public string CalculationDate { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        public static CAffordableCareActForm CreateEntity(bool setDefaults)
+        {
+            return CreateEntity<CAffordableCareActForm>(setDefaults);
+        }
+
+        /// <summary>
+        /// The company's original or correction form for the period ending on the date, or a new
+        /// entity when there is none.
+        /// </summary>
+        public static CAffordableCareActForm GetForm(string co, DateTime periodEnd, bool isCorrection)
+        {
+            return GetList<CAffordableCareActForm>("Co = @co COLLATE NOCASE", new Hashtable { { "co", co } })
+                .FirstOrDefault(f => f.PeriodEnd.ToDate().Date == periodEnd.Date && f.IsCorrection.ToBool() == isCorrection) ?? new CAffordableCareActForm();
+        }
+
+        #endregion Methods
+    }
+}
