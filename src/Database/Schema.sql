@@ -97,7 +97,9 @@ CREATE TABLE CCalendar (
     LastChangeUser TEXT,
     CalendarGuid TEXT,
     BlockCheckPrinting TEXT,
-    BlockReportPrinting TEXT
+    BlockReportPrinting TEXT,
+    BlockAccruals TEXT,
+    FullyBlockAccruals TEXT
 );
 
 CREATE TABLE CCalendarDetail (
@@ -351,6 +353,10 @@ CREATE TABLE EInfo (
     OwnerPercent TEXT,
     ACAFTECalcType TEXT,
     Salary TEXT,
+    Ee401kEligibleDate TEXT,
+    HealthInsuranceEligibleDate TEXT,
+    PositionCode TEXT,
+    Title TEXT,
     PRIMARY KEY (Co, Id)
 );
 
@@ -429,6 +435,11 @@ CREATE TABLE CAccr (
     LastChangeUser TEXT,
     Type TEXT,
     Frequency TEXT,
+    ProbationSetting TEXT,
+    ProbationDays INTEGER,
+    FrontLoadHours REAL,
+    FrontLoadDollars REAL,
+    EligibilityCode TEXT COLLATE NOCASE,
     PRIMARY KEY (Co, Bcode)
 );
 
@@ -464,7 +475,8 @@ CREATE TABLE EAccr (
     TotalHours TEXT,
     UseDollars TEXT,
     UsedDollars TEXT,
-    UsedHours TEXT
+    UsedHours TEXT,
+    ProbationEndDate TEXT
 );
 
 CREATE TABLE EAccrPrecalc (
@@ -496,7 +508,8 @@ CREATE TABLE EAccrPrecalc (
     TotalHours TEXT,
     UseDollars TEXT,
     UsedDollars TEXT,
-    UsedHours TEXT
+    UsedHours TEXT,
+    ProbationEndDate TEXT
 );
 
 CREATE TABLE EAccrBankBalance (
@@ -521,7 +534,12 @@ CREATE TABLE EAccrHist (
     Co TEXT COLLATE NOCASE,
     Id TEXT COLLATE NOCASE,
     Bcode TEXT COLLATE NOCASE,
-    Process INTEGER
+    Process INTEGER,
+    TransactionType TEXT,
+    TransactionDate TEXT,
+    Hours REAL,
+    Dollars REAL,
+    CheckSequence INTEGER
 );
 
 CREATE TABLE EAccrHistPrecalc (
@@ -529,7 +547,12 @@ CREATE TABLE EAccrHistPrecalc (
     Co TEXT COLLATE NOCASE,
     Id TEXT COLLATE NOCASE,
     Bcode TEXT COLLATE NOCASE,
-    Process INTEGER
+    Process INTEGER,
+    TransactionType TEXT,
+    TransactionDate TEXT,
+    Hours REAL,
+    Dollars REAL,
+    CheckSequence INTEGER
 );
 
 -- The accrual balances as a calendar entry left them.
@@ -672,7 +695,9 @@ CREATE TABLE CAccrChart (
     LastChange TEXT,
     LastChangeUser TEXT,
     Factor NUMERIC,
-    NumberOfMonths TEXT
+    NumberOfMonths TEXT,
+    Bcode TEXT COLLATE NOCASE,
+    CarryOverMaximum REAL
 );
 
 CREATE TABLE CAgency (
@@ -881,7 +906,8 @@ CREATE TABLE CEarn (
     LastChangeUser TEXT,
     EarnCode TEXT,
     Ecode TEXT,
-    ExcludeACA TEXT
+    ExcludeACA TEXT,
+    EarnType TEXT
 );
 
 CREATE TABLE CEmpFilter (
@@ -951,7 +977,8 @@ CREATE TABLE CFreq (
     LastChange TEXT,
     LastChangeUser TEXT,
     FreqCode TEXT,
-    Frequency TEXT
+    Frequency TEXT,
+    BaseFrequency TEXT
 );
 
 CREATE TABLE CGLAccounts (
@@ -1099,7 +1126,9 @@ CREATE TABLE CPosition (
     LastChange TEXT,
     LastChangeUser TEXT,
     Position TEXT,
-    PositionCode TEXT COLLATE NOCASE
+    PositionCode TEXT COLLATE NOCASE,
+    Title TEXT,
+    EligibilityCode TEXT COLLATE NOCASE
 );
 
 CREATE TABLE CRaiseReasons (
@@ -1436,7 +1465,9 @@ CREATE TABLE EFringe (
     LastChangeUser TEXT,
     ChkDescription TEXT,
     FringeCode TEXT,
-    Id TEXT
+    Id TEXT,
+    StartDate TEXT,
+    EndDate TEXT
 );
 
 CREATE TABLE EIns (
@@ -2229,4 +2260,75 @@ CREATE TABLE CompanyTaxFormSettings (
     Co TEXT NOT NULL COLLATE NOCASE,
     TaxForm TEXT NOT NULL,
     FormAddressGuid TEXT
+);
+
+-- An eligibility rule: employees with ServiceDays days of service become eligible for its
+-- EligibilityType (401K, HealthInsurance, Position, Accrual, Benefits).
+CREATE TABLE CEmployeeEligibility (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Name TEXT NOT NULL COLLATE NOCASE,
+    EligibilityType TEXT,
+    ServiceDays INTEGER,
+    EvaluateBeforeCheckCalc TEXT,
+    EvaluateAfterCheckCalc TEXT,
+    EvaluationFrequency TEXT,
+    LastCheck TEXT,
+    StartDateOption TEXT,
+    EndDateOption TEXT,
+    CanRemoveEligibilityStatus TEXT,
+    GuidField TEXT COLLATE NOCASE DEFAULT (lower(hex(randomblob(16)))),
+    PRIMARY KEY (Co, Name)
+);
+
+CREATE TABLE EmployeePositionHistory (
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    PositionCode TEXT,
+    Title TEXT,
+    EffectiveDate TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    Guidfield TEXT COLLATE NOCASE
+);
+
+CREATE TABLE CBenefitPackage (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    PackageName TEXT NOT NULL COLLATE NOCASE,
+    StartDate TEXT,
+    EndDate TEXT,
+    EligibilityCode TEXT COLLATE NOCASE,
+    PRIMARY KEY (Co, PackageName)
+);
+
+-- ItemDet: I insurance, D deduction, E fringe earning.
+CREATE TABLE CBenefitPackageDetail (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    PackageName TEXT NOT NULL COLLATE NOCASE,
+    ItemDet TEXT,
+    ItemCode TEXT,
+    Require401kEligibility TEXT,
+    RequireHealthInsuranceEligibility TEXT
+);
+
+CREATE TABLE EBenefitPackageStatus (
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    BenefitPackage TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    DateOffered TEXT,
+    PackageGuid TEXT COLLATE NOCASE
+);
+
+CREATE TABLE EBenefitPackageStatusDetail (
+    Co TEXT COLLATE NOCASE,
+    Id TEXT COLLATE NOCASE,
+    PackageGuid TEXT COLLATE NOCASE,
+    ItemDet TEXT,
+    ItemCode TEXT,
+    ItemSubCode TEXT,
+    CurrentStatus TEXT,
+    StatusDate TEXT,
+    EventType TEXT,
+    Guidfield TEXT COLLATE NOCASE
 );

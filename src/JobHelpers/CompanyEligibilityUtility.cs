@@ -1007,9 +1007,9 @@ namespace SelleNex.JobProcessors.JobHelpers
                             {
                                 List<CAccrChart> charts = CAccrChart.GetList(accrual.Co, accrual.Bcode);
                                 
-                                // The empty employee argument loads this accrual code for every
-                                // employee, not only those in the eligibility result.
-                                List<EAccr> EAccrs = EAccr.GetList(accrual.Co, "", accrual.Bcode, EffectiveDate, Precalc);
+                                // Only the job's employee (every employee when none is given), as
+                                // the eligibility result was narrowed to.
+                                List<EAccr> EAccrs = EAccr.GetList(accrual.Co, _employeeId, accrual.Bcode, EffectiveDate, Precalc);
                                 foreach(EAccr eaccrItem in EAccrs) 
                                 {
                                     eaccrItem.Precalc = Precalc;

@@ -35,7 +35,7 @@ namespace SelleNex.JobProcessors.JobHelpers
 
         }
 
-        public JobLoggerUtility(String msgText, ProgressLogLevel level)
+        public JobLoggerUtility(String msgText, ProgressLogLevel level = ProgressLogLevel.Information)
         {
             MsgText = msgText;
             LogLevel = level;

@@ -21,6 +21,8 @@ namespace SelleNex.KYSSEntities.Entity
         public string CheckDate { get; set; }
         public string Process { get; set; }
         public string Status { get; set; }
+        public string BlockAccruals { get; set; }
+        public string FullyBlockAccruals { get; set; }
 
         public static CCalendar GetByPrimaryKey(string calendarId)
         {

@@ -18,6 +18,7 @@ namespace SelleNex.KYSSEntities.Entity
         public string Co { get; set; }
         public string Ecode { get; set; }
         public string ExcludeACA { get; set; }
+        public string EarnType { get; set; }
 
         #endregion Properties
 

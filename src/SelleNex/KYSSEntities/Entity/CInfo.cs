@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 
 namespace SelleNex.KYSSEntities.Entity
@@ -32,6 +33,12 @@ namespace SelleNex.KYSSEntities.Entity
         /// The calendar entry that the company is processing.
         /// </summary>
         public string CalendarId { get; set; }
+
+        /// <summary>
+        /// The calendar entry after the one the company is processing (by process), or null.
+        /// </summary>
+        public CCalendar NextCalendarEntry => GetList<CCalendar>("Co = @co COLLATE NOCASE AND Process > (SELECT Process FROM CCalendar WHERE CalendarId = @calendarId)",
+            new Hashtable { { "co", Co }, { "calendarId", CalendarId } }, "Process").FirstOrDefault();
 
         /// <summary>
         /// The federal EIN, as 12-3456789.

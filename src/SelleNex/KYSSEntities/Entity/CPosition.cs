@@ -4,7 +4,8 @@ using System.Collections.Generic;
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A position code of a company.
+    /// A position code of a company, which the eligibility rule named by EligibilityCode moves
+    /// employees to.
     /// </summary>
     public class CPosition : RPEntityBase
     {
@@ -17,6 +18,8 @@ namespace SelleNex.KYSSEntities.Entity
 
         public string Co { get; set; }
         public string PositionCode { get; set; }
+        public string Title { get; set; }
+        public string EligibilityCode { get; set; }
 
         #endregion Properties
 
@@ -25,6 +28,11 @@ namespace SelleNex.KYSSEntities.Entity
         public static List<CPosition> GetList(string co)
         {
             return GetList<CPosition>("Co = @co", new Hashtable { { "co", co } });
+        }
+
+        public static List<CPosition> GetPositionsByEligibilityRules(string co, string eligibilityCode)
+        {
+            return GetList<CPosition>("Co = @co COLLATE NOCASE AND EligibilityCode = @code COLLATE NOCASE", new Hashtable { { "co", co }, { "code", eligibilityCode } });
         }
 
         public static string GetEntityName()

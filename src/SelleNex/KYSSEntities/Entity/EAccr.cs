@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Data;
 using System.Linq;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 
@@ -36,6 +38,7 @@ namespace SelleNex.KYSSEntities.Entity
         public string AvailableDollars { get; set; }
         public string AvailableHours { get; set; }
         public string CarryOverMaximum { get; set; }
+        public string ItemStatus { get; set; }
         public string Hours { get; set; }
         public string LastAccrueDate { get; set; }
         public string LastClearDate { get; set; }
@@ -47,12 +50,24 @@ namespace SelleNex.KYSSEntities.Entity
         public string OverrideRate { get; set; }
         public string ProbationDollars { get; set; }
         public string ProbationHours { get; set; }
+
+        /// <summary>
+        /// When the accrual's probation ends (ProbationDays after the date its ProbationSetting names).
+        /// </summary>
+        public string ProbationEndDate { get; set; }
         public string Rate { get; set; }
         public string TotalDollars { get; set; }
         public string TotalHours { get; set; }
         public string UseDollars { get; set; }
         public string UsedDollars { get; set; }
         public string UsedHours { get; set; }
+
+
+        /// <summary>
+        /// A row of EAccrPrecalc instead of EAccr.
+        /// </summary>
+        [NotMapped]
+        public bool Precalc { get; set; }
 
         #endregion Properties
 
@@ -77,12 +92,26 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         /// <summary>
-        /// The employee's accruals of the code that start on the date; with currentOnly, those
-        /// not ended before today.
+        /// The employee's ("" for every employee) accruals of the code that are open on the date,
+        /// from EAccrPrecalc when precalc.
         /// </summary>
-        public static List<EAccr> GetList(string co, string id, string bcode, DateTime startDate, bool currentOnly)
+        public static List<EAccr> GetList(string co, string id, string bcode, DateTime activeOn, bool precalc)
         {
-            return GetList(co, id, bcode, startDate).Where(e => !currentOnly || string.IsNullOrEmpty(e.EndDate) || e.EndDate.ToDate() >= DateTime.Today).ToList();
+            var accruals = Query<EAccr>($"SELECT rowid AS __rowid, * FROM {(precalc ? "EAccrPrecalc" : "EAccr")} WHERE Co = @co COLLATE NOCASE AND (@id = '' OR Id = @id COLLATE NOCASE) AND Bcode = @bcode COLLATE NOCASE ORDER BY Id, rowid",
+                new Hashtable { { "co", co }, { "id", id ?? "" }, { "bcode", bcode } });
+            accruals = accruals.Where(a => a.StartDate.ToDate() <= activeOn && (a.EndDate.ToDate() == DateTime.MinValue || a.EndDate.ToDate() >= activeOn)).ToList();
+            accruals.ForEach(a => a.Precalc = precalc);
+            return accruals;
+        }
+
+        public static EAccr DataBind(DataRow row)
+        {
+            return DataBind<EAccr>(row);
+        }
+
+        public override string GetTypeName()
+        {
+            return Precalc ? "EAccrPrecalc" : "EAccr";
         }
 
         /// <summary>
@@ -94,8 +123,10 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         /// <summary>
-        /// Dates an accrual new to the employee: it accrues from the current check date and was
-        /// last cleared at hire (else at the current check date).
+        /// Dates an accrual new to the employee: it accrues from the current check date, was last
+        /// cleared at hire (else at the current check date), counts its service from the
+        /// employee's service date and ends its probation ProbationDays after the date that the
+        /// company accrual's ProbationSetting names.
         /// </summary>
         public void SetImportantDates(EInfo employee, DateTime currentCheckDate, CAccr companyAccrual, CFreq frequency)
         {
@@ -107,6 +138,9 @@ namespace SelleNex.KYSSEntities.Entity
             {
                 LastClearDate = string.IsNullOrEmpty(employee.HireDate) ? currentCheckDate.ToShortDateString() : employee.HireDate.ToShortDateString();
             }
+            LengthOfService = employee.LOSDate.ToShortDateString();
+            var probationFrom = companyAccrual.ProbationSetting.EqualsIgnoreCase(CAccr.ProbationSettings.HireDate.ToString()) ? employee.LOSDate : StartDate.ToDate();
+            ProbationEndDate = probationFrom.AddDays(companyAccrual.ProbationDays.ToInt()).ToShortDateString();
         }
 
         public static string GetEntityName()

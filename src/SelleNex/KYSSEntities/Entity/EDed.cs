@@ -73,6 +73,14 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         /// <summary>
+        /// The employee's deductions that have not ended before the date.
+        /// </summary>
+        public static List<EDed> GetDeductions(string co, string id, DateTime date)
+        {
+            return GetList(co, id).Where(i => string.IsNullOrEmpty(i.EndDate) || i.EndDate.ToDate() >= date).ToList();
+        }
+
+        /// <summary>
         /// Takes the company's settings of the deduction code into the fields left blank.
         /// </summary>
         public void ApplyCompanyLevelSettings(CDed companyDeduction)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using SelleNex.KYSSSQL;
@@ -22,7 +23,9 @@ namespace SelleNex.KYSSEntities.Entity
             SocSecNo,
             GUID,
             Photo,
-            Suffix
+            Suffix,
+            LNAME,
+            FNAME
         }
 
         #region Properties
@@ -102,6 +105,10 @@ namespace SelleNex.KYSSEntities.Entity
         public string TaxForm { get; set; }
         public string RehireDate { get; set; }
         public string TermDate { get; set; }
+        public string Ee401kEligibleDate { get; set; }
+        public string HealthInsuranceEligibleDate { get; set; }
+        public string PositionCode { get; set; }
+        public string Title { get; set; }
 
         /// <summary>
         /// The date the employee's length of service counts from.
@@ -135,6 +142,11 @@ namespace SelleNex.KYSSEntities.Entity
         public static EInfo GetByPrimaryKey(string co, string id)
         {
             return GetList<EInfo>("Co = @co COLLATE NOCASE AND Id = @id", new Hashtable { { "co", co }, { "id", id } }).FirstOrDefault() ?? new EInfo();
+        }
+
+        public static EInfo DataBind(DataRow row)
+        {
+            return DataBind<EInfo>(row);
         }
 
         public static EInfo GetEmployee(string co, string id)

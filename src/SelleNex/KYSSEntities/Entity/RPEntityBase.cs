@@ -46,7 +46,12 @@ namespace SelleNex.KYSSEntities.Entity
             New,
             Existing,
             Skip,
-            Add
+            Add,
+
+            /// <summary>
+            /// Built in memory only, never loaded from a row.
+            /// </summary>
+            LocalForNotLoading
         }
 
         #region Properties
@@ -105,7 +110,7 @@ namespace SelleNex.KYSSEntities.Entity
         /// <summary>
         /// The table name, which is the class name.
         /// </summary>
-        public string GetTypeName()
+        public virtual string GetTypeName()
         {
             return GetType().Name;
         }
@@ -447,26 +452,36 @@ namespace SelleNex.KYSSEntities.Entity
         protected static List<T> Query<T>(string sql, Hashtable parameters, string connectionName = CommonDataProvider.DefaultConnectionName) where T : RPEntityBase, new()
         {
             var table = CommonDataProvider.Instance.GetDataTable(sql, parameters, false, connectionName);
+            return table.Rows.Cast<DataRow>().Select(r => Bind<T>(r, true)).ToList();
+        }
+
+        /// <summary>
+        /// The entity that a row of another query holds: its __rowid column (when there is one)
+        /// keeps the row, and the columns of the entity's properties set them; the query's other
+        /// columns are not the entity's and are left out.
+        /// </summary>
+        protected static T DataBind<T>(DataRow row) where T : RPEntityBase, new()
+        {
+            return Bind<T>(row, false);
+        }
+
+        private static T Bind<T>(DataRow row, bool keepOtherColumns) where T : RPEntityBase, new()
+        {
             var columns = Columns(typeof(T));
-            var list = new List<T>();
-            foreach (DataRow row in table.Rows)
+            var entity = new T { _rowId = row.Table.Columns.Contains("__rowid") ? Convert.ToInt64(row["__rowid"]) : 0 };
+            foreach (var property in columns.Where(p => row.Table.Columns.Contains(p.Name)))
             {
-                var entity = new T { _rowId = Convert.ToInt64(row["__rowid"]) };
-                foreach (var property in columns.Where(p => table.Columns.Contains(p.Name)))
-                {
-                    property.SetValue(entity, FromDbValue(row[property.Name], property.PropertyType));
-                }
-                foreach (DataColumn column in table.Columns)
-                {
-                    if (column.ColumnName != "__rowid" && !columns.Any(p => string.Equals(p.Name, column.ColumnName, StringComparison.OrdinalIgnoreCase)))
-                    {
-                        entity._values[column.ColumnName] = row[column] is DBNull ? null : row[column];
-                    }
-                }
-                entity._stored = columns.ToDictionary(c => c.Name, c => c.GetValue(entity));
-                list.Add(entity);
+                property.SetValue(entity, FromDbValue(row[property.Name], property.PropertyType));
             }
-            return list;
+            foreach (DataColumn column in row.Table.Columns)
+            {
+                if (keepOtherColumns && column.ColumnName != "__rowid" && !columns.Any(p => string.Equals(p.Name, column.ColumnName, StringComparison.OrdinalIgnoreCase)))
+                {
+                    entity._values[column.ColumnName] = row[column] is DBNull ? null : row[column];
+                }
+            }
+            entity._stored = columns.ToDictionary(c => c.Name, c => c.GetValue(entity));
+            return entity;
         }
 
         private static PropertyInfo[] Columns(Type type)

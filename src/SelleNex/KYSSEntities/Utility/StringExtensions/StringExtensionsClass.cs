@@ -100,5 +100,13 @@ namespace SelleNex.KYSSEntities.Utility.StringExtensions
         {
             return value != null && other != null && value.IndexOf(other, StringComparison.OrdinalIgnoreCase) >= 0;
         }
+
+        /// <summary>
+        /// The value as a format, filled with the arguments (string.Format).
+        /// </summary>
+        public static string Frmt(this string format, params object[] args)
+        {
+            return string.Format(format, args);
+        }
     }
 }
