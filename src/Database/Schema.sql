@@ -74,7 +74,9 @@ CREATE TABLE CInfo (
     Address2 TEXT,
     City TEXT,
     State TEXT,
-    Zip TEXT
+    Zip TEXT,
+    Phone TEXT,
+    Contact1 TEXT
 );
 
 -- When a company's automatic processing of one input type (AutoProc, …) is scheduled, and for
@@ -253,6 +255,11 @@ CREATE TABLE CompanyContacts (
     OtherEmail TEXT,
     CellPhone TEXT,
     CellPhoneProvider TEXT,
+    FullName TEXT,
+    Title TEXT,
+    WorkPhone TEXT,
+    Attributes TEXT,
+    IsPrimary TEXT,
     PRIMARY KEY (Co, ContactId)
 );
 
@@ -357,6 +364,27 @@ CREATE TABLE EInfo (
     HealthInsuranceEligibleDate TEXT,
     PositionCode TEXT,
     Title TEXT,
+    MiddleName TEXT,
+    Address1 TEXT,
+    Address2 TEXT,
+    City TEXT,
+    State TEXT,
+    Zip TEXT,
+    Mailing_Address1 TEXT,
+    Mailing_Address2 TEXT,
+    Mailing_City TEXT,
+    Mailing_State TEXT,
+    Mailing_Zip TEXT,
+    ForeignAddress1 TEXT,
+    ForeignAddress2 TEXT,
+    ForeignCity TEXT,
+    ForeignProvince TEXT,
+    ForeignPostalCode TEXT,
+    SortField1 TEXT,
+    SortField2 TEXT,
+    SortField3 TEXT,
+    SortField4 TEXT,
+    SortField5 TEXT,
     PRIMARY KEY (Co, Id)
 );
 
@@ -1032,7 +1060,15 @@ CREATE TABLE CInsPlan (
     OfferTransition TEXT,
     OfferQOTransition TEXT,
     MeetsMinimumEssentialCoverage TEXT,
-    MeetsMinimumValue TEXT
+    MeetsMinimumValue TEXT,
+    SelfCoverageOption TEXT,
+    AgentName TEXT,
+    AgentAddress1 TEXT,
+    AgentAddress2 TEXT,
+    AgentCity TEXT,
+    AgentState TEXT,
+    AgentZip TEXT,
+    ContactPhone TEXT
 );
 
 CREATE TABLE CInsPlanRate (
@@ -2075,7 +2111,10 @@ CREATE TABLE CAffordableCareAct (
     OfferPercent TEXT,
     OfferTransition TEXT,
     OfferQOTransition TEXT,
-    MemberOfAggregateGroup TEXT
+    MemberOfAggregateGroup TEXT,
+    AuthoritativeTransmitter TEXT,
+    PrintBlank1095Page2 TEXT,
+    FormsDeliveryMethod TEXT
 );
 
 CREATE TABLE CAffordableCareActSetup (
@@ -2243,7 +2282,10 @@ CREATE TABLE CAffordableCareActForm (
     City TEXT,
     State TEXT,
     Zip TEXT,
-    CalculationDate TEXT
+    CalculationDate TEXT,
+    CorrectionSequence TEXT,
+    PrintDate TEXT,
+    PublishDate TEXT
 );
 
 -- The company ACA form (with its employees' form) for a range of full-time employee counts.
@@ -2259,7 +2301,41 @@ CREATE TABLE SAffordableCareActFormOptions (
 CREATE TABLE CompanyTaxFormSettings (
     Co TEXT NOT NULL COLLATE NOCASE,
     TaxForm TEXT NOT NULL,
-    FormAddressGuid TEXT
+    FormAddressGuid TEXT,
+    MailingAddressGuid TEXT,
+    SkipElectedOnlineEmployees TEXT
+);
+
+-- ACA forms: the members of a company's aggregated ALE group, its contacts (Attributes: what
+-- each is for, comma separated, such as ACA), the employees' kiosk choices, the tax preparers
+-- and the page forms (STaxFormDef) of each year's 1094 and 1095.
+CREATE TABLE CAffordableCareActALEMembers (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    CompanyCode TEXT COLLATE NOCASE,
+    Name TEXT,
+    EIN TEXT
+);
+
+CREATE TABLE EmployeeKioskElectionSettings (
+    Co TEXT NOT NULL COLLATE NOCASE,
+    Id TEXT NOT NULL,
+    OnlineAcaForms TEXT
+);
+
+CREATE TABLE STaxPrepInfo (
+    PreparerCode TEXT PRIMARY KEY COLLATE NOCASE,
+    TransmitterContact TEXT,
+    TransmitterTitle TEXT,
+    PreparerPhone TEXT,
+    PreparerSigFile TEXT
+);
+
+CREATE TABLE SAffordableCareActFormOptionDetails (
+    BaseFormCode TEXT NOT NULL COLLATE NOCASE,
+    FormCode TEXT NOT NULL COLLATE NOCASE,
+    BeginDate TEXT,
+    EndDate TEXT,
+    IsEmployeeForm INTEGER NOT NULL DEFAULT 0
 );
 
 -- An eligibility rule: employees with ServiceDays days of service become eligible for its

@@ -16,6 +16,14 @@ namespace SelleNex.KYSSEntities.Entity
         public string OfferTransition { get; set; }
         public string OfferQOTransition { get; set; }
         public string MemberOfAggregateGroup { get; set; }
+        public string AuthoritativeTransmitter { get; set; }
+        public string PrintBlank1095Page2 { get; set; }
+
+        /// <summary>
+        /// How the ACA forms reach the company: Print (or empty), DocumentsPortal or
+        /// DocumentsPortal+ (the employees' forms each to the portal as well).
+        /// </summary>
+        public string FormsDeliveryMethod { get; set; }
 
         public static CAffordableCareAct GetByPrimaryKey(string co)
         {

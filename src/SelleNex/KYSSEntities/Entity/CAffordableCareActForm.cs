@@ -29,10 +29,22 @@ namespace SelleNex.KYSSEntities.Entity
         public string State { get; set; }
         public string Zip { get; set; }
         public string CalculationDate { get; set; }
+        public string CorrectionSequence { get; set; }
+        public string PrintDate { get; set; }
+        public string PublishDate { get; set; }
 
         #endregion Properties
 
         #region Methods
+
+        /// <summary>
+        /// The company's form of that correction sequence, code, kind and period end, or null.
+        /// </summary>
+        public static CAffordableCareActForm GetByPrimaryKey(string co, string correctionSequence, string formCode, string isCorrection, string periodEnd)
+        {
+            return GetList<CAffordableCareActForm>("Co = @co COLLATE NOCASE AND FormCode = @code COLLATE NOCASE", new Hashtable { { "co", co }, { "code", formCode } })
+                .FirstOrDefault(f => (f.CorrectionSequence ?? "") == (correctionSequence ?? "") && f.IsCorrection.ToBool() == isCorrection.ToBool() && f.PeriodEnd.ToDate().Date == periodEnd.ToDate().Date);
+        }
 
         public static CAffordableCareActForm CreateEntity(bool setDefaults)
         {

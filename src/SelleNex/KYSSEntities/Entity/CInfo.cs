@@ -56,6 +56,8 @@ namespace SelleNex.KYSSEntities.Entity
         public string City { get; set; }
         public string State { get; set; }
         public string Zip { get; set; }
+        public string Phone { get; set; }
+        public string Contact1 { get; set; }
 
         /// <summary>
         /// The check date of the calendar entry that the company is processing.

@@ -42,6 +42,19 @@ namespace SelleNex.KYSSEntities.Entity
         public string MeetsMinimumEssentialCoverage { get; set; }
         public string MeetsMinimumValue { get; set; }
 
+        /// <summary>
+        /// For a self-insured plan (SelfCovered): who provides the coverage, A or B for a plan
+        /// run by an agent (AgentName…) whom the 1095 names as provider.
+        /// </summary>
+        public string SelfCoverageOption { get; set; }
+        public string AgentName { get; set; }
+        public string AgentAddress1 { get; set; }
+        public string AgentAddress2 { get; set; }
+        public string AgentCity { get; set; }
+        public string AgentState { get; set; }
+        public string AgentZip { get; set; }
+        public string ContactPhone { get; set; }
+
         #endregion Properties
 
         #region Methods
@@ -49,7 +62,7 @@ namespace SelleNex.KYSSEntities.Entity
         /// <summary>
         /// The company's plans in force on the date, or all its plans when the date is "".
         /// </summary>
-        public static List<CInsPlan> GetInsurancePlans(string co, string date)
+        public static List<CInsPlan> GetInsurancePlans(string co, string date = "")
         {
             var plans = GetList<CInsPlan>("Co = @co COLLATE NOCASE", new Hashtable { { "co", co } });
             if (string.IsNullOrEmpty(date))

@@ -1,11 +1,14 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
 
 namespace SelleNex.KYSSEntities.Entity
 {
     /// <summary>
-    /// A contact person of a company, with the addresses and cell phone that notifications reach.
+    /// A contact person of a company, with the addresses and cell phone that notifications reach;
+    /// Attributes lists what the contact is for, comma separated ("ACA,Payroll"), and IsPrimary
+    /// marks the company's main contact.
     /// </summary>
     public class CompanyContacts : RPEntityBase
     {
@@ -18,6 +21,11 @@ namespace SelleNex.KYSSEntities.Entity
         public string OtherEmail { get; set; }
         public string CellPhone { get; set; }
         public string CellPhoneProvider { get; set; }
+        public string FullName { get; set; }
+        public string Title { get; set; }
+        public string WorkPhone { get; set; }
+        public string Attributes { get; set; }
+        public string IsPrimary { get; set; }
 
         #endregion Properties
 
@@ -42,6 +50,26 @@ namespace SelleNex.KYSSEntities.Entity
             var parameters = new Hashtable { { "co", Co }, { "id", ContactId }, { "type", subscriptionType } };
             return GetList<CompanyContactSubscriptions>("Co = @co COLLATE NOCASE AND ContactId = @id AND SubscriptionType = @type COLLATE NOCASE", parameters).FirstOrDefault()
                 ?? new CompanyContactSubscriptions();
+        }
+
+        /// <summary>
+        /// The company's contacts that carry the attribute.
+        /// </summary>
+        public static List<CompanyContacts> GetContactsWithAttribute(string co, string attribute)
+        {
+            return GetList<CompanyContacts>("Co = @co COLLATE NOCASE", new Hashtable { { "co", co } })
+                .Where(c => (c.Attributes ?? "").Split(',').Any(a => a.Trim().EqualsIgnoreCase(attribute)))
+                .ToList();
+        }
+
+        /// <summary>
+        /// The company's primary contact, else one made of the company's own contact and phone.
+        /// </summary>
+        public static CompanyContacts GetPrimaryContact(CInfo company)
+        {
+            return GetList<CompanyContacts>("Co = @co COLLATE NOCASE", new Hashtable { { "co", company.Co } })
+                .FirstOrDefault(c => c.IsPrimary.ToBool())
+                ?? new CompanyContacts { Co = company.Co, FullName = company.Contact1, WorkPhone = company.Phone };
         }
 
         #endregion Methods

@@ -96,6 +96,7 @@ namespace SelleNex.KYSSEntities.Entity
         public string Rate { get; set; }
         public string LastChange { get; set; }
         public string LastChangeUser { get; set; }
+        public string MiddleName { get; set; }
         public string BirthDate { get; set; }
         public string MaritalStatus { get; set; }
 
@@ -129,6 +130,34 @@ namespace SelleNex.KYSSEntities.Entity
         /// The yearly salary; empty for an hourly employee, paid Rate an hour.
         /// </summary>
         public string Salary { get; set; }
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
+
+        /// <summary>
+        /// Where the employee's mail goes when it is not his home address (Address1…).
+        /// </summary>
+        public string Mailing_Address1 { get; set; }
+        public string Mailing_Address2 { get; set; }
+        public string Mailing_City { get; set; }
+        public string Mailing_State { get; set; }
+        public string Mailing_Zip { get; set; }
+        public string ForeignAddress1 { get; set; }
+        public string ForeignAddress2 { get; set; }
+        public string ForeignCity { get; set; }
+        public string ForeignProvince { get; set; }
+        public string ForeignPostalCode { get; set; }
+
+        /// <summary>
+        /// The employee's mail sort keys, printed on his pressure-sealed forms.
+        /// </summary>
+        public string SortField1 { get; set; }
+        public string SortField2 { get; set; }
+        public string SortField3 { get; set; }
+        public string SortField4 { get; set; }
+        public string SortField5 { get; set; }
 
         #endregion Properties
 

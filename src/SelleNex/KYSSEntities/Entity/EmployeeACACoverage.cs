@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -11,6 +13,8 @@ namespace SelleNex.KYSSEntities.Entity
     /// </summary>
     public class EmployeeACACoverage : RPEntityBase
     {
+        private static readonly string[] IchraCodes = { "1L", "1M", "1N", "1O", "1P", "1Q", "1R", "1S" };
+
         #region Properties
 
         public string Co { get; set; }
@@ -82,9 +86,84 @@ namespace SelleNex.KYSSEntities.Entity
 
         public List<EmployeeACACoverageDependents> Dependents { get; set; }
 
+        /// <summary>
+        /// The employee of the record, which GetCoverageData loads; the employee's fields below
+        /// are read from it.
+        /// </summary>
+        public EInfo Employee { get; set; }
+
+        public string FirstName => Employee?.FirstName;
+        public string MiddleName => Employee?.MiddleName;
+        public string LastName => Employee?.LastName;
+        public string SSN => Employee?.Ssn;
+        public string BirthDate => Employee?.BirthDate;
+        public string EmployeeGuid => Employee?.Guidfield;
+        public string Address1 => Employee?.Address1;
+        public string Address2 => Employee?.Address2;
+        public string City => Employee?.City;
+        public string State => Employee?.State;
+        public string Zip => Employee?.Zip;
+        public string Mailing_Address1 => Employee?.Mailing_Address1;
+        public string Mailing_Address2 => Employee?.Mailing_Address2;
+        public string Mailing_City => Employee?.Mailing_City;
+        public string Mailing_State => Employee?.Mailing_State;
+        public string Mailing_Zip => Employee?.Mailing_Zip;
+        public string SortField1 => Employee?.SortField1;
+        public string SortField2 => Employee?.SortField2;
+        public string SortField3 => Employee?.SortField3;
+        public string SortField4 => Employee?.SortField4;
+        public string SortField5 => Employee?.SortField5;
+
+        public bool IsFormCorrection => IsCorrection.ToBool();
+
+        /// <summary>
+        /// One offer code (MonthNCoverageCode) in all twelve months.
+        /// </summary>
+        public bool SameCoverageAllYear => SameAllYear("Month{0}CoverageCode");
+
+        public bool SameCostAllYear => SameAllYear("Month{0}Cost");
+
+        public bool SameSafeHarborCodeAllYear => SameAllYear("Month{0}SafeHarborCode");
+
         #endregion Properties
 
         #region Methods
+
+        private bool SameAllYear(string column)
+        {
+            return Enumerable.Range(2, 11).All(m => GetProperty(string.Format(column, m)) == GetProperty(string.Format(column, 1)));
+        }
+
+        /// <summary>
+        /// The ZIP code that an individual coverage HRA offer (codes 1L to 1S) of the month is
+        /// measured by: the employee's (mailing, else home) ZIP; "" for other offers.
+        /// </summary>
+        public string GetOfferZipCode(int month)
+        {
+            return IchraCodes.Contains(GetProperty($"Month{month}CoverageCode") ?? "")
+                ? (string.IsNullOrWhiteSpace(Mailing_Zip) ? Zip : Mailing_Zip)
+                : "";
+        }
+
+        /// <summary>
+        /// The employee's age is reported only when an individual coverage HRA was offered in
+        /// some month.
+        /// </summary>
+        public bool ShouldPopulateAge()
+        {
+            return Enumerable.Range(1, 12).Any(m => IchraCodes.Contains(GetProperty($"Month{m}CoverageCode") ?? ""));
+        }
+
+        /// <summary>
+        /// The company's original (or correction) records of the year, of one employee or of all
+        /// (""), each with its employee, by the employee's last and first name.
+        /// </summary>
+        public static List<EmployeeACACoverage> GetCoverageData(string co, string id, int year, CompanyTaxFormSettings settings, bool isCorrection)
+        {
+            var list = GetList(co, id, year).Where(c => c.IsCorrection.ToBool() == isCorrection).ToList();
+            list.ForEach(c => c.Employee = EInfo.GetByPrimaryKey(c.Co, c.Id));
+            return list.OrderBy(c => c.LastName).ThenBy(c => c.FirstName).ToList();
+        }
 
         public static EmployeeACACoverage CreateEntity(bool setDefaults = false)
         {

@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using SelleNex.KYSSEntities.Utility.StringExtensions;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -32,9 +34,26 @@ namespace SelleNex.KYSSEntities.Entity
         public string Month11 { get; set; }
         public string Month12 { get; set; }
 
+        /// <summary>
+        /// Covered in every month of the year.
+        /// </summary>
+        public bool CoveredAll12Months => Enumerable.Range(1, 12).All(m => GetProperty("Month" + m).ToBool());
+
         #endregion Properties
 
         #region Methods
+
+        /// <summary>
+        /// The dependents on the company's coverage records of the year, of one employee or of
+        /// all ("").
+        /// </summary>
+        public static List<EmployeeACACoverageDependents> GetCoveredDependentsByYear(string co, string id, int year)
+        {
+            var parameters = new Hashtable { { "co", co }, { "id", id ?? "" }, { "year", year.ToString() } };
+            return Query<EmployeeACACoverageDependents>(@"SELECT d.rowid AS __rowid, d.* FROM EmployeeACACoverageDependents d
+                JOIN EmployeeACACoverage c ON c.CoverageGuid = d.CoverageGuid
+                WHERE c.Co = @co COLLATE NOCASE AND (@id = '' OR c.Id = @id) AND c.Year = @year ORDER BY d.rowid", parameters);
+        }
 
         public static EmployeeACACoverageDependents CreateEntity(bool setDefaults)
         {

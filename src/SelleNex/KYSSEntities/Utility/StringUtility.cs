@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 
@@ -40,6 +41,40 @@ namespace SelleNex.KYSSEntities.Utility
                 return "";
             }
             return string.Join("&", properties.Cast<DictionaryEntry>().Select(e => e.Key + "=" + e.Value));
+        }
+
+        /// <summary>
+        /// The value with only letters, digits, hyphens and single spaces (and, as asked, the
+        /// business name characters &amp; ' ( ) or the slash), trimmed and cut to maxLength when
+        /// that is above 0; "" for null.
+        /// </summary>
+        public static string CleanNonLettersAndDigitsSpacesAndHypens(string value, int maxLength = 0, bool allowNameCharacters = false, bool allowSlash = false)
+        {
+            return Clean(value, maxLength, c => char.IsLetterOrDigit(c) || c == '-' || (allowNameCharacters && "&'()".IndexOf(c) >= 0) || (allowSlash && c == '/'));
+        }
+
+        /// <summary>
+        /// A city name of letters (and digits, as asked) and single spaces, cut to maxLength.
+        /// </summary>
+        public static string CleanCityName(string value, int maxLength = 0, bool allowDigits = false)
+        {
+            return Clean(value, maxLength, c => char.IsLetter(c) || (allowDigits && char.IsDigit(c)));
+        }
+
+        /// <summary>
+        /// A person's name of letters, digits, hyphens and single spaces, cut to maxLength.
+        /// </summary>
+        public static string CleanPersonName(string value, int maxLength = 0)
+        {
+            return Clean(value, maxLength, c => char.IsLetterOrDigit(c) || c == '-');
+        }
+
+        private static string Clean(string value, int maxLength, Func<char, bool> keep)
+        {
+            var words = new string((value ?? "").Select(c => keep(c) ? c : ' ').ToArray())
+                .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var clean = string.Join(" ", words);
+            return maxLength > 0 && clean.Length > maxLength ? clean.Substring(0, maxLength).TrimEnd() : clean;
         }
     }
 }
