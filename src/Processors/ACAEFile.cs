@@ -189,7 +189,7 @@ namespace SelleNex.JobProcessors.Processors
             // Output lands in an ACA folder under the EFile path, then in a subfolder for the
             // year, for example ...\ACA\2023.
             OutputPath = Path.Combine(sPath.Path, "ACA");
-            OutputPath += @"\";
+            OutputPath += Path.DirectorySeparatorChar;
             if (!Directory.Exists(OutputPath))
             {
                 Directory.CreateDirectory(OutputPath);
@@ -289,7 +289,7 @@ namespace SelleNex.JobProcessors.Processors
 
             // Minute-level timestamp, for example Manifest_1094C_202401151430.xml; two runs in the
             // same minute write to the same manifest file.
-            string manifestFile = string.Format(@"{0}\Manifest_{1}_{2}.xml", OutputPath, FormCode.Replace("-", ""), timestamp.ToString("yyyyMMddHHmm"));
+            string manifestFile = Path.Combine(OutputPath, string.Format("Manifest_{0}_{1}.xml", FormCode.Replace("-", ""), timestamp.ToString("yyyyMMddHHmm")));
             LogTask("Manifest File: " + manifestFile, JobLoggerUtility.ProgressLogLevel.Information);
             try
             {
@@ -356,7 +356,7 @@ namespace SelleNex.JobProcessors.Processors
             var manifest = new JobHelpers.ACA.EFile.CA.TransmissionManifestType(transmission, transmissionFileName, TaxPreparer.TCC);
             // DateTime.Now is read again here, so this minute can differ from the one in the
             // transmission file name.
-            string manifestFile = string.Format(@"{0}\Manifest_{1}_{2}.xml", OutputPath, FormCode.Replace("-", ""), DateTime.Now.ToString("yyyyMMddHHmm"));
+            string manifestFile = Path.Combine(OutputPath, string.Format("Manifest_{0}_{1}.xml", FormCode.Replace("-", ""), DateTime.Now.ToString("yyyyMMddHHmm")));
             LogTask("Manifest File: " + manifestFile, JobLoggerUtility.ProgressLogLevel.Information);
 
             using (StreamWriter writer = new StreamWriter(manifestFile))

@@ -22,6 +22,8 @@ namespace SelleNex.KYSSEntities.Entity
         public string CellPhone { get; set; }
         public string CellPhoneProvider { get; set; }
         public string FullName { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
         public string Title { get; set; }
         public string WorkPhone { get; set; }
         public string Attributes { get; set; }

@@ -149,6 +149,7 @@ namespace SelleNex.KYSSEntities.Entity
         public string ForeignCity { get; set; }
         public string ForeignProvince { get; set; }
         public string ForeignPostalCode { get; set; }
+        public string Country { get; set; }
 
         /// <summary>
         /// The employee's mail sort keys, printed on his pressure-sealed forms.

@@ -22,6 +22,15 @@ namespace SelleNex.KYSSEntities.Entity
         public string Year { get; set; }
         public string CoverageGuid { get; set; }
         public string IsCorrection { get; set; }
+
+        /// <summary>
+        /// The record's e-file numbering: the submission (batch) it was sent in and its record
+        /// number there, for the IRS and for the state.
+        /// </summary>
+        public string SubmissionID { get; set; }
+        public string RecordID { get; set; }
+        public string StateSubmissionID { get; set; }
+        public string StateRecordID { get; set; }
         public string AllowRecalc { get; set; }
         public string AllowRecalc1 { get; set; }
         public string AllowRecalc2 { get; set; }

@@ -13,6 +13,29 @@ namespace SelleNex.KYSSEntities.Entity
         public string PreparerSigFile { get; set; }
 
         /// <summary>
+        /// The preparer's IRS transmitter control code, which names the e-file transmissions.
+        /// </summary>
+        public string TCC { get; set; }
+
+        /// <summary>
+        /// "T" marks the preparer as a test transmitter.
+        /// </summary>
+        public string Reserved2 { get; set; }
+        public string TransmitterName { get; set; }
+        public string TransmitterEIN { get; set; }
+        public string TransmitterAddress { get; set; }
+        public string TransmitterAddress2 { get; set; }
+        public string TransmitterCity { get; set; }
+        public string TransmitterState { get; set; }
+        public string TransmitterZip { get; set; }
+        public string TransmitterPhone { get; set; }
+
+        /// <summary>
+        /// The preparer's code, by the name the e-file job reads it.
+        /// </summary>
+        public string TaxPrepCode => PreparerCode;
+
+        /// <summary>
         /// The preparer of the code, or a new entity when there is none.
         /// </summary>
         public static STaxPrepInfo GetTaxPreparer(string preparerCode)

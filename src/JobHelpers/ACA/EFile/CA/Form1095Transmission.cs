@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
-using acaPreparers = SelleNex.JobProcessors.JobHelpers.ACA.EFile.CA.FBreturn;
+using acaPreparers = SelleNex.JobProcessors.JobHelpers.ACA.EFile;
 using System.IO;
 
 // 
@@ -24,12 +24,12 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile.CA {
         {
             if (mailingAddressGrp.ShouldSerializeUSAddressGrp())
             {
-                return new acaPreparers.USAddressType(mailingAddressGrp.USAddressGrp);
+                return new USAddressType(mailingAddressGrp.USAddressGrp);
             }
 
             if (mailingAddressGrp.ShouldSerializeForeignAddressGrp())
             {
-                return new acaPreparers.ForeignAddressType(mailingAddressGrp.ForeignAddressGrp);
+                return new ForeignAddressType(mailingAddressGrp.ForeignAddressGrp);
             }
 
             throw new MissingFieldException("Missing address field on MailingAddressGrp");
@@ -38,14 +38,14 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile.CA {
         public static Object GetResponsibleName(acaPreparers.ACAResponsibleIndividualGrp responsibleIndividual) {
             if (responsibleIndividual.ResponsibleIndividualName != null)
             {
-                return new acaPreparers.HealthCareInformationReturnIndividualType(
+                return new HealthCareInformationReturnIndividualType(
                     responsibleIndividual.ResponsibleIndividualName
                 );
             }
 
             if (responsibleIndividual.ResponsibleBusinessName != null)
             {
-                return new acaPreparers.BusinessNameType(responsibleIndividual.ResponsibleBusinessName);
+                return new BusinessNameType(responsibleIndividual.ResponsibleBusinessName);
             }
 
             throw new MissingFieldException("Missing responsible individual name");
@@ -191,14 +191,14 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile.CA {
             this.TransmissionCategory = TransmissionCategoryType.P;
             this.TransmissionSchemaVersion = "InformationReturns_v2.0";
 
-            if (transmission.GetType() == typeof(acaPreparers.HealthCareReturn109495CTransmissionType))
+            if (transmission.GetType() == typeof(HealthCareReturn109495CTransmissionType))
             {
                 this.FormType = FormType.IRS10941095C;
-                this.SubmissionCount = ((acaPreparers.HealthCareReturn109495CTransmissionType) transmission).HealthCareReturn109495CSubmission.Length.ToString();
-            } else if (transmission.GetType() == typeof(acaPreparers.HealthCareReturn109495BTransmissionType))
+                this.SubmissionCount = ((HealthCareReturn109495CTransmissionType) transmission).HealthCareReturn109495CSubmission.Length.ToString();
+            } else if (transmission.GetType() == typeof(HealthCareReturn109495BTransmissionType))
             {
                 this.FormType = FormType.IRS10941095B;
-                this.SubmissionCount = ((acaPreparers.HealthCareReturn109495BTransmissionType) transmission).HealthCareReturn109495BSubmission.Length.ToString();
+                this.SubmissionCount = ((HealthCareReturn109495BTransmissionType) transmission).HealthCareReturn109495BSubmission.Length.ToString();
             } else
             {
                 throw new InvalidCastException("Invalid transmission object given to TransmissionManifestType");

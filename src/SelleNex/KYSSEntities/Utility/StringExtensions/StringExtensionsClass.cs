@@ -32,7 +32,15 @@ namespace SelleNex.KYSSEntities.Utility.StringExtensions
         /// </summary>
         public static string ToDoubleString(this string value)
         {
-            return value.ToDouble().ToString("0.00", CultureInfo.InvariantCulture);
+            return value.ToDoubleString(2);
+        }
+
+        /// <summary>
+        /// The number with the given count of decimals, invariant culture.
+        /// </summary>
+        public static string ToDoubleString(this string value, int decimals)
+        {
+            return value.ToDouble().ToString("F" + decimals, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
