@@ -16,7 +16,7 @@ namespace SelleNex.KYSSEntities.Utility
         public static StringBuilder GetDocumentXML(DocumentPortalDocument document)
         {
             var xml = new StringBuilder();
-            using (var writer = XmlWriter.Create(xml, new XmlWriterSettings { Indent = true }))
+            using (var writer = XmlWriter.Create(xml, new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true }))
             {
                 writer.WriteStartElement("Document");
                 WriteNodes(writer, document.Nodes);
