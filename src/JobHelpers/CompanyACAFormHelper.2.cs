@@ -4,7 +4,6 @@ using System.Linq;
 using IDAutomation.NetAssembly;
 using iTextSharp.text;
 using Ionic.Zip;
-using Entities.TaxForms;
 using SelleNex.KYSSEntities.Entity;
 using iTextSharp.text.pdf;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
@@ -45,7 +44,7 @@ namespace SelleNex.JobProcessors.JobHelpers
             {
                 // Only FTE rows count, and an employee appears once however many months they have.
                 List<EmployeeACAAffordability> EmployeeAffordability1 = EmployeeAffordability.Where(n => n.IsFTE.ToBool()).ToList();
-                List<string> emps = EmployeeAffordability1.Select(n => n.Empl).Distinct().ToList();
+                List<string> emps = EmployeeAffordability1.Select(n => n.Id).Distinct().ToList();
                 if (emps == null)
                     emps = new List<string>();
                 // Even when recalculation is due, nothing on the form is changed unless
@@ -212,9 +211,9 @@ namespace SelleNex.JobProcessors.JobHelpers
                     long empCoverage = 0;
                     long totalFtePayPeriod = 0;
                     long totalPayPeriod = 0;
-                    // Period is compared as a string, so affordability rows must store the month
+                    // Month is compared as a string, so affordability rows must store the month
                     // as "1" to "12" with no padding. A row stored as "01" would match no month.
-                    List<EmployeeACAAffordability> EmployeeAffordability_Detail = EmployeeAffordability.Where(n => n.Period == i.ToString()).ToList();
+                    List<EmployeeACAAffordability> EmployeeAffordability_Detail = EmployeeAffordability.Where(n => n.Month == i.ToString()).ToList();
 
                     foreach (EmployeeACAAffordability eacaa in EmployeeAffordability_Detail)
                     {

@@ -1,4 +1,3 @@
-using Entities.Xml.AcaGeneration;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using SelleNex.KYSSEntities.Entity;
@@ -9,7 +8,6 @@ using System.Data;
 using System.IO;
 using System.Web.UI;
 using System.Linq;
-using SelleNex.KYSSEntities.Enum;
 
 namespace SelleNex.JobProcessors.JobHelpers
 {

@@ -6,26 +6,17 @@ using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSEntities.Utility;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 using IDAutomation.NetAssembly;
-using SelleNex.JobProcessors.JobHelpers.PdfOperations;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using static SelleNex.KYSSEntities.Entity.STaxFormTag;
-using SelleNex.KYSSEntities.Entity.Employees;
 
 namespace SelleNex.JobProcessors.JobHelpers
 {
-    public class CompanyACAFormHelper
+    public partial class CompanyACAFormHelper
     {
-
-        public CInfo Company { get; set; }
-        public CAffordableCareActForm Form { get; set; }
-
-        public SPath TempDirectory { get; set; }
-        public SPath DocumentsPortalDirectory { get; set; }
-
         /// <summary>
         /// Overlays an image on the rectangle of a form field, rotating it a quarter turn on
         /// landscape forms and scaling it to the field. Any exception is swallowed, so a failed
@@ -55,8 +46,8 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                     // Only the first widget position of the field is used. If the field appears
                     // more than once, the other positions get no image.
-                    IList<AcroFields.FieldPosition> fieldPos = stamper.AcroFields.GetFieldPositions(pdfFieldName);
-                    AcroFields.FieldPosition pos = fieldPos[0];
+                    float[] fieldPos = stamper.AcroFields.GetFieldPositions(pdfFieldName);
+                    var pos = new { position = new Rectangle(fieldPos[1], fieldPos[2], fieldPos[3], fieldPos[4]) };
                     // The image is first scaled so its height fills the field height. For example,
                     // a 100x50 image in a field 80 wide and 200 high gives a scale of 200 / 50 =
                     // 4.
@@ -219,7 +210,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                 int rotation = 270;
 
 
-                PdfNumber rotate = page.GetAsNumber(PdfName.ROTATE);
+                PdfNumber rotate = page.GetAsNumber(PdfName.Rotate);
 
                 // Pages with no Rotate entry are treated as 0, so they end at 270.
                 if (rotate != null)
@@ -228,7 +219,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                     rotation %= 360;
                 }
 
-                page.Put(PdfName.ROTATE, new PdfNumber(rotation));
+                page.Put(PdfName.Rotate, new PdfNumber(rotation));
             }
 
             // With RotateContents on, the stamper turns the page content along with the page when
@@ -304,7 +295,7 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                         }
                     }
-                    PRAcroForm form = reader.AcroForm;
+                    PrAcroForm form = reader.AcroForm;
 
                     if (form != null && writer != null)
                     {
@@ -551,13 +542,13 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                     int rotation = 90;
 
-                    PdfNumber rotate = page.GetAsNumber(PdfName.ROTATE);
+                    PdfNumber rotate = page.GetAsNumber(PdfName.Rotate);
                     if (rotate != null)
                     {
                         rotation += rotate.IntValue;
                         rotation %= 360;
                     }
-                    page.Put(PdfName.ROTATE, new PdfNumber(rotation));
+                    page.Put(PdfName.Rotate, new PdfNumber(rotation));
                     stamper.RotateContents = true;
 
                     toReturn.Add(new JobLoggerUtility("ConvertToLegalAndAddEmployeeAddress: After Rotate(" + i.ToString() + ") "));
@@ -634,13 +625,13 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                     int rotation = 90;
 
-                    PdfNumber rotate = page.GetAsNumber(PdfName.ROTATE);
+                    PdfNumber rotate = page.GetAsNumber(PdfName.Rotate);
                     if (rotate != null)
                     {
                         rotation += rotate.IntValue;
                         rotation %= 360;
                     }
-                    page.Put(PdfName.ROTATE, new PdfNumber(rotation));
+                    page.Put(PdfName.Rotate, new PdfNumber(rotation));
                     stamper.RotateContents = true;
                 }
 
@@ -659,7 +650,7 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                 // This is legal size in portrait with zero margins, so the imported page is placed
                 // at the sheet origin.
-                document = new Document(new iTextSharp.text.Rectangle(PageSize.LEGAL.Width, PageSize.LEGAL.Height), 0f, 0f, 0f, 0f);
+                document = new Document(new iTextSharp.text.Rectangle(PageSize.Legal.Width, PageSize.Legal.Height), 0f, 0f, 0f, 0f);
                 string strRotatedFile = Path.Combine(TempDirectory.Path, Guid.NewGuid() + ".PDF");
 
                 PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(rotatedOut, FileMode.Create));

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Transactions;
 using SelleNex.KYSSEntities.Entity;
-using SelleNex.KYSSEntities.IdentityManagement;
-using SelleNex.KYSSEntities.ApiModels;
 
 namespace SelleNex.JobProcessors.JobHelpers
 {    

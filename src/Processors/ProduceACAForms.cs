@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 
 using SelleNex.JobProcessors.JobHelpers;
-using SelleNex.JobProcessors.Utility;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSEntities.Utility;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 using SelleNex.KYSSSQL;
-using SelleNex.KYSSSQL.Entity;
 using SelleNex.KYSSSQL.Reports;
 
 namespace SelleNex.JobProcessors.Processors
@@ -268,10 +266,10 @@ namespace SelleNex.JobProcessors.Processors
                 }
             }
 
-            // A trailing backslash is added so the folder ends in a separator.
-            if (!FileName.EndsWith("\\"))
+            // A trailing separator is added so the folder ends in one.
+            if (!FileName.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                FileName += "\\";
+                FileName += Path.DirectorySeparatorChar;
             }
 
             bool IsCorrected = tProducer.Form.IsCorrection.ToBool();
@@ -435,7 +433,7 @@ namespace SelleNex.JobProcessors.Processors
             string readerExe = PrintUtility.GetReaderPath("ACA");
             string readerArgs = PrintUtility.GetReaderArguments("ACA");
 
-            string program = string.Format(@"""{0}""", readerExe);
+            string program = readerExe;
             // The default arguments pass /t with the quoted file name and printer name; a
             // configured template replaces them completely.
             string commandLineArgs = " /t \"" + fileName + "\"  \"" + printer.PrinterName + "\"";

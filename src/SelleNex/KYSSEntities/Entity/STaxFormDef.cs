@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -19,6 +21,22 @@ namespace SelleNex.KYSSEntities.Entity
         public static STaxFormDef GetForm(string formCode)
         {
             return GetByColumn<STaxFormDef>(nameof(FormCode), formCode);
+        }
+
+        /// <summary>
+        /// The page forms of an ACA form (such as 1094-C) for the year ending on the date, in
+        /// their order: the company's pages, or the employee's (isEmployeeForm).
+        /// </summary>
+        public static List<STaxFormDef> GetAcaForms(string formCode, DateTime yearEnd, bool isEmployeeForm)
+        {
+            if (string.IsNullOrEmpty(formCode))
+            {
+                throw new ArgumentException($"No ACA form code: the company has no ACA form row for the year ending {yearEnd.ToShortDateString()}.", nameof(formCode));
+            }
+            return SAffordableCareActFormOptionDetails.GetDetails(formCode, yearEnd, isEmployeeForm)
+                .Select(d => GetForm(d.FormCode))
+                .Where(f => f.IsExistingEntity)
+                .ToList();
         }
 
         public List<STaxFormField> GetFields()
