@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSEntities.Utility;
 using Microsoft.Extensions.Logging;
@@ -68,6 +70,15 @@ namespace SelleNex.JobProcessors.Tests
             Assert.False(failing.ExecuteDbScript());
             Assert.Equal(5L, Scalar("SELECT DBVersionNumber FROM dboptions"));
             Assert.Equal(6L, Scalar("SELECT sum(x) FROM T1"));
+        }
+
+        [Fact]
+        public void ShortDatesThatTheEntitiesWriteCompareAsDatesInSql()
+        {
+            Execute("INSERT INTO SReportSchedule (Schedule, ReportID, NextRun, Frequency) VALUES ('S1', 'R1', @due, 'D'), ('S2', 'R1', @later, 'D')",
+                new Hashtable { { "due", DateTime.Today.AddDays(-1).ToShortDateString() }, { "later", DateTime.Today.AddDays(1).ToShortDateString() } });
+
+            Assert.Equal("S1", SReportSchedule.GetSchedules(DateTime.Now).Single().Schedule);
         }
 
         [Theory]

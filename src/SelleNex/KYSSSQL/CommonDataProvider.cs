@@ -92,7 +92,20 @@ namespace SelleNex.KYSSSQL
         {
             var connection = new SqliteConnection(GetConnectionString(string.IsNullOrEmpty(connectionName) ? DefaultConnectionName : connectionName));
             connection.Open();
+            // Dates are kept as text in more than one form (the entity code writes them as short
+            // dates, parameters go in sortable form): date(x) and datetime(x) read either.
+            connection.CreateFunction("date", (string value) => SortableDate(value, "yyyy-MM-dd"));
+            connection.CreateFunction("datetime", (string value) => SortableDate(value, "yyyy-MM-dd HH:mm:ss"));
             return connection;
+        }
+
+        private static string SortableDate(string value, string format)
+        {
+            if (string.Equals(value, "now", StringComparison.OrdinalIgnoreCase))
+            {
+                return DateTime.UtcNow.ToString(format, CultureInfo.InvariantCulture);
+            }
+            return DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date) ? date.ToString(format, CultureInfo.InvariantCulture) : null;
         }
 
         private static SqliteCommand CreateCommand(SqliteConnection connection, string sql, Hashtable parameters)

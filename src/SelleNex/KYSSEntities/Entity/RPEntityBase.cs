@@ -390,7 +390,8 @@ namespace SelleNex.KYSSEntities.Entity
                 foreach (DataRow row in table.Rows)
                 {
                     var property = Columns(typeof(T)).FirstOrDefault(p => p.Name.Equals(row["name"].ToString(), StringComparison.OrdinalIgnoreCase));
-                    if (property != null && !(row["dflt_value"] is DBNull))
+                    // An expression default, such as a new guid, is left for the database to fill.
+                    if (property != null && !(row["dflt_value"] is DBNull) && !row["dflt_value"].ToString().StartsWith("("))
                     {
                         property.SetValue(entity, FromDbValue(row["dflt_value"].ToString().Trim('\''), property.PropertyType));
                     }
