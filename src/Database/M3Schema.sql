@@ -580,7 +580,6 @@ CREATE TABLE CSupervisors (
 
 CREATE TABLE CTax (
     Co TEXT,
-    Tcode TEXT,
     Guidfield TEXT,
     Ein TEXT,
     StartDate TEXT,
@@ -746,7 +745,7 @@ CREATE TABLE EDed (
     LastChange TEXT,
     LastChangeUser TEXT,
     Id TEXT,
-    DedCode TEXT,
+    Dcode TEXT,
     Amount NUMERIC,
     StartDate TEXT,
     EndDate TEXT

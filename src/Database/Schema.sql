@@ -191,7 +191,6 @@ CREATE TABLE SCustomerServiceRep (
 -- A company's taxes over date ranges; dates are kept as date strings (MM/dd/yyyy).
 CREATE TABLE CTax (
     Co TEXT NOT NULL COLLATE NOCASE,
-    Tcode TEXT NOT NULL COLLATE NOCASE,
     Guidfield TEXT COLLATE NOCASE,
     Ein TEXT,
     StartDate TEXT,
@@ -205,7 +204,7 @@ CREATE TABLE CTax (
     Priority TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Filing TEXT,
+    Filing TEXT NOT NULL COLLATE NOCASE,
     Rate NUMERIC
 );
 
@@ -736,9 +735,8 @@ CREATE TABLE CAgency (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Agency TEXT,
-    State TEXT,
-    Id TEXT COLLATE NOCASE
+    Agency TEXT COLLATE NOCASE,
+    State TEXT
 );
 
 CREATE TABLE CAutoPost (
@@ -788,8 +786,7 @@ CREATE TABLE CCalcCodes (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    CalcCode TEXT,
-    Code TEXT COLLATE NOCASE
+    CalcCode TEXT COLLATE NOCASE
 );
 
 CREATE TABLE CCalendarSchedule (
@@ -862,8 +859,7 @@ CREATE TABLE CDed (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    DedCode TEXT,
-    Dcode TEXT COLLATE NOCASE,
+    DedCode TEXT COLLATE NOCASE,
     DedType TEXT
 );
 
@@ -874,7 +870,6 @@ CREATE TABLE CDept1 (
     LastChangeUser TEXT,
     Dept1 TEXT,
     Description TEXT,
-    Cc1 TEXT,
     Active TEXT
 );
 
@@ -885,7 +880,6 @@ CREATE TABLE CDept2 (
     LastChangeUser TEXT,
     Dept2 TEXT,
     Description TEXT,
-    Cc2 TEXT,
     Active TEXT
 );
 
@@ -896,7 +890,6 @@ CREATE TABLE CDept3 (
     LastChangeUser TEXT,
     Dept3 TEXT,
     Description TEXT,
-    Cc3 TEXT,
     Active TEXT
 );
 
@@ -907,7 +900,6 @@ CREATE TABLE CDept4 (
     LastChangeUser TEXT,
     Dept4 TEXT,
     Description TEXT,
-    Cc4 TEXT,
     Active TEXT
 );
 
@@ -918,7 +910,6 @@ CREATE TABLE CDept5 (
     LastChangeUser TEXT,
     Dept5 TEXT,
     Description TEXT,
-    Cc5 TEXT,
     Active TEXT
 );
 
@@ -936,7 +927,6 @@ CREATE TABLE CEarn (
     LastChange TEXT,
     LastChangeUser TEXT,
     EarnCode TEXT,
-    Ecode TEXT,
     ExcludeACA TEXT,
     EarnType TEXT
 );
@@ -955,7 +945,6 @@ CREATE TABLE CEmpStatus (
     LastChange TEXT,
     LastChangeUser TEXT,
     EmpStatus TEXT,
-    Status TEXT,
     StatusType TEXT
 );
 
@@ -965,7 +954,6 @@ CREATE TABLE CEmpType (
     LastChange TEXT,
     LastChangeUser TEXT,
     EmployeeType TEXT,
-    EmpType TEXT,
     BaseEmpType TEXT
 );
 
@@ -1008,7 +996,6 @@ CREATE TABLE CFreq (
     LastChange TEXT,
     LastChangeUser TEXT,
     FreqCode TEXT,
-    Frequency TEXT,
     BaseFrequency TEXT
 );
 
@@ -1164,8 +1151,7 @@ CREATE TABLE CPosition (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Position TEXT,
-    PositionCode TEXT COLLATE NOCASE,
+    Position TEXT COLLATE NOCASE,
     Title TEXT,
     EligibilityCode TEXT COLLATE NOCASE
 );
@@ -1327,8 +1313,7 @@ CREATE TABLE CWCCodes (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    WCCode TEXT,
-    Wcc TEXT
+    WCCode TEXT
 );
 
 CREATE TABLE CWCRates (
@@ -1373,7 +1358,6 @@ CREATE TABLE EDed (
     LastChange TEXT,
     LastChangeUser TEXT,
     Id TEXT,
-    DedCode TEXT,
     Amount NUMERIC,
     StartDate TEXT,
     EndDate TEXT,
@@ -1703,11 +1687,10 @@ CREATE TABLE ETax (
     LastChange TEXT,
     LastChangeUser TEXT,
     Id TEXT,
-    Filing TEXT,
+    Filing TEXT COLLATE NOCASE,
     FilingStatus TEXT,
     StartDate TEXT,
     EndDate TEXT,
-    Tcode TEXT COLLATE NOCASE,
     AdditionalAmount TEXT,
     AdditionalPercentage TEXT,
     AddlDeductions TEXT,

@@ -26,7 +26,7 @@ namespace SelleNex.JobProcessors.Tests
                     VALUES ('A1', 'P1', 'MED', 'Health', '2021-01-01', '2024-12-31', 'MED', 'True', 'Spouse', 'Child', 'True', 'True');
                 INSERT INTO CInsPlanRate (Co, InsPlanID, Employee) VALUES ('A1', 'P1', '500');
                 INSERT INTO CInsPlanContribution (Co, InsPlanID, Employee) VALUES ('A1', 'P1', '400');
-                INSERT INTO CEarn (Co, Ecode) VALUES ('A1', 'REG');
+                INSERT INTO CEarn (Co, EarnCode) VALUES ('A1', 'REG');
                 INSERT INTO SAffordableCareActFormOptions (FormCode, EmployeeFormCode, MinFTE, MaxFTE) VALUES ('1094C', '1095C', '50', NULL), ('1094B', '1095B', '0', '49');
                 INSERT INTO EIns (Co, Id, EinsID, Icode, OvDepPlan, StartDate, EndDate) VALUES ('A1', 'E1', '1', 'MED', 'Employee', '2021-01-01', '2024-12-31'), ('A1', 'E2', '2', 'MED', 'Waived', '2021-01-01', '2024-12-31')");
             foreach (var (id, hours, wages) in new[] { ("E1", hours1, 3000.0), ("E2", hours2, wages2), ("E3", 60.0, 900.0) })

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.IO;
 using System.Linq;
+using SelleNex.JobProcessors.JobHelpers.DataImport;
 using SelleNex.KYSSEntities.Entity;
 using SelleNex.KYSSEntities.MillenniumEntity;
 using SelleNex.KYSSSQL;
@@ -18,10 +19,10 @@ namespace SelleNex.JobProcessors.Tests
             M3(schema);
             M3(@"INSERT INTO CInfo (Co, Name, Guidfield, EIN, DeliveryAddress1, DeliveryCity, StartDate) VALUES ('M1', 'Millbrook Tools', 'g-m1', '12-3456789', '10 Main St', 'Erie', '2020-01-01');
                 INSERT INTO CDept1 (Co, Dept1, Description) VALUES ('M1', '100', 'Shop'), ('M1', '200', 'Office');
-                INSERT INTO CTax (Co, Tcode, Filing, StartDate, EndDate, PSDCode) VALUES ('M1', 'FITW', 'FITW', '2020-01-01', '2100-12-31', NULL), ('M1', 'PAEIT', 'PAEIT', '2020-01-01', '2100-12-31', '250101');
+                INSERT INTO CTax (Co, Filing, StartDate, EndDate, PSDCode) VALUES ('M1', 'FITW', '2020-01-01', '2100-12-31', NULL), ('M1', 'PAEIT', '2020-01-01', '2100-12-31', '250101');
                 INSERT INTO EInfo (Co, Id, FirstName, LastName) VALUES ('M1', '1', 'Ann', 'Lee'), ('M1', '2', 'Bob', 'Kim');
                 INSERT INTO ERate (Co, Id, RateCode, Rate) VALUES ('M1', '1', 'REG', 25), ('M1', '2', 'REG', 30);
-                INSERT INTO EDed (Co, Id, DedCode, Amount) VALUES ('M1', '1', '401K', 50), ('M1', '2', 'MEDINS', 80);
+                INSERT INTO EDed (Co, Id, Dcode, Amount) VALUES ('M1', '1', '401K', 50), ('M1', '2', 'MEDINS', 80);
                 INSERT INTO ETax (Co, Id, Filing, StartDate, EndDate) VALUES ('M1', '1', 'FITW', '2026-01-01', ''), ('M1', '1', 'PAEIT', '2026-01-01', '');
                 INSERT INTO EPayHist (Co, Id, CheckDate, CheckNumber, Gross) VALUES ('M1', '1', '2026-01-15', '1', 4000), ('M1', '2', '2026-02-15', '2', 5000), ('M1', '1', '2026-03-15', '3', 4000);
                 INSERT INTO EPayHistDetail (Co, Id, CheckDate, CheckNumber, Type, TaxCode, Amount, Wages) SELECT Co, Id, CheckDate, CheckNumber, 'T', 'MED', Gross * 0.0145, Gross FROM EPayHist;");
@@ -57,7 +58,7 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Equal(3, Count("SELECT count(*) FROM CTax WHERE Co = 'N1' AND Filing IN ('FITW', 'PAEIT', 'PAEIT-250101')"));
             Assert.Equal("Ann Lee,Bob Kim", string.Join(",", EInfo.GetEmployees("N1").Select(e => e.FirstName + " " + e.LastName)));
             Assert.Equal("1:25,2:30", Scalar("SELECT group_concat(Id || ':' || Rate) FROM (SELECT * FROM ERate WHERE Co = 'N1' ORDER BY Id)"));
-            Assert.Equal("1:401K,2:MEDINS", Scalar("SELECT group_concat(Id || ':' || DedCode) FROM (SELECT * FROM EDed WHERE Co = 'N1' ORDER BY Id)"));
+            Assert.Equal("1:401K,2:MEDINS", Scalar("SELECT group_concat(Id || ':' || Dcode) FROM (SELECT * FROM EDed WHERE Co = 'N1' ORDER BY Id)"));
             Assert.Equal("FITW,PAEIT-250101", string.Join(",", Enumerable.Range(0, 2).Select(i => Scalar("SELECT Filing FROM ETax WHERE Co = 'N1' ORDER BY Filing LIMIT 1 OFFSET " + i))));
             Assert.Equal(3, Count("SELECT count(*) FROM EPayHist WHERE Co = 'N1'"));
             Assert.Equal(3, Count("SELECT count(*) FROM EPayHistDetail WHERE Co = 'N1' AND TaxCode = 'MED-HI'"));
@@ -75,6 +76,35 @@ namespace SelleNex.JobProcessors.Tests
         private static Hashtable StringUtilityProps(SJob job)
         {
             return KYSSEntities.Utility.StringUtility.UnpackPropertiesBlockToHashtable(job.Props);
+        }
+
+        [Fact]
+        public void ImportedCodesPassTheDataImportChecks()
+        {
+            M3(@"INSERT INTO CEarn (Co, EarnCode) VALUES ('M1', 'REG');
+                INSERT INTO CEmpType (Co, EmployeeType) VALUES ('M1', 'FT');
+                INSERT INTO CFreq (Co, FreqCode) VALUES ('M1', 'BW');
+                INSERT INTO CPosition (Co, Position) VALUES ('M1', 'MGR');
+                INSERT INTO CDed (Co, DedCode) VALUES ('M1', '401K');
+                INSERT INTO CAgency (Co, Agency) VALUES ('M1', 'CSEA');
+                INSERT INTO CCalcCodes (Co, CalcCode) VALUES ('M1', 'PCT');
+                INSERT INTO CWCCodes (Co, WCCode) VALUES ('M1', '8810')");
+            RunImport("M3Co=M1&RPCo=N1&TemplateCompany=T1");
+            var import = new GenericImport { FileImportSched = new SFileImportSchedule() };
+            var validators = new GenericImport.Validators(import);
+
+            Assert.True(validators.CC1("200", CDept1.GetList("N1", true)));
+            Assert.True(validators.Earning("reg", CEarn.GetList("N1")));
+            Assert.True(validators.EmployeeType("FT", CEmpType.GetList("N1")));
+            Assert.True(validators.Frequency("BW", CFreq.GetList("N1")));
+            Assert.True(validators.PositionCode("MGR", CPosition.GetList("N1")));
+            Assert.True(validators.Deduction("401K", CDed.GetList("N1", "")));
+            Assert.True(validators.Agency("CSEA", CAgency.GetList("N1")));
+            Assert.True(validators.CalcCode("PCT", CCalcCodes.GetList("N1")));
+            Assert.True(validators.WCCode("8810", CWCCodes.GetList("N1")));
+            Assert.True(validators.Tax("PAEIT-250101", CTax.GetListByCompany("N1", true)));
+            Assert.Empty(import.FileImportSched.Errors);
+            Assert.True(ETax.GetTax("N1", "1", "FITW", new DateTime(2026, 6, 1)).IsExistingEntity);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace SelleNex.JobProcessors.Tests
         {
             Execute(@"INSERT INTO CInfo (Co, CalendarId) VALUES ('A1', 'CAL5');
                 INSERT INTO CCalendar (CalendarId, Co, CheckDate, Process, Status) VALUES ('CAL5', 'A1', '06/15/2026', 5, 'Open');
-                INSERT INTO CFreq (Co, Frequency, BaseFrequency) VALUES ('A1', 'ANN', 'A'), ('A1', 'MON', 'M');
+                INSERT INTO CFreq (Co, FreqCode, BaseFrequency) VALUES ('A1', 'ANN', 'A'), ('A1', 'MON', 'M');
                 INSERT INTO CEmployeeEligibility (Co, Name, EligibilityType, ServiceDays, EvaluateBeforeCheckCalc, EvaluateAfterCheckCalc, CanRemoveEligibilityStatus)
                     VALUES ('A1', 'K90', '401K', 90, '0', '1', '0'), ('A1', 'VACRULE', 'Accrual', 90, '0', '1', '1');
                 INSERT INTO CAccr (Co, Bcode, Frequency, ProbationSetting, ProbationDays, FrontLoadHours, FrontLoadDollars, EligibilityCode, EndingBalanceBehavior)

@@ -17,7 +17,7 @@ namespace SelleNex.JobProcessors.Tests
             Execute("INSERT INTO SStates (State, Name) VALUES ('CA', 'California')");
             Execute(@"INSERT INTO CInfo (Co, Name, Dba, Status, Ein, ParentCompany) VALUES ('C1', 'First', 'First DBA', 'Active', '12-3456789', 'C1'),
                 ('C2', 'Second', NULL, 'Active', '98-7654321', 'C2')");
-            Execute("INSERT INTO CTax (Co, Tcode, Ein, StartDate, EndDate, OverrideTaxRate) VALUES ('C1', 'CASUI', '111', '01/01/2026', '12/31/2100', '0.034')");
+            Execute("INSERT INTO CTax (Co, Filing, Ein, StartDate, EndDate, OverrideTaxRate) VALUES ('C1', 'CASUI', '111', '01/01/2026', '12/31/2100', '0.034')");
             Execute("INSERT INTO STaxCodes (Tcode, Description, DepositWith) VALUES ('CASUI', 'CA SUI', 'CASUI'), ('CAETT', 'CA ETT', 'CASUI')");
         }
 
@@ -121,7 +121,7 @@ namespace SelleNex.JobProcessors.Tests
         [Fact]
         public void ConfirmationJobLogsEachAcknowledgementAndDeletesTheFiles()
         {
-            Execute("INSERT INTO CTax (Co, Tcode, Ein, StartDate, EndDate) VALUES ('C1', 'FED', '12-3456789', '01/01/2020', '12/31/2100')");
+            Execute("INSERT INTO CTax (Co, Filing, Ein, StartDate, EndDate) VALUES ('C1', 'FED', '12-3456789', '01/01/2020', '12/31/2100')");
             var accepted = Acknowledgement("accepted.xml", "12-3456789", "Accepted", "");
             var rejected = Acknowledgement("rejected.xml", "98-7654321", "Rejected",
                 "<Errors><Error><ErrorCode>E1</ErrorCode><ErrorMessage>Wages differ</ErrorMessage></Error><Error><ErrorCode>E2</ErrorCode></Error></Errors>");

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -17,7 +18,16 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string Id { get; set; }
+
+        /// <summary>
+        /// The agency code (column Agency).
+        /// </summary>
+        [NotMapped]
+        public string Id
+        {
+            get => GetPropertySafe(DBFieldName.Agency.ToString());
+            set => SetProperty(DBFieldName.Agency.ToString(), value);
+        }
 
         #endregion Properties
 

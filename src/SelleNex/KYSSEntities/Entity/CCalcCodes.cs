@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -16,7 +17,16 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string Code { get; set; }
+
+        /// <summary>
+        /// The calculation code (column CalcCode).
+        /// </summary>
+        [NotMapped]
+        public string Code
+        {
+            get => GetPropertySafe(DBFieldName.CalcCode.ToString());
+            set => SetProperty(DBFieldName.CalcCode.ToString(), value);
+        }
 
         #endregion Properties
 

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -16,7 +17,17 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string Dcode { get; set; }
+
+        /// <summary>
+        /// The deduction code (column DedCode).
+        /// </summary>
+        [NotMapped]
+        public string Dcode
+        {
+            get => GetPropertySafe(DBFieldName.DedCode.ToString());
+            set => SetProperty(DBFieldName.DedCode.ToString(), value);
+        }
+
         public string DedType { get; set; }
 
         #endregion Properties

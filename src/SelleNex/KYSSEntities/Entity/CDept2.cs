@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -16,7 +17,17 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string Cc2 { get; set; }
+
+        /// <summary>
+        /// The level 2 cost center code (column Dept2).
+        /// </summary>
+        [NotMapped]
+        public string Cc2
+        {
+            get => GetPropertySafe(DBFieldName.Dept2.ToString());
+            set => SetProperty(DBFieldName.Dept2.ToString(), value);
+        }
+
         public string Active { get; set; }
 
         #endregion Properties

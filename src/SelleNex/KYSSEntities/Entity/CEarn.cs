@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -16,7 +17,17 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string Ecode { get; set; }
+
+        /// <summary>
+        /// The earning code (column EarnCode).
+        /// </summary>
+        [NotMapped]
+        public string Ecode
+        {
+            get => GetPropertySafe(DBFieldName.EarnCode.ToString());
+            set => SetProperty(DBFieldName.EarnCode.ToString(), value);
+        }
+
         public string ExcludeACA { get; set; }
         public string EarnType { get; set; }
 

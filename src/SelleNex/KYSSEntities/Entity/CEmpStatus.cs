@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -14,7 +15,17 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         public string Co { get; set; }
-        public string Status { get; set; }
+
+        /// <summary>
+        /// The status code (column EmpStatus).
+        /// </summary>
+        [NotMapped]
+        public string Status
+        {
+            get => GetPropertySafe(DBFieldName.EmpStatus.ToString());
+            set => SetProperty(DBFieldName.EmpStatus.ToString(), value);
+        }
+
         public string StatusType { get; set; }
 
         public static string GetEntityName()

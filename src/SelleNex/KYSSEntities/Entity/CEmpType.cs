@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -16,7 +17,17 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string EmpType { get; set; }
+
+        /// <summary>
+        /// The employee type code (column EmployeeType).
+        /// </summary>
+        [NotMapped]
+        public string EmpType
+        {
+            get => GetPropertySafe(DBFieldName.EmployeeType.ToString());
+            set => SetProperty(DBFieldName.EmployeeType.ToString(), value);
+        }
+
         public string BaseEmpType { get; set; }
 
         #endregion Properties

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 
@@ -20,7 +21,17 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string Frequency { get; set; }
+
+        /// <summary>
+        /// The frequency code (column FreqCode).
+        /// </summary>
+        [NotMapped]
+        public string Frequency
+        {
+            get => GetPropertySafe(DBFieldName.FreqCode.ToString());
+            set => SetProperty(DBFieldName.FreqCode.ToString(), value);
+        }
+
         public string BaseFrequency { get; set; }
 
         #endregion Properties
@@ -29,7 +40,7 @@ namespace SelleNex.KYSSEntities.Entity
 
         public static CFreq GetByPrimaryKey(string co, string frequency)
         {
-            return GetList<CFreq>("Co = @co COLLATE NOCASE AND Frequency = @frequency COLLATE NOCASE", new Hashtable { { "co", co }, { "frequency", frequency } }).FirstOrDefault() ?? new CFreq();
+            return GetList<CFreq>("Co = @co COLLATE NOCASE AND FreqCode = @frequency COLLATE NOCASE", new Hashtable { { "co", co }, { "frequency", frequency } }).FirstOrDefault() ?? new CFreq();
         }
 
         public static List<CFreq> GetList(string co)

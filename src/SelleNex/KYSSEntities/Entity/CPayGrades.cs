@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -14,7 +15,16 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string PayGrade { get; set; }
+
+        /// <summary>
+        /// The pay grade (column PayLevel).
+        /// </summary>
+        [NotMapped]
+        public string PayGrade
+        {
+            get => GetPropertySafe(DBFieldName.PayLevel.ToString());
+            set => SetProperty(DBFieldName.PayLevel.ToString(), value);
+        }
 
         #endregion Properties
 

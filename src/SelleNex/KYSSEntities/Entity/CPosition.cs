@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -17,7 +18,17 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string PositionCode { get; set; }
+
+        /// <summary>
+        /// The position code (column Position).
+        /// </summary>
+        [NotMapped]
+        public string PositionCode
+        {
+            get => GetPropertySafe(DBFieldName.Position.ToString());
+            set => SetProperty(DBFieldName.Position.ToString(), value);
+        }
+
         public string Title { get; set; }
         public string EligibilityCode { get; set; }
 

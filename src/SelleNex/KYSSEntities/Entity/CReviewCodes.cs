@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -14,7 +15,16 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string ReviewCode { get; set; }
+
+        /// <summary>
+        /// The review code (column Code).
+        /// </summary>
+        [NotMapped]
+        public string ReviewCode
+        {
+            get => GetPropertySafe(DBFieldName.Code.ToString());
+            set => SetProperty(DBFieldName.Code.ToString(), value);
+        }
 
         #endregion Properties
 

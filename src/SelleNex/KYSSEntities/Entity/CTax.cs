@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 
@@ -22,7 +23,17 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         public string Co { get; set; }
-        public string Tcode { get; set; }
+
+        /// <summary>
+        /// The tax code (column Filing).
+        /// </summary>
+        [NotMapped]
+        public string Tcode
+        {
+            get => GetPropertySafe(DBFieldName.Filing.ToString());
+            set => SetProperty(DBFieldName.Filing.ToString(), value);
+        }
+
         public string Guidfield { get; set; }
 
         /// <summary>
@@ -80,7 +91,7 @@ namespace SelleNex.KYSSEntities.Entity
         /// </summary>
         public static List<CTax> GetListByTCode(string tcode, DateTime effectiveDate)
         {
-            return GetList<CTax>("Tcode = @tcode COLLATE NOCASE", new Hashtable { { "tcode", tcode } }).Where(t => t.IsInEffect(effectiveDate)).ToList();
+            return GetList<CTax>("Filing = @tcode COLLATE NOCASE", new Hashtable { { "tcode", tcode } }).Where(t => t.IsInEffect(effectiveDate)).ToList();
         }
 
         /// <summary>

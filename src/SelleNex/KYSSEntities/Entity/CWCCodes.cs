@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace SelleNex.KYSSEntities.Entity
 {
@@ -16,7 +17,16 @@ namespace SelleNex.KYSSEntities.Entity
         #region Properties
 
         public string Co { get; set; }
-        public string Wcc { get; set; }
+
+        /// <summary>
+        /// The workers' compensation code (column WCCode).
+        /// </summary>
+        [NotMapped]
+        public string Wcc
+        {
+            get => GetPropertySafe(DBFieldName.WCCode.ToString());
+            set => SetProperty(DBFieldName.WCCode.ToString(), value);
+        }
 
         #endregion Properties
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 
@@ -13,9 +14,24 @@ namespace SelleNex.KYSSEntities.Entity
     {
         #region Properties
 
+        public enum DBFieldName
+        {
+            Filing
+        }
+
         public string Co { get; set; }
         public string Id { get; set; }
-        public string Tcode { get; set; }
+
+        /// <summary>
+        /// The tax code (column Filing).
+        /// </summary>
+        [NotMapped]
+        public string Tcode
+        {
+            get => GetPropertySafe(DBFieldName.Filing.ToString());
+            set => SetProperty(DBFieldName.Filing.ToString(), value);
+        }
+
         public string StartDate { get; set; }
         public string EndDate { get; set; }
         public string AdditionalAmount { get; set; }

@@ -211,12 +211,14 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         /// <summary>
-        /// Sets the property of that name, converting the value to its type; else keeps the
-        /// value as the column of that name.
+        /// Sets the property of that name (also a NotMapped one that stands for a column under
+        /// another name, such as ETax.Tcode for Filing), converting the value to its type; else
+        /// keeps the value as the column of that name.
         /// </summary>
         public void SetProperty(string name, object value)
         {
-            var property = Column(name);
+            var property = Column(name) ?? GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase) && Attribute.IsDefined(p, typeof(NotMappedAttribute)) && p.PropertyType == typeof(string) && p.CanWrite);
             if (property == null)
             {
                 _values[name] = value is DBNull ? null : value;

@@ -25,7 +25,6 @@ namespace SelleNex.KYSSEntities.MillenniumEntity
             {
                 var tax = new CTax();
                 tax.SetProperty("Co", co);
-                tax.SetProperty(nameof(CTax.Tcode), map.RPCode);
                 tax.SetProperty(nameof(CTax.DBFieldName.Filing), map.RPCode);
                 tax.SetProperty(nameof(CTax.DBFieldName.StartDate), map.StartDate);
                 tax.SetProperty(nameof(CTax.DBFieldName.EndDate), map.EndDate);
