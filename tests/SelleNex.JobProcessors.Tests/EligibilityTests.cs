@@ -108,6 +108,11 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Equal("R 16.0", Value("SELECT ItemStatus || ' ' || ProbationHours FROM EAccr WHERE Id = 'E1'"));
             Assert.Equal(0, Count("SELECT count(*) FROM EAccrHist WHERE Id = 'E1'"));
 
+            // A frequency the company has no CFreq row for releases the probation as a short one.
+            Execute("DELETE FROM EAccr WHERE Id = 'E1'; UPDATE CAccr SET Frequency = 'BIW'");
+            Process(false, true);
+            Assert.Equal("R 16.0", Value("SELECT ItemStatus || ' ' || ProbationHours FROM EAccr WHERE Id = 'E1'"));
+
             Execute("DELETE FROM EAccr WHERE Id = 'E1'; UPDATE CAccr SET ProbationDays = 200");
             Process(false, true);
             Assert.Equal("P", Value("SELECT ItemStatus FROM EAccr WHERE Id = 'E1'"));

@@ -38,9 +38,12 @@ namespace SelleNex.KYSSEntities.Entity
 
         #region Methods
 
+        /// <summary>
+        /// The company's frequency of the code; null when it has none.
+        /// </summary>
         public static CFreq GetByPrimaryKey(string co, string frequency)
         {
-            return GetList<CFreq>("Co = @co COLLATE NOCASE AND FreqCode = @frequency COLLATE NOCASE", new Hashtable { { "co", co }, { "frequency", frequency } }).FirstOrDefault() ?? new CFreq();
+            return GetList<CFreq>("Co = @co COLLATE NOCASE AND FreqCode = @frequency COLLATE NOCASE", new Hashtable { { "co", co }, { "frequency", frequency } }).FirstOrDefault();
         }
 
         public static List<CFreq> GetList(string co)

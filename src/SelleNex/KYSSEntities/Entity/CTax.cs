@@ -103,13 +103,13 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         /// <summary>
-        /// The state table row of this tax code and filing status in effect on the date, or a new
-        /// entity when there is none.
+        /// The state table row of this tax code and filing status in effect on the date; null when
+        /// there is none.
         /// </summary>
         public STaxTable GetSTaxTable(DateTime effectiveDate, string filingStatus)
         {
             return GetList<STaxTable>("Tcode = @tcode COLLATE NOCASE AND FilingStatus = @filingStatus COLLATE NOCASE", new Hashtable { { "tcode", Tcode }, { "filingStatus", filingStatus } })
-                .FirstOrDefault(t => t.StartDate.ToDate() <= effectiveDate && t.EndDate.ToDate() >= effectiveDate) ?? new STaxTable();
+                .FirstOrDefault(t => t.StartDate.ToDate() <= effectiveDate && t.EndDate.ToDate() >= effectiveDate);
         }
 
         /// <summary>

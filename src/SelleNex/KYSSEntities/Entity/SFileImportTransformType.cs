@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace SelleNex.KYSSEntities.Entity
@@ -19,9 +21,12 @@ namespace SelleNex.KYSSEntities.Entity
 
         #region Methods
 
+        /// <summary>
+        /// The transform of the id; null when there is none.
+        /// </summary>
         public static SFileImportTransformType GetByPrimaryKey(string id)
         {
-            return GetByColumn<SFileImportTransformType>(nameof(SFileImportTransformTypeID), id);
+            return GetList<SFileImportTransformType>("SFileImportTransformTypeID = @id COLLATE NOCASE", new Hashtable { { "id", id } }).FirstOrDefault();
         }
 
         /// <summary>
