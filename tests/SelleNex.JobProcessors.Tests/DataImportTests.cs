@@ -112,6 +112,21 @@ namespace SelleNex.JobProcessors.Tests
         }
 
         [Fact]
+        public void DataImportAddsNoValueForAnUnknownTransform()
+        {
+            // The row comes out one value shorter, so the rate column reads the next value.
+            Execute("UPDATE SFileImportColumnMappingDetail SET SFileImportTransformTypeID = 'NONE' WHERE ColumnName = 'rate'");
+            WriteFile("C1,1,REG,12/01/2026,25.50,Hour");
+            var job = SJob.QueueJob("", "DataImport.Net", new Hashtable { { "FileImportID", "FI1" } }, "", "active");
+
+            JobRunner.JobRunner.RunQueue(null, TextWriter.Null);
+
+            Assert.Equal("error", SJob.GetByIdentityField(job.Job).State);
+            Assert.Null(Rate("1", "REG"));
+            Assert.Contains("Value 'Hour' for 'rate' is not a valid number", Scalar("SELECT ErrorLog FROM CFileImportLog WHERE FileName = 'rates.csv'").ToString());
+        }
+
+        [Fact]
         public void DataImportOfAnUnknownScheduleFails()
         {
             var job = SJob.QueueJob("", "DataImport.Net", new Hashtable { { "FileImportID", "NONE" } }, "", "active");
