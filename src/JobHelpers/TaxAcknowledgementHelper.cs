@@ -7,24 +7,24 @@ namespace SelleNex.JobProcessors.JobHelpers
 {
     /// <summary>
     /// Reads data exchange and acknowledgement files with the reader of their provider or tax
-    /// code: California for "CA", Federal for a code starting with "FED", else State.
+    /// code: California for the "CA" rate file, Federal for a code starting with "FED", else State.
     /// </summary>
     public class TaxAcknowledgementHelper
     {
         public List<DataExchangeRecord> ReadDataExchangeFile(string provider, string fileName)
         {
-            return GetHelper(provider, fileName, DateTime.Today).ReadDataExchangeFile();
+            return GetHelper(provider, fileName, DateTime.Today, true).ReadDataExchangeFile();
         }
 
         public List<GenericACKRecord> ReadAcknowledgementFile(string taxCode, DateTime effectiveDate, string fileName)
         {
-            return GetHelper(taxCode, fileName, effectiveDate).ReadAcknowledgementFile();
+            return GetHelper(taxCode, fileName, effectiveDate, false).ReadAcknowledgementFile();
         }
 
-        private static IFSETFileHelperBase GetHelper(string taxCode, string fileName, DateTime effectiveDate)
+        private static IFSETFileHelperBase GetHelper(string taxCode, string fileName, DateTime effectiveDate, bool rateFile)
         {
             IFSETFileHelperBase helper;
-            if (taxCode.Equals("CA", StringComparison.OrdinalIgnoreCase))
+            if (rateFile && taxCode.Equals("CA", StringComparison.OrdinalIgnoreCase))
             {
                 helper = new California();
             }

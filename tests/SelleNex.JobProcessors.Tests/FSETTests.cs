@@ -128,6 +128,12 @@ namespace SelleNex.JobProcessors.Tests
             var list = Path.Combine(Folder, "acks.txt");
             File.WriteAllLines(list, new[] { accepted, rejected });
             var job = SJob.QueueJob("", "FSETConfirmation.Net", new Hashtable { { "TaxCode", "FED" }, { "Path", list }, { "Output", "P1" }, { "PeriodEnd", "12/31/2026" }, { "Delete", "1" } }, "", "active");
+            var state = Path.Combine(Folder, "ca.xml");
+            File.WriteAllText(state, "<ItemAcknowledgement><StateEIN><StateEINValue>111</StateEINValue><TypeStateEIN>SIT</TypeStateEIN></StateEIN><ReturnType>DE9</ReturnType>"
+                + "<ItemStatus>Rejected</ItemStatus><Errors errorCount=\"1\"><Error><ErrorCode>C7</ErrorCode><ErrorMessage>Bad wages</ErrorMessage></Error></Errors></ItemAcknowledgement>");
+            var caList = Path.Combine(Folder, "ca.txt");
+            File.WriteAllLines(caList, new[] { state });
+            var caJob = SJob.QueueJob("", "FSETConfirmation.Net", new Hashtable { { "TaxCode", "CA" }, { "Path", caList }, { "Output", "P1" }, { "Delete", "1" } }, "", "active");
 
             JobRunner.JobRunner.RunQueue(null, TextWriter.Null);
 
@@ -139,6 +145,11 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Contains("Error E2: Unknown Error", results.WarningLog);
             Assert.Contains("Error -1: Unable to match AccountNumber to CTax : 0 matches found.", results.WarningLog);
             Assert.False(File.Exists(accepted) || File.Exists(rejected));
+            Assert.Equal("warning", SJob.GetByIdentityField(caJob.Job).State);
+            var caResults = SJobResults.GetByPrimaryKey(caJob.Job);
+            Assert.Contains("Company  (SIT 111): DE9 Rejected", caResults.ProgressLog);
+            Assert.Contains("Company  (SIT 111): Error C7: Bad wages", caResults.WarningLog);
+            Assert.False(File.Exists(state));
         }
 
         private string Acknowledgement(string name, string ein, string status, string errors)
