@@ -102,7 +102,7 @@ namespace SelleNex.JobProcessors.Processors
             //Get the service date from the company, if it does not ( then we still have to see if we want to do the mini calc
             CService myService = CService.GetService(JobEntity.Co, "ACA", checkDate);
             // Mini-level or absent service still runs the mini calculation before the job returns.
-            if (myService == null || myService.ServiceLevel.EqualsIgnoreCase("mini"))
+            if (!myService.IsExistingEntity || myService.ServiceLevel.EqualsIgnoreCase("mini"))
             { //Not a ACA Full Co
                 myProcess.CalculateMiniCoverage(checkDate);
                 LogTask("Company Does NOT Subscribe to the Full ACA Service. No Calculation Necessary", JobLoggerUtility.ProgressLogLevel.Information);

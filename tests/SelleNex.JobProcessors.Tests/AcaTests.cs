@@ -101,6 +101,17 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Equal(new[] { new DateTime(2024, 2, 29), new DateTime(2024, 1, 31) }, queued.Select(q => StringUtility.UnpackPropertiesBlockToHashtable(q.Props)["CheckDate"].ToString().ToDate()));
             Assert.Equal(new[] { "", queued[0].Job }, queued.Select(q => q.PredecessorJob));
             Assert.All(queued, q => Assert.Equal("done", q.State));
+
+            Execute("INSERT INTO CService (Co, Service, ServiceLevel, StartDate, EndDate) VALUES ('B2', 'ACA', 'Full', '2021-01-01', '2022-12-31')");
+            var ended = SJob.QueueJob("B2", "ACACoverage.Net", new Hashtable { { "CheckDate", "12/31/2023" } }, "", "active");
+            var jobs = Scalar("SELECT count(*) FROM SJob");
+
+            JobRunner.JobRunner.RunQueue(null, TextWriter.Null);
+
+            Assert.Equal("done", SJob.GetByIdentityField(ended.Job).State);
+            Assert.Contains("Company Does NOT Subscribe to the Full ACA Service", SJobResults.GetByPrimaryKey(ended.Job).ProgressLog);
+            Assert.Null(Row("CAffordableCareActForm", "Co", "Co = 'B2'"));
+            Assert.Equal(jobs, Scalar("SELECT count(*) FROM SJob"));
         }
 
         [Fact]
