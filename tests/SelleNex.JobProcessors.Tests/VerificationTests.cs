@@ -16,7 +16,7 @@ namespace SelleNex.JobProcessors.Tests
         private void AddCompany(bool verifyPayroll)
         {
             Execute("INSERT INTO CInfo (Co, Name, Csr1, VerifyPayroll) VALUES ('VC1', 'Verify Co', 'Rep', @verify)", new Hashtable { { "verify", verifyPayroll } });
-            Execute("INSERT INTO CCalendar (CalendarId, CheckDate, Process) VALUES ('CAL-V', '2026-12-18', '1')");
+            Execute("INSERT INTO CCalendar (CalendarId, Co, CheckDate, Process) VALUES ('CAL-V', 'VC1', '2026-12-18', '1')");
             Execute("INSERT INTO SCustomerServiceRep (Name, UserName) VALUES ('Rep', 'rep')");
             Execute("INSERT INTO SUsers (UserName, Email) VALUES ('rep', 'rep@bureau.test')");
             Execute("INSERT INTO SPath (PathName, Path) VALUES ('Temp', @path)", new Hashtable { { "path", Folder } });
@@ -98,12 +98,14 @@ namespace SelleNex.JobProcessors.Tests
         [Fact]
         public void ParametersTakeTheCalendarsThenTheCompanysValuesQuoted()
         {
-            var company = new CInfo { Co = "O'Neil", CalendarId = "CAL-OLD" };
+            var company = new CInfo { Co = "O'Neil", CalendarId = "CAL-OLD", Guidfield = "G-CO" };
             var calendar = new CCalendar { CalendarId = "CAL-V" };
+            calendar.SetProperty("CalendarGuid", "G-CAL");
+            calendar.SetProperty("Guidfield", "G-V");
 
-            var sql = ParameterMapUtility.ReplaceCompanyCalendarParameters("WHERE Co = @co AND CalendarId = @CalendarId AND X = @Other", company, calendar);
+            var sql = ParameterMapUtility.ReplaceCompanyCalendarParameters("WHERE Co = @co AND CalendarId = @CalendarId AND X = @Other AND G = @CalendarGuid AND H = @Guidfield", company, calendar);
 
-            Assert.Equal("WHERE Co = 'O''Neil' AND CalendarId = 'CAL-V' AND X = @Other", sql);
+            Assert.Equal("WHERE Co = 'O''Neil' AND CalendarId = 'CAL-V' AND X = @Other AND G = 'G-CAL' AND H = 'G-V'", sql);
         }
     }
 }

@@ -207,7 +207,15 @@ namespace SelleNex.KYSSEntities.Entity
         /// </summary>
         public string GetPropertySafe(string name)
         {
-            return Column(name) != null || _values.ContainsKey(name) ? GetProperty(name) : "";
+            return HasField(name) ? GetProperty(name) : "";
+        }
+
+        /// <summary>
+        /// Whether the entity has a field of that name: a property, or a column kept by name.
+        /// </summary>
+        public bool HasField(string name)
+        {
+            return Column(name) != null || _values.ContainsKey(name);
         }
 
         /// <summary>

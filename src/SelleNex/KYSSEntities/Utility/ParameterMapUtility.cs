@@ -32,7 +32,7 @@ namespace SelleNex.KYSSEntities.Utility
         private static bool IsColumn(RPEntityBase entity, string name)
         {
             var property = entity.GetType().GetProperty(name, BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance);
-            return property != null && property.DeclaringType != typeof(RPEntityBase);
+            return property != null && property.DeclaringType != typeof(RPEntityBase) || entity.HasField(name);
         }
     }
 }
