@@ -134,8 +134,8 @@ namespace SelleNex.JobProcessors.Processors
                 // turns that into the ambiguity message.
                 try
                 {
-                    //Load the calendar based on the check date
-                    calendarEntity = _db.CCalendar.Where(c => c.co == JobEntity.Co && c.checkDate == checkDate).SingleOrDefault();
+                    //Load the calendar based on the check date, compared as read: it may be stored as a short or a sortable date
+                    calendarEntity = _db.CCalendar.Where(c => c.co == JobEntity.Co).AsEnumerable().Where(c => c.checkDate == checkDate).SingleOrDefault();
                 }
                 catch
                 {

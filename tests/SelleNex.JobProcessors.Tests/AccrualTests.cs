@@ -41,9 +41,9 @@ namespace SelleNex.JobProcessors.Tests
                     VALUES ('A1', 'E2', 'Accrual', 'VAC', 'Eligible', 'Not Eligible', '01/30/2026', '01/31/2026', '12/31/2100', '{Cal2}')");
         }
 
-        private static SJob Queue(string jobClass, string props)
+        private static SJob Queue(string jobClass, string props, string co = "A1")
         {
-            var job = SJob.QueueJob("A1", jobClass, new Hashtable(), "", "active");
+            var job = SJob.QueueJob(co, jobClass, new Hashtable(), "", "active");
             Execute("UPDATE SJob SET Props = @props WHERE Job = @job", new Hashtable { { "props", props }, { "job", job.Job } });
             JobRunner.JobRunner.RunQueue(null, TextWriter.Null);
             return SJob.GetByIdentityField(job.Job);
@@ -79,6 +79,14 @@ namespace SelleNex.JobProcessors.Tests
             Assert.All(steps, s => Assert.Contains("Precalc=1", s.Props));
             Assert.Contains($"CalendarId={Cal3}", steps[1].Props);
             Assert.Contains("EligibilityType=Accrual", steps[0].Props);
+
+            const string Cal4 = "44444444-4444-4444-4444-444444444444";
+            Execute($"INSERT INTO CCalendar (CalendarId, Co, CheckDate, Process, Status) VALUES ('{Cal4}', 'B2', '02/06/2026', 1, 'Open')");
+            var other = Queue("PrecalcAccruals.Net", "CheckDate=02/06/2026", "B2");
+
+            Assert.Equal("done", other.State);
+            Assert.Equal(1, Count("SELECT count(*) FROM EAccrPrecalc WHERE Co = 'B2' AND AvailableHours = 5"));
+            Assert.Contains($"CalendarId={Cal4}", QueuedAfter(other)[1].Props);
         }
 
         [Fact]

@@ -33,6 +33,8 @@ namespace SelleNex.JobProcessors.Tests
             AddEmployee("FA", "1", "EmpStatus", "Active");
             Execute("UPDATE EInfo SET HireDate = '2020-03-01', Rate = 20");
             AddEmployee("FB", "2", "Seasonal", 0);
+            Execute("INSERT INTO EInfo (Co, Id, LOSDate) VALUES ('FB', '3', '07/15/2019')");
+            AddChange("FB", "3", "Title", "Lead", "", 0);
             Execute("INSERT INTO SJobClass (JobClass, ErrorUser) VALUES ('FutureChanges.Net', 'fc-errors@bureau.test')");
             AddChange("FA", "1", "HireDate", "2021-04-15", "3/1/2020", -1);
             AddChange("FA", "1", "EmpStatus", "Leave", "ACTIVE", 0);
@@ -49,6 +51,9 @@ namespace SelleNex.JobProcessors.Tests
             var first = EInfo.GetEmployee("FA", "1");
             Assert.Equal(new[] { "2021-04-15", "Leave", "20", "Archer" }, new[] { first.HireDate, first.EmpStatus, first.Rate, first.LastName });
             Assert.Equal("True", EInfo.GetEmployee("FB", "2").Seasonal);
+            Assert.Equal("Lead", EInfo.GetEmployee("FB", "3").Title);
+            Assert.Equal(1L, Scalar("SELECT LOSDate IS NULL FROM EInfo WHERE Id = '2'"));
+            Assert.Equal("2019-07-15", Scalar("SELECT date(LOSDate) FROM EInfo WHERE Id = '3'"));
             Assert.Equal(new[] { "ReadyPayFutureChanges", "ReadyPayFutureChanges", "FailedReadyPayFutureChanges", "ReadyPayFutureChanges" },
                 new[] { "HireDate", "EmpStatus", "Rate", "Seasonal" }.Select(f => Change(f, "LastChangeUser")));
             Assert.Equal("True", Change("Rate", "RequestComplete"));

@@ -127,8 +127,8 @@ namespace SelleNex.KYSSEntities.Entity
             {
                 if (IsNewEntity)
                 {
-                    var set = columns.Where(c => c.GetValue(this) != null).ToList();
-                    set.ForEach(c => parameters[c.Name] = c.GetValue(this));
+                    var set = columns.Where(c => DbValue(c) != null).ToList();
+                    set.ForEach(c => parameters[c.Name] = DbValue(c));
                     _values.Where(v => v.Value != null && !parameters.ContainsKey(v.Key)).ToList().ForEach(v => parameters[v.Key] = v.Value);
                     var names = parameters.Keys.Cast<string>().ToList();
                     var sql = $"INSERT INTO {GetTypeName()} ({string.Join(",", names.Select(c => "\"" + c + "\""))}) VALUES ({string.Join(",", names.Select(c => "@" + c))}); SELECT last_insert_rowid();";
@@ -136,7 +136,7 @@ namespace SelleNex.KYSSEntities.Entity
                 }
                 else
                 {
-                    columns.ToList().ForEach(c => parameters[c.Name] = c.GetValue(this));
+                    columns.ToList().ForEach(c => parameters[c.Name] = DbValue(c));
                     _values.Where(v => !parameters.ContainsKey(v.Key)).ToList().ForEach(v => parameters[v.Key] = v.Value);
                     var names = parameters.Keys.Cast<string>().ToList();
                     parameters["__rowid"] = _rowId;
@@ -150,6 +150,15 @@ namespace SelleNex.KYSSEntities.Entity
             {
                 return Failed("save", ex);
             }
+        }
+
+        /// <summary>
+        /// The value of a column as saved: a date that holds no date (DateTime.MinValue) is NULL.
+        /// </summary>
+        private object DbValue(PropertyInfo column)
+        {
+            var value = column.GetValue(this);
+            return value is DateTime date && date == DateTime.MinValue ? null : value;
         }
 
         /// <summary>
