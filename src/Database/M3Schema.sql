@@ -44,7 +44,13 @@ CREATE TABLE CAccr (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Type TEXT
+    Type TEXT,
+    Frequency TEXT,
+    ProbationSetting TEXT,
+    ProbationDays INTEGER,
+    FrontLoadHours REAL,
+    FrontLoadDollars REAL,
+    EligibilityCode TEXT
 );
 
 CREATE TABLE CAccrChart (
@@ -53,7 +59,9 @@ CREATE TABLE CAccrChart (
     LastChange TEXT,
     LastChangeUser TEXT,
     Factor NUMERIC,
-    NumberOfMonths TEXT
+    NumberOfMonths TEXT,
+    Bcode TEXT,
+    CarryOverMaximum REAL
 );
 
 CREATE TABLE CAgency (
@@ -126,7 +134,9 @@ CREATE TABLE CCalendar (
     LastChangeUser TEXT,
     CalendarGuid TEXT,
     BlockChecks TEXT,
-    BlockReports TEXT
+    BlockReports TEXT,
+    BlockAccruals TEXT,
+    FullyBlockAccruals TEXT
 );
 
 CREATE TABLE CCalendarDetail (
@@ -210,7 +220,8 @@ CREATE TABLE CDed (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    DedCode TEXT
+    DedCode TEXT,
+    DedType TEXT
 );
 
 CREATE TABLE CDept1 (
@@ -219,7 +230,8 @@ CREATE TABLE CDept1 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept1 TEXT,
-    Description TEXT
+    Description TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CDept2 (
@@ -228,7 +240,8 @@ CREATE TABLE CDept2 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept2 TEXT,
-    Description TEXT
+    Description TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CDept3 (
@@ -237,7 +250,8 @@ CREATE TABLE CDept3 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept3 TEXT,
-    Description TEXT
+    Description TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CDept4 (
@@ -246,7 +260,8 @@ CREATE TABLE CDept4 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept4 TEXT,
-    Description TEXT
+    Description TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CDept5 (
@@ -255,7 +270,8 @@ CREATE TABLE CDept5 (
     LastChange TEXT,
     LastChangeUser TEXT,
     Dept5 TEXT,
-    Description TEXT
+    Description TEXT,
+    Active TEXT
 );
 
 CREATE TABLE CEEOClass (
@@ -271,7 +287,9 @@ CREATE TABLE CEarn (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    EarnCode TEXT
+    EarnCode TEXT,
+    ExcludeACA TEXT,
+    EarnType TEXT
 );
 
 CREATE TABLE CEmpFilter (
@@ -287,7 +305,8 @@ CREATE TABLE CEmpStatus (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    EmpStatus TEXT
+    EmpStatus TEXT,
+    StatusType TEXT
 );
 
 CREATE TABLE CEmpType (
@@ -295,7 +314,8 @@ CREATE TABLE CEmpType (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    EmployeeType TEXT
+    EmployeeType TEXT,
+    BaseEmpType TEXT
 );
 
 CREATE TABLE CEthnicity (
@@ -336,7 +356,8 @@ CREATE TABLE CFreq (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    FreqCode TEXT
+    FreqCode TEXT,
+    BaseFrequency TEXT
 );
 
 CREATE TABLE CGLAccounts (
@@ -396,7 +417,9 @@ CREATE TABLE CInfo (
     Address2 TEXT,
     City TEXT,
     State TEXT,
-    Zip TEXT
+    Zip TEXT,
+    Phone TEXT,
+    Contact1 TEXT
 );
 
 CREATE TABLE CInsPlan (
@@ -404,7 +427,37 @@ CREATE TABLE CInsPlan (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    CompanyCoveragePeriodMonthDay TEXT
+    CompanyCoveragePeriodMonthDay TEXT,
+    Icode TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    Allow125 TEXT,
+    InsPlanID TEXT,
+    InsType TEXT,
+    MinCostPlan TEXT,
+    ContributionReducesPremium TEXT,
+    AffordabilityCalcMethod TEXT,
+    CoverageStartCode TEXT,
+    CoverageEndCode TEXT,
+    SelfCovered TEXT,
+    SpousePremiumDesc TEXT,
+    ChildPremiumDesc TEXT,
+    FamilyPremiumDesc TEXT,
+    OfferCode TEXT,
+    OfferQualifying TEXT,
+    OfferPercent TEXT,
+    OfferTransition TEXT,
+    OfferQOTransition TEXT,
+    MeetsMinimumEssentialCoverage TEXT,
+    MeetsMinimumValue TEXT,
+    SelfCoverageOption TEXT,
+    AgentName TEXT,
+    AgentAddress1 TEXT,
+    AgentAddress2 TEXT,
+    AgentCity TEXT,
+    AgentState TEXT,
+    AgentZip TEXT,
+    ContactPhone TEXT
 );
 
 CREATE TABLE CInsPlanRate (
@@ -412,7 +465,10 @@ CREATE TABLE CInsPlanRate (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Description TEXT
+    Description TEXT,
+    InsPlanID TEXT,
+    MinAge TEXT,
+    Employee TEXT
 );
 
 CREATE TABLE CInterviewType (
@@ -502,7 +558,9 @@ CREATE TABLE CPosition (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Position TEXT
+    Position TEXT,
+    Title TEXT,
+    EligibilityCode TEXT
 );
 
 CREATE TABLE CRaiseReasons (
@@ -551,7 +609,10 @@ CREATE TABLE CService (
     LastChange TEXT,
     LastChangeUser TEXT,
     Service TEXT,
-    ServiceGroup TEXT
+    ServiceGroup TEXT,
+    ServiceLevel TEXT,
+    StartDate TEXT,
+    EndDate TEXT
 );
 
 CREATE TABLE CShiftCodes (
@@ -662,7 +723,8 @@ CREATE TABLE CUnions (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    UnionCode TEXT
+    UnionCode TEXT,
+    HealthInsuranceOffered TEXT
 );
 
 CREATE TABLE CUserPreferences (
@@ -709,7 +771,26 @@ CREATE TABLE EAccr (
     AvailableHours TEXT,
     AvailableDollars TEXT,
     ProbationHours TEXT,
-    ProbationDollars TEXT
+    ProbationDollars TEXT,
+    AllowNegativeOverride TEXT,
+    Amount TEXT,
+    CarryOverMaximum TEXT,
+    Hours TEXT,
+    LastAccrueDate TEXT,
+    LastClearDate TEXT,
+    LengthOfService TEXT,
+    MaxNegativeAllowedOverride TEXT,
+    Maximum TEXT,
+    OverrideAmount TEXT,
+    OverrideHours TEXT,
+    OverrideRate TEXT,
+    Rate TEXT,
+    TotalDollars TEXT,
+    TotalHours TEXT,
+    UseDollars TEXT,
+    UsedDollars TEXT,
+    UsedHours TEXT,
+    ProbationEndDate TEXT
 );
 
 CREATE TABLE EAccrHist (
@@ -717,7 +798,12 @@ CREATE TABLE EAccrHist (
     Co TEXT,
     Id TEXT,
     Bcode TEXT,
-    Process TEXT
+    Process TEXT,
+    TransactionType TEXT,
+    TransactionDate TEXT,
+    Hours REAL,
+    Dollars REAL,
+    CheckSequence INTEGER
 );
 
 CREATE TABLE EAutoPay (
@@ -748,7 +834,18 @@ CREATE TABLE EDed (
     Dcode TEXT,
     Amount NUMERIC,
     StartDate TEXT,
-    EndDate TEXT
+    EndDate TEXT,
+    AnnualMaximum TEXT,
+    Arrear TEXT,
+    CalcCode TEXT,
+    Goal TEXT,
+    LastDate TEXT,
+    Maximum TEXT,
+    Minimum TEXT,
+    MiscInfo TEXT,
+    PaidTowardsGoal TEXT,
+    Rate TEXT,
+    Units TEXT
 );
 
 CREATE TABLE EDep (
@@ -758,7 +855,30 @@ CREATE TABLE EDep (
     LastChangeUser TEXT,
     BankName TEXT,
     EmployeeGuid TEXT,
-    Id TEXT
+    Id TEXT,
+    DependentID TEXT,
+    einsID TEXT,
+    Address1 TEXT,
+    Address2 TEXT,
+    Beneficiary TEXT,
+    BirthDate TEXT,
+    City TEXT,
+    Country TEXT,
+    Dependent TEXT,
+    EndDate TEXT,
+    FirstName TEXT,
+    Handicapped TEXT,
+    LastName TEXT,
+    MiddleName TEXT,
+    Relationship TEXT,
+    Sex TEXT,
+    Smoker TEXT,
+    Ssn TEXT,
+    StartDate TEXT,
+    State TEXT,
+    StudentStatus TEXT,
+    Telephone TEXT,
+    Zip TEXT
 );
 
 CREATE TABLE EDept (
@@ -777,7 +897,18 @@ CREATE TABLE EDirDep (
     LastChange TEXT,
     LastChangeUser TEXT,
     Id TEXT,
-    Priority TEXT
+    Priority TEXT,
+    Account TEXT,
+    Transit TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    Amount TEXT,
+    AmountCode TEXT,
+    Checking TEXT,
+    ExcludeSpecial TEXT,
+    NameOnAccount TEXT,
+    PrenoteDate TEXT,
+    Sequence TEXT
 );
 
 CREATE TABLE EEdu (
@@ -796,7 +927,21 @@ CREATE TABLE EEmerg (
     LastChangeUser TEXT,
     EmpContact TEXT,
     Priority TEXT,
-    Id TEXT
+    Id TEXT,
+    IsPrimaryContact TEXT,
+    Name TEXT,
+    Relationship TEXT,
+    Address1 TEXT,
+    Address2 TEXT,
+    City TEXT,
+    County TEXT,
+    State TEXT,
+    Zip TEXT,
+    Country TEXT,
+    HomePhone TEXT,
+    WorkPhone TEXT,
+    CellPhone TEXT,
+    EmailAddress TEXT
 );
 
 CREATE TABLE EEvent (
@@ -816,7 +961,9 @@ CREATE TABLE EFringe (
     LastChangeUser TEXT,
     ChkDescription TEXT,
     FringeCode TEXT,
-    Id TEXT
+    Id TEXT,
+    StartDate TEXT,
+    EndDate TEXT
 );
 
 CREATE TABLE EInfo (
@@ -830,7 +977,49 @@ CREATE TABLE EInfo (
     FirstName TEXT,
     LastName TEXT,
     SSN TEXT,
-    HireDate TEXT
+    HireDate TEXT,
+    EmpStatus TEXT,
+    Seasonal BIT,
+    Rate MONEY,
+    BirthDate TEXT,
+    MaritalStatus TEXT,
+    TaxForm TEXT,
+    RehireDate TEXT,
+    TermDate TEXT,
+    LOSDate TEXT,
+    EmpType TEXT,
+    UnionCode TEXT,
+    Owner TEXT,
+    OwnerRelated TEXT,
+    OwnerPercent TEXT,
+    ACAFTECalcType TEXT,
+    Salary TEXT,
+    Ee401kEligibleDate TEXT,
+    HealthInsuranceEligibleDate TEXT,
+    PositionCode TEXT,
+    Title TEXT,
+    MiddleName TEXT,
+    Address1 TEXT,
+    Address2 TEXT,
+    City TEXT,
+    State TEXT,
+    Zip TEXT,
+    Mailing_Address1 TEXT,
+    Mailing_Address2 TEXT,
+    Mailing_City TEXT,
+    Mailing_State TEXT,
+    Mailing_Zip TEXT,
+    ForeignAddress1 TEXT,
+    ForeignAddress2 TEXT,
+    ForeignCity TEXT,
+    ForeignProvince TEXT,
+    ForeignPostalCode TEXT,
+    Country TEXT,
+    SortField1 TEXT,
+    SortField2 TEXT,
+    SortField3 TEXT,
+    SortField4 TEXT,
+    SortField5 TEXT
 );
 
 CREATE TABLE EIns (
@@ -840,7 +1029,36 @@ CREATE TABLE EIns (
     LastChangeUser TEXT,
     CoveragePeriodStartDateTime TEXT,
     EmployeeOtherInsuranceGuid TEXT,
-    Id TEXT
+    Id TEXT,
+    Icode TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    EinsID TEXT,
+    Arrear TEXT,
+    BankAccount3rdParty TEXT,
+    BankAccount3rdPartyER TEXT,
+    BankTransit3rdParty TEXT,
+    BankTransit3rdPartyER TEXT,
+    CalculatedAnnualPremium TEXT,
+    CalculatedContribution TEXT,
+    CalculatedCoverage TEXT,
+    CalculatedDeduction TEXT,
+    CalculatedDeductionDate TEXT,
+    CobraAdminFee TEXT,
+    LastDate TEXT,
+    LastPlanType TEXT,
+    OvCoverageAmount TEXT,
+    OvDedFreqCalc TEXT,
+    OvDepPlan TEXT,
+    OvERContribution TEXT,
+    OvERContributionMax TEXT,
+    OvPremiumAmount TEXT,
+    Physician TEXT,
+    PrenoteDate TEXT,
+    Priority TEXT,
+    S125 TEXT,
+    IsCobra TEXT,
+    OvPremium TEXT
 );
 
 CREATE TABLE EInsCoveredDep (
@@ -848,7 +1066,11 @@ CREATE TABLE EInsCoveredDep (
     Guidfield TEXT,
     LastChange TEXT,
     LastChangeUser TEXT,
-    Id TEXT
+    Id TEXT,
+    EinsID TEXT,
+    DependentID TEXT,
+    StartDate TEXT,
+    EndDate TEXT
 );
 
 CREATE TABLE ELaborDist (
@@ -936,7 +1158,10 @@ CREATE TABLE ERate (
     RateCode TEXT,
     Rate NUMERIC,
     StartDate TEXT,
-    EndDate TEXT
+    EndDate TEXT,
+    Salary TEXT,
+    RatePer TEXT,
+    "Union" TEXT
 );
 
 CREATE TABLE EReview (
@@ -967,7 +1192,18 @@ CREATE TABLE ETax (
     FilingStatus TEXT,
     StartDate TEXT,
     EndDate TEXT,
-    PSDCode TEXT
+    PSDCode TEXT,
+    AdditionalAmount TEXT,
+    AdditionalPercentage TEXT,
+    AddlDeductions TEXT,
+    AddlIncome TEXT,
+    Exemptions TEXT,
+    Exemptions2 TEXT,
+    Exemptions3 TEXT,
+    OverrideTaxCalc TEXT,
+    RelatedEETax TEXT,
+    RelatedERTax TEXT,
+    TaxCredits TEXT
 );
 
 CREATE TABLE EWorkComp (

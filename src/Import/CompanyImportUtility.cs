@@ -1031,10 +1031,8 @@ update CInfo set status = 'Nolog' where co = @co<BR/>");
         }
 
         /// <summary>
-        /// Bulk-inserts a converted table. When the company has PSD conversion maps, M3 tax codes
-        /// are first replaced with ReadyPay codes whose date range covers the row. Which rule
-        /// applies depends on the columns the table has. Exceptions are logged under the fixed
-        /// entity name "Etax", whatever the table.
+        /// Bulk-inserts a converted table, its PSD tax codes converted first (ConvertPSDTaxCodes).
+        /// Exceptions are logged under the fixed entity name "Etax", whatever the table.
         /// </summary>
         public bool SaveDataTableInBulk(string tableName, DataTable dt)
         {
@@ -1056,74 +1054,7 @@ update CInfo set status = 'Nolog' where co = @co<BR/>");
                     UpdateJobStatus(jobMessage);
                 }
 
-                // Maps are loaded for every table, including tables with no rows and tables
-                // without tax columns.
-                var maps = M3_CTax.GetPSDConversionMaps(RemoteCo);
-                if (maps.Count > 0)
-                {
-                    AddInfoMessage(tableName, "", "", "", "", string.Format("Processing PSD Conversons"));
-
-                    //CTaxLiability
-                    if (dt.Columns.Contains(CTax.DBFieldName.Filing.ToString()))
-                    {
-                        foreach (DataRow dr in dt.Rows)
-                        {
-                            var map = maps.Where(p => p.M3Code == dr[CTax.DBFieldName.Filing.ToString()].ToString()
-                                && p.StartDate.ToDate() <= dr[CTax.DBFieldName.StartDate.ToString()].ToString().ToDate()
-                                && p.EndDate.ToDate() >= dr[CTax.DBFieldName.EndDate.ToString()].ToString().ToDate()
-                                ).FirstOrDefault();
-
-                            // FirstOrDefault returns null when no map matches; such a row keeps
-                            // its code.
-                            if (map != null && !string.IsNullOrWhiteSpace(map.RPCode))
-                            {
-                                dr[CTax.DBFieldName.Filing.ToString()] = map.RPCode;
-                            }
-                        }
-                    }
-                    else if (dt.Columns.Contains(CJEntries.DBFieldName.GroupName.ToString()))
-                    {
-                        // Rows whose GroupName column exists are matched on the date held in
-                        // GroupName. Only type "T" rows have their tax code replaced.
-                        foreach (DataRow dr in dt.Rows)
-                        {
-                            var map = maps.Where(p => p.M3Code == dr[EPayHistDetail.DBFieldName.TaxCode.ToString()].ToString()
-                                && p.StartDate.ToDate() <= dr[CJEntries.DBFieldName.GroupName.ToString()].ToString().ToDate()
-                                && p.EndDate.ToDate() >= dr[CJEntries.DBFieldName.GroupName.ToString()].ToString().ToDate()
-                                ).FirstOrDefault();
-
-                            if (dr[EPayHistDetail.DBFieldName.Type.ToString()].ToString() == "T" && map != null && !string.IsNullOrWhiteSpace(map.RPCode))
-                            {
-                                dr[EPayHistDetail.DBFieldName.TaxCode.ToString()] = map.RPCode;
-                            }
-                        }
-
-                    }
-                    else if (dt.Columns.Contains(EPayHistDetail.DBFieldName.TaxCode.ToString()))
-                    {
-                        if (dt.Columns.Contains(EPayHistDetail.DBFieldName.Type.ToString()))
-                        {
-                            //EPayHistDetail
-
-                            foreach (DataRow dr in dt.Rows)
-                            {
-                                // Tax detail rows are matched on the check date. For example, if a
-                                // map runs 1/1/2020–12/31/2020, a check dated 6/15/2020 with that
-                                // M3 code is remapped.
-                                var map = maps.Where(p => p.M3Code == dr[EPayHistDetail.DBFieldName.TaxCode.ToString()].ToString()
-                                    && p.StartDate.ToDate() <= dr[EPayHistDetail.DBFieldName.CheckDate.ToString()].ToString().ToDate()
-                                    && p.EndDate.ToDate() >= dr[EPayHistDetail.DBFieldName.CheckDate.ToString()].ToString().ToDate()
-                                    ).FirstOrDefault();
-
-                                if (dr[EPayHistDetail.DBFieldName.Type.ToString()].ToString() == "T" && map != null && !string.IsNullOrWhiteSpace(map.RPCode))
-                                {
-                                    dr[EPayHistDetail.DBFieldName.TaxCode.ToString()] = map.RPCode;
-                                }
-                            }
-                        }
-                    }
-
-                }
+                ConvertPSDTaxCodes(tableName, dt);
 
                 //Save this table.
                 var logMessages = RPCollectionUtility.BulkInsertItems(tableName, dt);
@@ -1142,8 +1073,87 @@ update CInfo set status = 'Nolog' where co = @co<BR/>");
         }
 
         /// <summary>
+        /// When the company has PSD conversion maps, replaces the M3 tax codes of the table's rows
+        /// with ReadyPay codes whose date range covers the row. Which rule applies depends on the
+        /// columns the table has.
+        /// </summary>
+        private DataTable ConvertPSDTaxCodes(string tableName, DataTable dt)
+        {
+            // Maps are loaded for every table, including tables with no rows and tables
+            // without tax columns.
+            var maps = M3_CTax.GetPSDConversionMaps(RemoteCo);
+            if (maps.Count > 0)
+            {
+                AddInfoMessage(tableName, "", "", "", "", string.Format("Processing PSD Conversons"));
+
+                //CTaxLiability
+                if (dt.Columns.Contains(CTax.DBFieldName.Filing.ToString()))
+                {
+                    foreach (DataRow dr in dt.Rows)
+                    {
+                        var map = maps.Where(p => p.M3Code == dr[CTax.DBFieldName.Filing.ToString()].ToString()
+                            && p.StartDate.ToDate() <= dr[CTax.DBFieldName.StartDate.ToString()].ToString().ToDate()
+                            && p.EndDate.ToDate() >= dr[CTax.DBFieldName.EndDate.ToString()].ToString().ToDate()
+                            ).FirstOrDefault();
+
+                        // FirstOrDefault returns null when no map matches; such a row keeps
+                        // its code.
+                        if (map != null && !string.IsNullOrWhiteSpace(map.RPCode))
+                        {
+                            dr[CTax.DBFieldName.Filing.ToString()] = map.RPCode;
+                        }
+                    }
+                }
+                else if (dt.Columns.Contains(CJEntries.DBFieldName.GroupName.ToString()))
+                {
+                    // Rows whose GroupName column exists are matched on the date held in
+                    // GroupName. Only type "T" rows have their tax code replaced.
+                    foreach (DataRow dr in dt.Rows)
+                    {
+                        var map = maps.Where(p => p.M3Code == dr[EPayHistDetail.DBFieldName.TaxCode.ToString()].ToString()
+                            && p.StartDate.ToDate() <= dr[CJEntries.DBFieldName.GroupName.ToString()].ToString().ToDate()
+                            && p.EndDate.ToDate() >= dr[CJEntries.DBFieldName.GroupName.ToString()].ToString().ToDate()
+                            ).FirstOrDefault();
+
+                        if (dr[EPayHistDetail.DBFieldName.Type.ToString()].ToString() == "T" && map != null && !string.IsNullOrWhiteSpace(map.RPCode))
+                        {
+                            dr[EPayHistDetail.DBFieldName.TaxCode.ToString()] = map.RPCode;
+                        }
+                    }
+
+                }
+                else if (dt.Columns.Contains(EPayHistDetail.DBFieldName.TaxCode.ToString()))
+                {
+                    if (dt.Columns.Contains(EPayHistDetail.DBFieldName.Type.ToString()))
+                    {
+                        //EPayHistDetail
+
+                        foreach (DataRow dr in dt.Rows)
+                        {
+                            // Tax detail rows are matched on the check date. For example, if a
+                            // map runs 1/1/2020–12/31/2020, a check dated 6/15/2020 with that
+                            // M3 code is remapped.
+                            var map = maps.Where(p => p.M3Code == dr[EPayHistDetail.DBFieldName.TaxCode.ToString()].ToString()
+                                && p.StartDate.ToDate() <= dr[EPayHistDetail.DBFieldName.CheckDate.ToString()].ToString().ToDate()
+                                && p.EndDate.ToDate() >= dr[EPayHistDetail.DBFieldName.CheckDate.ToString()].ToString().ToDate()
+                                ).FirstOrDefault();
+
+                            if (dr[EPayHistDetail.DBFieldName.Type.ToString()].ToString() == "T" && map != null && !string.IsNullOrWhiteSpace(map.RPCode))
+                            {
+                                dr[EPayHistDetail.DBFieldName.TaxCode.ToString()] = map.RPCode;
+                            }
+                        }
+                    }
+                }
+
+            }
+            return dt;
+        }
+
+        /// <summary>
         /// Counts the source rows only for the status text, then streams the rows straight into
-        /// ReadyPay. It always returns true: failures are logged only.
+        /// ReadyPay, their PSD tax codes converted as SaveDataTableInBulk does. It always returns
+        /// true: failures are logged only.
         /// </summary>
         public bool SaveDataReaderInBulk(string tableName, BulkConversionHelperItem helper)
         {
@@ -1169,6 +1179,8 @@ update CInfo set status = 'Nolog' where co = @co<BR/>");
 
             try
             {
+                var readRows = helper.ReadRows;
+                helper.ReadRows = () => ConvertPSDTaxCodes(tableName, readRows());
                 //Save this table.
                 var logMessages = RPCollectionUtility.BulkInsertItems(helper.TableName, helper);
                 foreach (string s in logMessages)

@@ -50,6 +50,10 @@ namespace SelleNex.JobProcessors.Tests
         [Fact]
         public void CompanyImportJobConvertsTheM3Company()
         {
+            M3(@"UPDATE EInfo SET Address1 = '5 Oak Ln', BirthDate = '1980-05-01', LOSDate = '2019-07-15' WHERE Id = '1';
+                INSERT INTO EDirDep (Co, Id, Priority, Account, Transit, Amount) VALUES ('M1', '1', '1', '998877', '031000053', '250');
+                INSERT INTO EPayHistDetail (Co, Id, CheckDate, CheckNumber, Type, TaxCode, Amount, Wages) VALUES ('M1', '1', '2026-01-15', '1', 'T', 'PAEIT', 40, 4000);
+                INSERT INTO CTaxLiability (Co, CheckDate, WeekEnding, TaxCode, Amount, Wages) VALUES ('M1', '2026-01-15', '2026-01-10', 'MED', 58, 4000)");
             var job = RunImport("M3Co=M1&RPCo=N1&TemplateCompany=T1&ImportPayHistory=1");
 
             Assert.Equal("done", job.State);
@@ -62,6 +66,10 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Equal("FITW,PAEIT-250101", string.Join(",", Enumerable.Range(0, 2).Select(i => Scalar("SELECT Filing FROM ETax WHERE Co = 'N1' ORDER BY Filing LIMIT 1 OFFSET " + i))));
             Assert.Equal(3, Count("SELECT count(*) FROM EPayHist WHERE Co = 'N1'"));
             Assert.Equal(3, Count("SELECT count(*) FROM EPayHistDetail WHERE Co = 'N1' AND TaxCode = 'MED-HI'"));
+            Assert.Equal("5 Oak Ln|1980-05-01|2019-07-15", Scalar("SELECT Address1 || '|' || date(BirthDate) || '|' || date(LOSDate) FROM EInfo WHERE Co = 'N1' AND Id = '1'"));
+            Assert.Equal("998877|031000053|250", Scalar("SELECT Account || '|' || Transit || '|' || Amount FROM EDirDep WHERE Co = 'N1'"));
+            Assert.Equal("PAEIT-250101", Scalar("SELECT group_concat(TaxCode) FROM EPayHistDetail WHERE Co = 'N1' AND TaxCode LIKE 'PAEIT%'"));
+            Assert.Equal("2026-01-15|2026-01-10", Scalar("SELECT CheckDate || '|' || WeekEnding FROM CTaxLiability WHERE Co = 'N1' AND TaxCode = 'MED-HI'"));
             Assert.Equal(1, Count("SELECT count(*) FROM SCompanySetDetail WHERE CompanySet = 'All' AND Co = 'N1'"));
             Assert.Equal("10 Main St", Scalar("SELECT Address1 FROM CAddress WHERE Co = 'N1' AND AddressType = 'PayrollDelivery'"));
             Assert.True(File.Exists(StringUtilityProps(job)["DetailFileName"].ToString()));

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using SelleNex.KYSSEntities.Utility.StringExtensions;
 
 namespace SelleNex.KYSSEntities.Entity
@@ -41,9 +42,9 @@ namespace SelleNex.KYSSEntities.Entity
 
         /// <summary>
         /// For each of the company's lines of table T with the tax code, the line itself, its
-        /// Amount cut to the regular rate on its Wages, and a new line with the same values under
-        /// taxCodeHI holding the rest of the Amount (zero when there is none). The lines are
-        /// returned to be saved: the existing ones update, the new ones insert.
+        /// Amount cut to the regular rate on its Wages, and a new line with the same values but
+        /// the Guidfield under taxCodeHI holding the rest of the Amount (zero when there is none).
+        /// The lines are returned to be saved: the existing ones update, the new ones insert.
         /// </summary>
         internal static List<RPEntityBase> SplitMedicare<T>(string co, string taxCode, string taxCodeHI) where T : RPEntityBase, new()
         {
@@ -53,7 +54,7 @@ namespace SelleNex.KYSSEntities.Entity
                 var amount = line.GetPropertySafe("Amount").ToDecimal();
                 var regular = Math.Min(amount, Math.Round(line.GetPropertySafe("Wages").ToDecimal() * MedicareRate, 2));
                 var hi = new T();
-                foreach (var column in new[] { "Co", "Id", "CheckDate", "CheckNumber", "Type", "Wages" })
+                foreach (var column in line.FieldNames.Except(new[] { nameof(DBFieldName.TaxCode), "Amount", "Guidfield" }, StringComparer.OrdinalIgnoreCase))
                 {
                     if (line.GetPropertySafe(column) != "")
                     {

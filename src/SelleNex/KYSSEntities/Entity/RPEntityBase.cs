@@ -220,6 +220,11 @@ namespace SelleNex.KYSSEntities.Entity
         }
 
         /// <summary>
+        /// The names of the entity's fields: its properties' columns and the columns kept by name.
+        /// </summary>
+        public List<string> FieldNames => Columns(GetType()).Select(c => c.Name).Concat(_values.Keys).ToList();
+
+        /// <summary>
         /// Whether the entity has a field of that name: a property, or a column kept by name.
         /// </summary>
         public bool HasField(string name)
