@@ -246,10 +246,9 @@ namespace SelleNex.JobProcessors.Import
 
                 if (m.ReportType == "HCR" || m.ReportType=="CRW")
                 {
-                    // The existence check uses the M3 label, but the new node is saved under
-                    // m.ReportId. When the two differ, a second run does not find the earlier
-                    // copy.
-                    TNode newReport = TNode.GetReport(Company.Co, string.Empty, report.Label);
+                    // The existence check uses m.ReportId, the same label the new node is saved
+                    // under, so a second run finds the earlier copy.
+                    TNode newReport = TNode.GetReport(Company.Co, string.Empty, m.ReportId);
                     if (newReport == null || newReport.IsNewEntity)
                     {
                         newReport = TNode.CreateEntity(true);
