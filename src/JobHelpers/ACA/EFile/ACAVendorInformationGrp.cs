@@ -21,7 +21,7 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
             string lastName = "";
             if (!string.IsNullOrEmpty(taxPreparer.TransmitterContact))
             {
-                if (taxPreparer.TransmitterContact.IndexOf(' ') > 0)
+                if (taxPreparer.TransmitterContact.IndexOf(' ') > 0 && taxPreparer.TransmitterContact.IndexOf(',') < 0)
                 {
                     firstName = taxPreparer.TransmitterContact.Substring(0,
                         taxPreparer.TransmitterContact.IndexOf(' '));
@@ -32,8 +32,8 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
                     string[] names = taxPreparer.TransmitterContact.Split(',');
                     if (names.Length > 1)
                     {
-                        lastName = names[0];
-                        firstName = names[1];
+                        lastName = names[0].Trim();
+                        firstName = names[1].Trim();
                     }
                 }
             }
