@@ -52,6 +52,21 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile.CA {
                 Items = new object[] { (OfferCoverageType)Enum.Parse(typeof(OfferCoverageType), "Item" + irsData.EmployeeOfferAndCoverageGrp.AnnualOfferOfCoverageCd) };
                 if (irsData.EmployeeOfferAndCoverageGrp.ShouldSerializeAnnualSafeHarborCd()) {
                     Items2 = new object[] { (SafeHarborCdType)Enum.Parse(typeof(SafeHarborCdType), "Item" + irsData.EmployeeOfferAndCoverageGrp.AnnualSafeHarborCd) };
+                } else if (irsData.EmployeeOfferAndCoverageGrp.ShouldSerializeMonthlySafeHarborGrp()) {
+                    var annualOfferSafeHarborList = new List<IRSForm1095CTypeEmployeeOfferOfCoverageMonthlySafeHarbor>();
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.January, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.JanSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.February, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.FebSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.March, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.MarSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.April, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.AprSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.May, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.MaySafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.June, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.JunSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.July, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.JulSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.August, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.AugSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.September, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.SepSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.October, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.OctSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.November, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.NovSafeHarborCd, null);
+                    AddMonthlySafeHarborToList(annualOfferSafeHarborList, MonthNameType.December, irsData.EmployeeOfferAndCoverageGrp.MonthlySafeHarborGrp.DecSafeHarborCd, null);
+                    Items2 = annualOfferSafeHarborList.ToArray();
                 }
                 if (irsData.EmployeeOfferAndCoverageGrp.ShouldSerializeAnnualICHRAZipCd()) {
                     // CA only wants the five digits, no ZIP+4
@@ -97,18 +112,18 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile.CA {
                     if (taxYear > 2019 && irsData.EmployeeOfferAndCoverageGrp.ShouldSerializeMonthlyICHRAZipCdGrp()) {
                         var zipCodes = new List<IRSForm1095CTypeEmployeeOfferOfCoverageMonthlyZipCd>();
 
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.January, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.JanICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.February, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.FebICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.March, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.MarICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.April, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.AprICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.May, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.MayICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.June, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.JunICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.July, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.JulICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.August, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.AugICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.September, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.SepICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.October, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.OctICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.November, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.NovICHRAZipCd.Substring(0, 5));
-                        AddToListIfStringPopulated(zipCodes, MonthNameType.December, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.DecICHRAZipCd.Substring(0, 5));
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.January, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.JanICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.February, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.FebICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.March, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.MarICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.April, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.AprICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.May, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.MayICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.June, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.JunICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.July, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.JulICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.August, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.AugICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.September, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.SepICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.October, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.OctICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.November, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.NovICHRAZipCd);
+                        AddToListIfStringPopulated(zipCodes, MonthNameType.December, irsData.EmployeeOfferAndCoverageGrp.MonthlyICHRAZipCdGrp.DecICHRAZipCd);
 
                         Items3 = zipCodes.ToArray();
                     }
