@@ -22,7 +22,7 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile.CA
     {
       FirstName = irsData.PersonFirstNm.Replace('-', ' ');
       LastName = irsData.PersonLastNm.Replace('-', ' ');
-      MiddleName = irsData.PersonMiddleNm.Replace('-', ' ');
+      MiddleName = irsData.PersonMiddleNm?.Replace('-', ' ');
       Suffix = irsData.SuffixNm;
     }
 
