@@ -46,10 +46,9 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
                 CorrectedInd = form.IsCorrection.ToBool() == true ? "1" : "0";
 
                 bool isReplacement = false;
-                // The original submission id is read only when IsReplacement parses as a boolean;
-                // since the parsed value itself is not checked, "false" also enables the lookup,
-                // while a missing or unparsable setting skips it.
-                if (bool.TryParse(ConfigurationManager.AppSettings["IsReplacement"], out isReplacement))
+                // The original submission id is read only when IsReplacement parses as true;
+                // "false", a missing or an unparsable setting skips the lookup.
+                if (bool.TryParse(ConfigurationManager.AppSettings["IsReplacement"], out isReplacement) && isReplacement)
                 {
                     // Ids are configured per company under the key "OriginalSubmissionID." plus
                     // the company code, so each company needs its own entry.
@@ -67,7 +66,7 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
                     // and EIN, not the current ones, so a renamed employer still matches the
                     // earlier filing.
                     CorrectedSubmissionInfoGrp.CorrectedSubmissionPayerName = new ACABusinessName(original.Name, "");
-                    CorrectedSubmissionInfoGrp.CorrectedSubmissionPayerTIN = original.Ein;
+                    CorrectedSubmissionInfoGrp.CorrectedSubmissionPayerTIN = original.Ein == null ? null : original.Ein.Replace("-", "");
                     // Left null if no setting exists for the original company.
                     CorrectedSubmissionInfoGrp.CorrectedUniqueSubmissionId = ConfigurationManager.AppSettings["OriginalSubmissionID." + original.Co];
                 }
