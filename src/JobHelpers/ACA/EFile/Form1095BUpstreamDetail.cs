@@ -70,9 +70,9 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
 
             USAddressGrp responsibleAddress = new USAddressGrp();
             ForeignAddressGrp foreignAddress = new ForeignAddressGrp();
-            // Unlike the 1095-C record, a whitespace-only mailing line counts as present here, so
-            // an address can be built from blanks.
-            if (!string.IsNullOrEmpty(coverage.Mailing_Address1))
+            // As on the 1095-C record, a whitespace-only mailing line counts as absent here, so
+            // the home address is used instead.
+            if (!string.IsNullOrWhiteSpace(coverage.Mailing_Address1))
             {
                 responsibleAddress.AddressLine1Txt = StringUtility.CleanNonLettersAndDigitsSpacesAndHypens(coverage.Mailing_Address1, 35);
                 responsibleAddress.AddressLine2Txt = StringUtility.CleanNonLettersAndDigitsSpacesAndHypens(coverage.Mailing_Address2, 35);
