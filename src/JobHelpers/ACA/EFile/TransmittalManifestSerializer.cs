@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Xml.Serialization;
 
@@ -5,6 +7,9 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
 {
   public class TransmittalManifestSerializer
   {
+    private static readonly ConcurrentDictionary<Tuple<Type, string>, XmlSerializer> Serializers =
+      new ConcurrentDictionary<Tuple<Type, string>, XmlSerializer>();
+
     private readonly string _detailNamespace;
 
     public TransmittalManifestSerializer(string detailNamespace)
@@ -32,9 +37,10 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
       namespaces.Add("xsi", "http://www.w3.org/2001/XMLSchema-instance");
       namespaces.Add("wsu", "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd");
 
-      // A serializer built with overrides is not cached by the framework, so each call builds a
-      // new one.
-      var serializer = new XmlSerializer(manifest.GetType(), xsoverrides, null, null, _detailNamespace);
+      // A serializer built with overrides is not cached by the framework, so one is kept here per
+      // manifest type and detail namespace.
+      var serializer = Serializers.GetOrAdd(Tuple.Create(manifest.GetType(), _detailNamespace),
+        k => new XmlSerializer(k.Item1, xsoverrides, null, null, k.Item2));
       serializer.Serialize(writer, manifest, namespaces);
     }
   }
