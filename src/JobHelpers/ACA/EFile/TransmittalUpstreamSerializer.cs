@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.IO;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -6,6 +7,9 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
 {
   public class TransmittalUpstreamSerializer
   {
+    private static readonly ConcurrentDictionary<System.Tuple<System.Type, string, string, string, System.Type, string>, XmlSerializer> _serializerCache =
+      new ConcurrentDictionary<System.Tuple<System.Type, string, string, string, System.Type, string>, XmlSerializer>();
+
     private readonly string _detailNamespace;
 
     public TransmittalUpstreamSerializer(int formYear)
@@ -44,7 +48,10 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
 
       // The root override supplies the element name and namespace, so one TransmittalUpstream
       // class serves every form type.
-      var serializer = new XmlSerializer(upstream.GetType(), xsoverrides, null, root, _detailNamespace);
+      var cacheKey = System.Tuple.Create(upstream.GetType(), metadata.RootElementName, metadata.RootNamespace,
+        metadata.DetailElementName, metadata.DetailElementType, _detailNamespace);
+      var serializer = _serializerCache.GetOrAdd(cacheKey,
+        _ => new XmlSerializer(upstream.GetType(), xsoverrides, null, root, _detailNamespace));
       serializer.Serialize(writer, upstream, namespaces);
     }
 
