@@ -1526,7 +1526,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                         // stays blank.
                         if (formField.FieldCode.EqualsIgnoreCase("signature") || formField.FieldCode.EqualsIgnoreCase("transmittersignature"))
                         {
-                            val = Preparer.PreparerSigFile;
+                            val = Preparer != null ? Preparer.PreparerSigFile : "";
                             if (!string.IsNullOrEmpty(val) && File.Exists(val))
                             {
                                 string imageFile = val;
