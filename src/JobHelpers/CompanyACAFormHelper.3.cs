@@ -93,9 +93,9 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                 EmployeeACACoverageDependents self = new EmployeeACACoverageDependents();
                 self.BirthDate = employee.BirthDate.ToShortDateString();
-                // Same masking as the employee SSN field. An SSN shorter than 4 characters throws
-                // here, outside any handler.
-                self.Ssn = MaskSSN ? $"XXX-XX-{employee.SSN.Substring(employee.SSN.Length - 4)}" : employee.SSN;
+                // Same masking as the employee SSN field. An SSN shorter than 4 characters is
+                // left as it is.
+                self.Ssn = MaskSSN && employee.SSN != null && employee.SSN.Length >= 4 ? $"XXX-XX-{employee.SSN.Substring(employee.SSN.Length - 4)}" : employee.SSN;
                 self.FirstName = employee.FirstName;
                 self.LastName = employee.LastName;
 
@@ -642,7 +642,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                                     fieldValue = employee.FirstName + " " + employee.LastName;
                                     break;
                                 case "employeessn":
-                                    fieldValue = MaskSSN ? $"XXX-XX-{employee.SSN.Substring(employee.SSN.Length - 4)}" : employee.SSN;
+                                    fieldValue = MaskSSN && employee.SSN != null && employee.SSN.Length >= 4 ? $"XXX-XX-{employee.SSN.Substring(employee.SSN.Length - 4)}" : employee.SSN;
                                     break;
                                 case "employeebirthdate":
                                     fieldValue = employee.BirthDate.ToShortDateString();
@@ -838,11 +838,11 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                         this.PopulatePdfField("PsFormCode", stamper, string.Format("{0} {1} {2} {3} {4} {5} {6}", this.Form.FormCode.Replace("1094", "1095"), employee.Co, employee.SortField1, employee.SortField2, employee.SortField3, employee.SortField4, employee.SortField5), false);
                         this.PopulatePdfField("PsEmployeeName", stamper, employee.FirstName + " " + employee.LastName, false);
-                        // The envelope window uses the home address fields directly, not the
-                        // mailing or foreign address chosen above.
-                        this.PopulatePdfField("PsEmployeeAddress1", stamper, employee.Address1, false);
-                        this.PopulatePdfField("PsEmployeeAddress2", stamper, employee.Address2, false);
-                        this.PopulatePdfField("PsEmployeeCityStateZip", stamper, string.Format("{0}, {1} {2}", employee.City, employee.State, employee.Zip), false);
+                        // The envelope window uses the mailing, home or foreign address chosen
+                        // above.
+                        this.PopulatePdfField("PsEmployeeAddress1", stamper, employeeAddress1, false);
+                        this.PopulatePdfField("PsEmployeeAddress2", stamper, employeeAddress2, false);
+                        this.PopulatePdfField("PsEmployeeCityStateZip", stamper, string.Format("{0}, {1} {2}", employeeCity, employeeState, employeeZip), false);
                     }
 
                     // The stamper must close for the page to be written out. The writer is closed

@@ -113,12 +113,16 @@ namespace SelleNex.JobProcessors.Tests
         [Fact]
         public void EmployeeFormsMaskTheSsnsAndFormatTheShare()
         {
+            Execute("UPDATE EInfo SET SSN = '' WHERE Id = 'E2'");
             var file = Path.Combine(Folder, "ee.PDF");
             var helper = new CompanyACAFormHelper("C1", YearEnd, "", false, false) { MaskSSN = true };
 
             helper.ProduceEmployeeForms(file, false);
 
-            var alice = string.Join("", Pages(file).Take(2));
+            // Bob's empty SSN is left as it is, and his form is still made.
+            var pages = Pages(file);
+            Assert.Contains("(Baker)", pages[2]);
+            var alice = string.Join("", pages.Take(2));
             Assert.Contains("(XXX-XX-6789)", alice);
             Assert.Contains("(XXX-XX-2222)", alice);
             Assert.DoesNotContain("123-45-6789", alice);
