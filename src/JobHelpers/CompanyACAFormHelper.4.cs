@@ -272,11 +272,11 @@ namespace SelleNex.JobProcessors.JobHelpers
                     pageOffset += numberOfPages;
                     // The output is opened by the first input that reads, using that file's first
                     // page size. Later files reuse the open writer while outFile exists.
-                    // FileMode.Append adds to any file already at that path.
+                    // FileMode.Create replaces any file already at that path.
                     if (i == 0 || !File.Exists(outFile))
                     {
                         document = new Document(reader.GetPageSizeWithRotation(1));
-                        writer = new PdfCopy(document, new FileStream(outFile, FileMode.Append));
+                        writer = new PdfCopy(document, new FileStream(outFile, FileMode.Create));
                         document.Open();
                     }
                     for (int page = 0; page < numberOfPages;)
@@ -312,6 +312,14 @@ namespace SelleNex.JobProcessors.JobHelpers
                 }
                 finally
                 {
+                    if (reader != null)
+                    {
+                        if (writer != null)
+                        {
+                            writer.FreeReader(reader);
+                        }
+                        reader.Close();
+                    }
                     reader = null;
                 }
 
@@ -707,6 +715,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                 // The writer must be finished before rotatedOut is copied back over the input.
                 document.Close();
                 writer.Close();
+                reader2.Close();
 
                 System.IO.File.Delete(inputFile);
                 System.IO.File.Copy(rotatedOut, inputFile);

@@ -774,6 +774,14 @@ namespace SelleNex.JobProcessors.JobHelpers
                 }
                 finally
                 {
+                    if (reader != null)
+                    {
+                        if (writer != null)
+                        {
+                            writer.FreeReader(reader);
+                        }
+                        reader.Close();
+                    }
                     reader = null;
                 }
             }
