@@ -160,9 +160,9 @@ namespace SelleNex.JobProcessors.JobHelpers
             companyHealthPlanList = companyHealthPlanList.Where(c => c.InsType == "Health" || c.InsType == "Medical")
                                               .OrderBy(c => c.StartDate)
                                               .ToList();
-            // This default minimum-cost plan is shared by the whole loop. Each time an employee's
-            // actual plan names a min-cost plan, the shared variable is replaced, and later
-            // employees start from that replaced value.
+            // This default minimum-cost plan is the starting point for each employee. When an
+            // employee's actual plan names a min-cost plan, that plan replaces it for that
+            // employee only.
             var healthPlan = companyHealthPlanList.Where(i => i.MinCostPlan.Length > 0).FirstOrDefault();  //HealthPlanToUse
 
             var empInsurances = EIns.GetInsurances(this.Co, "", beginDate);
@@ -258,6 +258,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                         .OrderBy(a => a.einsList.OvDepPlan)
                         .Select(a => a.einsList).ToList();
 
+                    healthPlan = companyHealthPlanList.Where(i => i.MinCostPlan.Length > 0).FirstOrDefault();
                     CInsPlan actualHealthPlan = null;
                     if (employeePlans.Count == 0)
                     {
@@ -591,9 +592,8 @@ namespace SelleNex.JobProcessors.JobHelpers
                             newAffordability.CalcMethod = "fpl";
 
                         // CalcMethod can still be null on a new record when no actual coverage
-                        // code was set above; ToLower would then throw into the per-employee
-                        // catch.
-                        switch (newAffordability.CalcMethod.ToLower())
+                        // code was set above; it is then treated as empty and no case applies.
+                        switch ((newAffordability.CalcMethod ?? string.Empty).ToLower())
                         {
                             case "w2":
                                 {
@@ -1524,7 +1524,7 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                                     if (empTypeHistorys.Count > 0)
                                     {
-                                        var orderedHistorys = empTypeHistorys.OrderByDescending(e => e.EndDate).ToList();
+                                        var orderedHistorys = empTypeHistorys.OrderByDescending(e => e.EndDate.ToDate()).ToList();
                                         var availableHistoryData = orderedHistorys.FirstOrDefault();
 
                                         if (availableHistoryData != null && string.IsNullOrEmpty(availableHistoryData.EndDate) == false)
@@ -1552,9 +1552,9 @@ namespace SelleNex.JobProcessors.JobHelpers
                                         cd.isInInitialPeriod = true;
                                     }
                                     // Any month before the hire date is put in the initial period.
-                                    // So is every month when the measurement period after hire
-                                    // extends past the termination date.
-                                    if (monthStart < employee.HireDate.ToDate() || employee.HireDate.ToDate().AddMonths(initialMeasurementPeriodMonths) > employee.TermDate.ToDate())
+                                    // So is every month when there is a termination date and the
+                                    // measurement period after hire extends past it.
+                                    if (monthStart < employee.HireDate.ToDate() || (string.IsNullOrEmpty(employee.TermDate) == false && employee.HireDate.ToDate().AddMonths(initialMeasurementPeriodMonths) > employee.TermDate.ToDate()))
                                     {
                                         cd.isInInitialPeriod = true;
                                     }
@@ -1799,8 +1799,18 @@ namespace SelleNex.JobProcessors.JobHelpers
                     Results.Add(new JobLoggerUtility(actionMsg, JobLoggerUtility.ProgressLogLevel.Information));
 
                     // Dependents are saved only after the coverage record saves. A failed save
-                    // skips them without any log entry.
-                    if (newCoverage.Save() && newCoverage.Dependents != null)
+                    // skips them and is logged with the entity's errors.
+                    bool coverageSaved = newCoverage.Save();
+                    if (!coverageSaved)
+                    {
+                        actionMsg = string.Format("Failed to Save Coverage Record for Employee {0} : {1},{2} ", employee.Id, employee.LastName, employee.FirstName);
+                        Results.Add(new JobLoggerUtility(actionMsg, JobLoggerUtility.ProgressLogLevel.Error));
+                        foreach (var err in newCoverage.Errors)
+                        {
+                            Results.Add(new JobLoggerUtility(err, JobLoggerUtility.ProgressLogLevel.Error));
+                        }
+                    }
+                    if (coverageSaved && newCoverage.Dependents != null)
                     {
 
                         foreach (var dependent in newCoverage.Dependents)

@@ -130,6 +130,24 @@ namespace SelleNex.JobProcessors.Tests
         }
 
         [Fact]
+        public void EachEmployeeStartsFromTheCompanysMinimumCostPlan()
+        {
+            AddCompany(wages2: 1150);
+            // E1's plan names a cheaper minimum-cost plan; E2's names none, so E2 keeps the company's.
+            Execute(@"INSERT INTO CInsPlan (Co, InsPlanID, Icode, InsType, StartDate, EndDate, MinCostPlan, ContributionReducesPremium) VALUES
+                    ('A1', 'P2', 'GOLD', 'Health', '2022-01-01', '2024-12-31', 'CHEAP', 'True'), ('A1', 'P3', 'CHEAP', 'Health', '2022-01-01', '2024-12-31', '', 'True'),
+                    ('A1', 'P4', 'PLAIN', 'Health', '2022-01-01', '2024-12-31', '', 'True');
+                INSERT INTO CInsPlanRate (Co, InsPlanID, Employee) VALUES ('A1', 'P3', '450');
+                INSERT INTO CInsPlanContribution (Co, InsPlanID, Employee) VALUES ('A1', 'P3', '400');
+                UPDATE EIns SET Icode = CASE Id WHEN 'E1' THEN 'GOLD' ELSE 'PLAIN' END");
+
+            new CompanyACAUtility { Co = "A1" }.Process(2024, 5);
+
+            // 100 / 1150 is 8.7%, above 2024's 8.39%; the cheaper plan's 50 would be within it.
+            Assert.Equal("False", Row("EmployeeACAAffordability", "IsAffordable", "Id = 'E2' AND Year = '2024'"));
+        }
+
+        [Fact]
         public void CoverageCodesFollowTheOfferAndSafeHarborRules()
         {
             var offered = new CoverageData { coverageWasOffered = true, minimumEssentialCoverage = true, minimumValue = true, calculationMethod = "FPL" };
