@@ -143,9 +143,11 @@ namespace SelleNex.JobProcessors.JobHelpers
                 {
                     // Branch order decides the code: any termination, partial month, missing offer
                     // or missing minimum essential coverage yields 1H before any later branch is
-                    // tried, so the 1G branch, which needs isTerminated, can never be reached.
-                    if (isTerminated || partialMonth || (isOnCobra && isTerminated && !isTerminatedPreviousYear) || !coverageWasOffered ||
-                        !minimumEssentialCoverage)
+                    // tried, except for an employee terminated in a previous year who received
+                    // coverage, who is left for the 1G branch.
+                    if (!(isTerminated && receivedCoverage && isTerminatedPreviousYear) &&
+                        (isTerminated || partialMonth || (isOnCobra && isTerminated && !isTerminatedPreviousYear) || !coverageWasOffered ||
+                        !minimumEssentialCoverage))
                     {
                         _coverageCode = "1H";
                     }

@@ -155,6 +155,7 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Equal("1E", new CoverageData { coverageWasOffered = true, minimumEssentialCoverage = true, minimumValue = true, spouseCoverageOffered = true, dependentCoverageOffered = true }.CoverageCode);
             Assert.Equal("1H", new CoverageData { coverageWasOffered = false, minimumEssentialCoverage = true, minimumValue = true }.CoverageCode);
             Assert.Equal("1H", new CoverageData { coverageWasOffered = true, minimumEssentialCoverage = true, minimumValue = true, partialMonth = true }.CoverageCode);
+            Assert.Equal("1G", new CoverageData { isTerminated = true, isTerminatedPreviousYear = true, receivedCoverage = true }.CoverageCode);
 
             Assert.Equal("2D", new CoverageData { isInInitialPeriod = true, partialMonth = true, isTerminated = true }.SafeHarborCode);
             Assert.Equal("2A", new CoverageData { isTerminated = true }.SafeHarborCode);
