@@ -671,7 +671,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
         if(!string.IsNullOrEmpty(CoLookupField.ColumnSequence)) {
           x = CoLookupField.ColumnSequence.ToInt();
         }
-        if(x >= 0 && x < RowData.Count-1) {
+        if(x >= 0 && x < RowData.Count) {
           lookupValue = RowData[x];
         }
 
@@ -764,6 +764,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
       CInfo co = GetCompany(RowData);
       if(co == null) {
         FileImportSched.AddError("Company not found in Row.");
+        return null;
       }
       var employeeColumn = FileImportSched.ColumnMappings.Where(d => d.ColumnType.IsEeLookup.ToBool()).FirstOrDefault();
       int fieldIndex = FileImportSched.Columns.FindIndex(delegate (string t) { return t.EqualsIgnoreCase(employeeColumn.EntityField); });
@@ -966,7 +967,8 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
         //multiple
         string[] recipients = sTo.Split(';');
         foreach(string r in recipients) {
-          mailMessage.To.Add(r);
+          if(!string.IsNullOrWhiteSpace(r))
+            mailMessage.To.Add(r);
         }
       } else {
         mailMessage.To.Add(sTo);
