@@ -112,6 +112,19 @@ namespace SelleNex.JobProcessors.Tests
         }
 
         [Fact]
+        public void DataImportUpdatesTheAmountOfARateWithTheSameDates()
+        {
+            Execute("INSERT INTO ERate (Co, Id, RateCode, StartDate, EndDate, Rate) VALUES ('C1', '     1', 'REG', '12/01/2026', '12/31/2100', 20)");
+            WriteFile("C1,1,REG,12/01/2026,25.50,Hour");
+            var job = SJob.QueueJob("", "DataImport.Net", new Hashtable { { "FileImportID", "FI1" } }, "", "active");
+
+            JobRunner.JobRunner.RunQueue(null, TextWriter.Null);
+
+            Assert.Equal("done", SJob.GetByIdentityField(job.Job).State);
+            Assert.Equal("25.5/12/01/2026-12/31/2100", Rate("1", "REG"));
+        }
+
+        [Fact]
         public void DataImportAddsNoValueForAnUnknownTransform()
         {
             // The row comes out one value shorter, so the rate column reads the next value.

@@ -621,14 +621,29 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
                     }
                     else
                     {
-                        // When the amounts differ but the date range is the same, addNew stays
-                        // false, so nothing is saved for that rate.
+                        // When the amounts differ but the date range is the same, the existing
+                        // rate is updated in place instead of adding a new one.
                         if (existingEntity.StartDate.ToDate() != t.StartDate.ToDate() || existingEntity.EndDate.ToDate() != t.EndDate.ToDate())
                         {
                             //if existing rates and to be imported rates have a different date range, end date the existing rate in date range and add the new rate
                             if (ERateEndDateExisting(existingEntity, t))
                                 addNew = true;
                             else result = false;
+                        }
+                        else
+                        {
+                            existingEntity.Rate = t.Rate;
+                            existingEntity.Salary = t.Salary;
+                            if (existingEntity.Save())
+                            {
+                                AddInfoMsg(new SFileImportLogItem(SFileImportLogItem.ItemAction.Change, existingEntity.Co, existingEntity.Id, FileImportSched.LoggingDescription, existingEntity.RateCode, "Rate/Salary", String.Format("{0}/{1}", existingEntity.Rate, existingEntity.Salary), existingEntity.StartDate)
+                                    );
+                            }
+                            else
+                            {
+                                AddError(SFileImportLogItem.ItemAction.Change, existingEntity.Id, existingEntity.Co, existingEntity.RateCode, existingEntity.Errors, String.Empty);
+                                result = false;
+                            }
                         }
                     }
                 }
