@@ -417,6 +417,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
 									{
 										retVal = false;
 									}
+									transit = currentValue;
 									break;
 								case "startdate":
 									if (!m_Validator.IsValidDate(columnName, currentValue))
@@ -694,6 +695,22 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
 						if (!string.IsNullOrEmpty(Sequence))
 						{
 							newEntity.Sequence = Sequence;
+						}
+					}
+					else
+					{
+						//same date range, update the amount on the existing entity
+						existingEntity.Amount = newEntity.Amount;
+						existingEntity.AmountCode = newEntity.AmountCode;
+						if (existingEntity.Save())
+						{
+							AddInfoMsg(new SFileImportLogItem(SFileImportLogItem.ItemAction.UPDATE, existingEntity.Co, existingEntity.Id, FileImportSched.LoggingDescription,
+								string.Format("{0}/{1}", existingEntity.Account, existingEntity.Transit), "Amount", string.Format("{0}{1}", existingEntity.Amount, existingEntity.AmountCode), existingEntity.EndDate.ToShortDateString()));
+						}
+						else
+						{
+							AddError(SFileImportLogItem.ItemAction.UPDATE, existingEntity.Id, existingEntity.Co, string.Format("{0}/{1}", existingEntity.Account, existingEntity.Transit), existingEntity.Errors, "");
+							retVal = false;    //indicate at least 1 row in the Data File had an Error occur
 						}
 					}
 				}
