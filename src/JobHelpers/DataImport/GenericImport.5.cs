@@ -41,7 +41,12 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
                     enttity.EndDate = sDate.ToString();
                     try
                     {
-                        enttity.Save();
+                        if (!enttity.Save())
+                        {
+                            AddError(SFileImportLogItem.ItemAction.Modify, enttity.Id, enttity.Co,
+                                $"{enttity.Account}/{enttity.Transit}", enttity.Errors);
+                            processSuccess = false;
+                        }
                     }
                     catch (Exception ex)
                     {
