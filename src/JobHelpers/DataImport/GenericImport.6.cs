@@ -46,10 +46,10 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport {
         } else {
           // existing, check to see if eeid was in column
           var eeIDColumn = FileImportSched.ColumnMappings.Where(d => d.EntityField == "Id").FirstOrDefault();
-          var colIdx = FileImportSched.Columns.FindIndex(t => t.EqualsIgnoreCase(eeIDColumn.EntityField));
-          var eeIDKey = eeIDColumn.EntityField;
-          var eeIDValue = RowData[colIdx];
-          if (string.IsNullOrWhiteSpace(eeIDValue)) {
+          var colIdx = eeIDColumn == null ? -1 : FileImportSched.Columns.FindIndex(t => t.EqualsIgnoreCase(eeIDColumn.EntityField));
+          var eeIDKey = eeIDColumn?.EntityField;
+          var eeIDValue = colIdx >= 0 ? RowData[colIdx] : null;
+          if (colIdx >= 0 && string.IsNullOrWhiteSpace(eeIDValue)) {
             RowData[colIdx] = existingEI.Id;
           }
         }
