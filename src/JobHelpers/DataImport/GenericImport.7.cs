@@ -163,11 +163,10 @@ public partial class GenericImport : DataImportFileBase
                     }
                 }
 
-                // A null old value never counts as an update here, even when the new value has
-                // text.
+                // A null old value counts as an update here, since the new value has text.
                 if (oldVal is null)
                 {
-                    updated = false;
+                    updated = true;
                 }
                 else if (oldVal.EqualsIgnoreCase(newVal))
                 {
