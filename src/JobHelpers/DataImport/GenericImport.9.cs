@@ -104,8 +104,11 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
                             }
 
                             // This step runs both when no entry exists and when an existing entry
-                            // differs, whether or not that entry was end dated.
-                            var newTax = ETax.CreateEntity(true);
+                            // differs, whether or not that entry was end dated. An existing entry
+                            // that starts on startDate is updated in place.
+                            var newTax = (toEmployee?.IsExistingEntity == true && toEmployee.StartDate.ToShortDate() == startDate)
+                                         ? toEmployee
+                                         : ETax.CreateEntity(true);
                             newTax.Co = co;
                             newTax.Id = id;
                             newTax.StartDate = startDate.ToShortDateString();
