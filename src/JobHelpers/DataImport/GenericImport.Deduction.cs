@@ -425,6 +425,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
 
                                 case "units":
                                 case "arrear":
+                                case "amount":
                                 case "minimum":
                                 case "maximum":
                                 case "rate":
