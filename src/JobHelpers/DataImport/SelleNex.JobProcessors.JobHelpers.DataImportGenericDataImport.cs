@@ -30,6 +30,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
       string identity = string.Empty;
 
       bool ispivot = false;
+      HashSet<int> pivotColumns = new HashSet<int>();
       EInfo employee = null;
 
       // Rows whose lookup values fail RowDataLookupsAreGood are rejected without any column
@@ -229,6 +230,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
           if (mappingDetail != null && mappingDetail.IsExistingEntity && mappingDetail.ColumnType.IsPivot.ToBool() && !string.IsNullOrEmpty(mappingDetail.EntityCode))
           {
             ispivot = true;
+            pivotColumns.Add(i - 1);
 
             switch (mappingDetail.EntityField.ToLower())
             {
@@ -416,9 +418,10 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
         }
       }
 
-      // Every row gets a new EinsID, even a reused pivot record. A dependent built below links to
-      // this ID unless a stored plan already exists.
-      insPlanToImport.EinsID = Guid.NewGuid().ToString();
+      // A non-pivot row gets a new EinsID, and a reused pivot record keeps the one it first got. A
+      // dependent built below links to this ID unless a stored plan already exists.
+      if (!ispivot || string.IsNullOrEmpty(insPlanToImport.EinsID))
+        insPlanToImport.EinsID = Guid.NewGuid().ToString();
 
       if (!isValid)
       {
@@ -516,6 +519,8 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
             }
             break;
           default:
+            if (pivotColumns.Contains(index - 1))
+              break;
             try
             {
               EntityBaseClass.SetProperty(insPlanToImport, colName, data);
