@@ -131,8 +131,11 @@ namespace SelleNex.JobProcessors.Tests
             var state = Path.Combine(Folder, "ca.xml");
             File.WriteAllText(state, "<ItemAcknowledgement><StateEIN><StateEINValue>111</StateEINValue><TypeStateEIN>SIT</TypeStateEIN></StateEIN><ReturnType>DE9</ReturnType>"
                 + "<ItemStatus>Rejected</ItemStatus><Errors errorCount=\"1\"><Error><ErrorCode>C7</ErrorCode><ErrorMessage>Bad wages</ErrorMessage></Error></Errors></ItemAcknowledgement>");
+            var namespaced = Path.Combine(Folder, "ns.xml");
+            File.WriteAllText(namespaced, "<Acknowledgements xmlns=\"urn:state\"><ItemAcknowledgement><StateEIN><StateEINValue>222</StateEINValue><TypeStateEIN>SIT</TypeStateEIN></StateEIN>"
+                + "<ReturnType>DE9</ReturnType><ItemStatus>Accepted</ItemStatus></ItemAcknowledgement></Acknowledgements>");
             var caList = Path.Combine(Folder, "ca.txt");
-            File.WriteAllLines(caList, new[] { state });
+            File.WriteAllLines(caList, new[] { state, namespaced });
             var caJob = SJob.QueueJob("", "FSETConfirmation.Net", new Hashtable { { "TaxCode", "CA" }, { "Path", caList }, { "Output", "P1" }, { "Delete", "1" } }, "", "active");
 
             JobRunner.JobRunner.RunQueue(null, TextWriter.Null);
@@ -149,6 +152,7 @@ namespace SelleNex.JobProcessors.Tests
             var caResults = SJobResults.GetByPrimaryKey(caJob.Job);
             Assert.Contains("Company  (SIT 111): DE9 Rejected", caResults.ProgressLog);
             Assert.Contains("Company  (SIT 111): Error C7: Bad wages", caResults.WarningLog);
+            Assert.Contains("Company  (SIT 222): DE9 Accepted", caResults.ProgressLog);
             Assert.False(File.Exists(state));
         }
 

@@ -59,12 +59,12 @@ namespace SelleNex.JobProcessors.JobHelpers.FSET
             root = doc.Root;
             // ItemAcknowledgement may be the root or a direct child; if it is neither, root is
             // null and the reads below get a null parent.
-            if (root.Name != "ItemAcknowledgement")
+            if (root.Name.LocalName != "ItemAcknowledgement")
             {
-                root = root.Elements().Where(x => x.Name == "ItemAcknowledgement").Take(1).SingleOrDefault();
+                root = root.Elements().Where(x => x.Name.LocalName == "ItemAcknowledgement").Take(1).SingleOrDefault();
             }
 
-            var stateEin = XmlUtility.GetChildNode(root, "StateEIN", true);
+            var stateEin = XmlUtility.GetChildNode(root, "StateEIN", false);
             r.AccountNumber = XmlUtility.ReadNode(stateEin, "StateEINValue");
             r.AccountNumberType = XmlUtility.ReadNode(stateEin, "TypeStateEIN");
 
