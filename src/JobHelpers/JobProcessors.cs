@@ -310,26 +310,29 @@ namespace SelleNex.JobProcessors.JobHelpers
 					cos += co.Co;
 				} // end of foreach
 				RReport rep = RReport.GetByIdentityField(entity.ReportID);
-				// With an empty list CompanyList is left as loaded, and the run is made with no
-				// company.
-				if (!string.IsNullOrEmpty(cos))
+				if (rep != null && rep.IsExistingEntity)
 				{
-					rep.ReportProperties.CompanyList = cos;
-				}
-				SJob job = rep.RunScheduledReport(null, entity, string.Empty, this.TopCreator);
-				// Log the results
-				if (job != null)
-				{
-					progress = $"Queued {job.Job} for company {job.Co}";
-					Results.Add(new JobLoggerUtility(progress, JobLoggerUtility.ProgressLogLevel.Information));
-				}
-				else if (rep.Errors.Count > 0)
-				{
-					progress = $"Error queueing report";
-					Results.Add(new JobLoggerUtility(progress, JobLoggerUtility.ProgressLogLevel.Error));
-					foreach (string msg in rep.Errors)
+					// With an empty list CompanyList is left as loaded, and the run is made with no
+					// company.
+					if (!string.IsNullOrEmpty(cos))
 					{
-						Results.Add(new JobLoggerUtility(msg, JobLoggerUtility.ProgressLogLevel.Error));
+						rep.ReportProperties.CompanyList = cos;
+					}
+					SJob job = rep.RunScheduledReport(null, entity, string.Empty, this.TopCreator);
+					// Log the results
+					if (job != null)
+					{
+						progress = $"Queued {job.Job} for company {job.Co}";
+						Results.Add(new JobLoggerUtility(progress, JobLoggerUtility.ProgressLogLevel.Information));
+					}
+					else if (rep.Errors.Count > 0)
+					{
+						progress = $"Error queueing report";
+						Results.Add(new JobLoggerUtility(progress, JobLoggerUtility.ProgressLogLevel.Error));
+						foreach (string msg in rep.Errors)
+						{
+							Results.Add(new JobLoggerUtility(msg, JobLoggerUtility.ProgressLogLevel.Error));
+						}
 					}
 				}
 			}
