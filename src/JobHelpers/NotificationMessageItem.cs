@@ -105,17 +105,18 @@ namespace SelleNex.JobProcessors.JobHelpers
         public string DetailContent { get; set; }
 
         /// <summary>
-        /// Replaces every occurrence of each key, case-insensitively, restarting the search from
-        /// the start of the string each time. If a replacement value contains its own key, this
-        /// loop never ends.
+        /// Replaces every occurrence of each key, case-insensitively, continuing the search just
+        /// after each inserted value, so text inside a replacement value is not searched again.
         /// </summary>
         public string ProcessMessageContent(ListDictionary replacements, string msgContent)
         {
             foreach (string replacementKey in replacements.Keys)
             {
-                while (msgContent.IndexOf(replacementKey, 0, StringComparison.CurrentCultureIgnoreCase) >= 0)
+                int start = 0;
+                while (msgContent.IndexOf(replacementKey, start, StringComparison.CurrentCultureIgnoreCase) >= 0)
                 {
-                    int index = msgContent.IndexOf(replacementKey, 0, StringComparison.CurrentCultureIgnoreCase);
+                    int index = msgContent.IndexOf(replacementKey, start, StringComparison.CurrentCultureIgnoreCase);
+                    start = index + replacements[replacementKey].ToString().Length;
                     // The length check always passes, because the match lies inside the string.
                     // Substring of exactly the remaining length returns "" for a match at the end.
                     msgContent = String.Format("{0}{1}{2}",

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using SelleNex.JobProcessors.JobHelpers;
 using SelleNex.JobProcessors.Stubs;
 using SelleNex.KYSSEntities.Entity;
@@ -132,6 +133,10 @@ namespace SelleNex.JobProcessors.Tests
 
             Assert.Equal($"A1 of Acme Bureau paid {new DateTime(2026, 3, 5).ToShortDateString()}, <%NOTE%>, {DateTime.Now.Year}",
                 item.ProcessMessageContent(item.Replacements, "<%co%> of <%SB_NAME%> paid <%CHECKDATE%>, <%NOTE%>, <%YEAR%>"));
+            // A value that holds its own placeholder is put in once, not searched again.
+            var selfNamed = Task.Run(() => item.ProcessMessageContent(new ListDictionary { { "<%CO%>", "<%co%> A1" } }, "Co <%CO%>"));
+            Assert.True(selfNamed.Wait(5000));
+            Assert.Equal("Co <%co%> A1", selfNamed.Result);
         }
 
         [Fact]
