@@ -191,6 +191,10 @@ namespace SelleNex.JobProcessors.JobHelpers
                     Results.Add(new JobLoggerUtility("Notification skipped! No records returned and 'IncludeRecordSet' is set to 'True'.", JobLoggerUtility.ProgressLogLevel.Information));
                     return Results;
                 }
+                if (results == null)
+                {
+                    results = new DataTable();
+                }
             }
 
             string tableHeader = "";
@@ -201,8 +205,8 @@ namespace SelleNex.JobProcessors.JobHelpers
 
             string CoColumnName = "";
             List<string> columns = new List<string>();
-            // When GetRecordSet returns null and IncludeRecordSet is false, this loop reads
-            // Columns of a null table.
+            // When GetRecordSet returns null and IncludeRecordSet is false, the table is empty
+            // here, so this loop adds no columns.
             foreach (DataColumn dc in results.Columns)
             {
                 if (dc.ColumnName.EqualsIgnoreCase("co") || dc.ColumnName.EqualsIgnoreCase("company"))
@@ -249,10 +253,10 @@ namespace SelleNex.JobProcessors.JobHelpers
                 {
                     var rows = results.AsEnumerable();
 
-                    // Collated rows are grouped by a column named exactly "co" through
-                    // Field<string>, so a query that names it "company" or returns a non-string
-                    // type fails here even though the header check accepts either name.
-                    var companies = rows.OrderBy(r => r.Field<string>("co")).Select(r => r.Field<string>("co")).Distinct().ToList();
+                    // Collated rows are grouped by the company column found in the header check
+                    // through Field<string>, so a query that returns a non-string type for it
+                    // fails here.
+                    var companies = rows.OrderBy(r => r.Field<string>(CoColumnName)).Select(r => r.Field<string>(CoColumnName)).Distinct().ToList();
 
                     DataTable emailsList = new DataTable();
                     emailsList.Columns.Add(new DataColumn("sbGroupID", typeof(string)));
@@ -283,6 +287,12 @@ namespace SelleNex.JobProcessors.JobHelpers
                             AddCompanyPrimaryContacts(ref msgItem, msgItem.Company);
                         }
 
+                        if (msgItem.ServiceBureau == null)
+                        {
+                            Results.Add(new JobLoggerUtility(string.Format("Notifications for this company have been skipped: {0}! No service bureau was found for the company.", co), JobLoggerUtility.ProgressLogLevel.Warning));
+                            continue;
+                        }
+
                         //After we loop through all the associated users and CSRS - add the records
                         //of distinct email addresses to the emailsList table
                         foreach (string email in msgItem.EmailAddresses.Distinct().ToList())
@@ -303,8 +313,8 @@ namespace SelleNex.JobProcessors.JobHelpers
                     foreach (string distinctSB in groupedBySB)
                     {
                         // GetServiceBureau returns null when no bureau matches the id, and the
-                        // next line reads a property of the result, so every company in the record
-                        // set must resolve to a known service bureau in this branch.
+                        // next line reads a property of the result, so companies without a known
+                        // service bureau are left out of emailsList above.
                         SSbInfo sbInfo = GetServiceBureau(distinctSB);
 
                         // Without a sender address no mail can be sent for this bureau, so its
@@ -325,6 +335,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                             // overwrites a key, they take priority over record columns with the
                             // same name.
                             msgItem.AddDateReplacements();
+                            msgItem.ServiceBureau = sbInfo;
 
                             List<string> distinctEmailAddresses = new List<string>();
 
@@ -344,7 +355,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                             // One message per distinct email address holds the rows of every
                             // company that address was collected for, so a person linked to
                             // several companies under one bureau gets a single combined table.
-                            var msgItemData = rows.Where(t => userCompanies.Contains(t.Field<string>("co"))).ToList();
+                            var msgItemData = rows.Where(t => userCompanies.Contains(t.Field<string>(CoColumnName))).ToList();
 
                             foreach (DataRow dr in msgItemData)
                             {
@@ -393,7 +404,6 @@ namespace SelleNex.JobProcessors.JobHelpers
                             }
 
                             msgItem.AddEmail(emailAddress);
-                            msgItem.ServiceBureau = sbInfo;
                             msgItem.MessageFrom = msgItem.ServiceBureau.NotificationEmail;
 
                             msgItem.MessageSubject = msgItem.ProcessMessageContent(msgItem.Replacements, entity.NotificationSubject);
@@ -1021,13 +1031,13 @@ namespace SelleNex.JobProcessors.JobHelpers
             string co = "";
             List<SUsers> users = Users.Where(s => s.UserType.EqualsIgnoreCase(userType)).ToList();
 
-            // User types that begin with "Company" are limited to users of the message's company,
-            // which must already be set on the item.
+            // User types that begin with "Company" are limited to users of the message's company;
+            // when no company is set on the item, no users are added.
             if (userType.StartsWith("Company", StringComparison.CurrentCultureIgnoreCase))
             {
                 //SC3451 - can't be on a company notification untill we check to see if it's in a collated
                 //message already
-                co = msgItem.Company.Co;
+                co = msgItem.Company != null ? msgItem.Company.Co : "";
                 users = users.Where(c => c.Co.EqualsIgnoreCase(co)).ToList();
             }
 
