@@ -178,7 +178,7 @@ namespace SelleNex.JobProcessors.JobHelpers
             master.CalendarId = calendar.CalendarId;
             master.VerificationId = TestEntity.TestId;
             // set the PostProcessing flag  (for this test)
-            master.IsPostProcessing = true.ToString();
+            master.IsPostProcessing = IsPostProcessing.ToString();
             master.Save();
 
             // clean up
