@@ -249,6 +249,11 @@ namespace SelleNex.JobProcessors.JobHelpers
             }
             // The forms are first merged into one .tmp file. The copy step below then repeats that
             // file into the final output and deletes the .tmp.
+            if (tempFiles.Count == 0)
+            {
+                Results.Add(new JobLoggerUtility("No forms were produced; no output file was created.", JobLoggerUtility.ProgressLogLevel.Error));
+                return false;
+            }
             var tempOutput = TempDirectory.Path + (Guid.NewGuid().ToString()) + ".tmp";
             var logs = CombineMultiplePDFs(tempFiles, tempOutput);
             var outputTestLog = Results.Concat(logs);
@@ -557,8 +562,11 @@ namespace SelleNex.JobProcessors.JobHelpers
                                             img.ScaleAbsolute(img.Width * 1.35f, img.Height * 2.33f);
                                             img.SetAbsolutePosition(365f, 562f);
                                         }
-                                        PdfContentByte cb = pdfStamper.GetOverContent(1);
-                                        cb.AddImage(img);
+                                        if (img != null)
+                                        {
+                                            PdfContentByte cb = pdfStamper.GetOverContent(1);
+                                            cb.AddImage(img);
+                                        }
                                     }
 
                                     // A (2dXS) value is only logged here and is never written into
@@ -584,8 +592,8 @@ namespace SelleNex.JobProcessors.JobHelpers
                 }
 
                 //Make sure the files are closed.
-                pdfReader.Close();
                 pdfStamper.Close();
+                pdfReader.Close();
                 outputFileStream.Close();
                 currentPage++;
                 // forceSinglePage stops the loop after the first page, whatever totalPages says.
