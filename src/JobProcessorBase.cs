@@ -100,6 +100,7 @@ namespace SelleNex.JobProcessors
             {
                 LogTask("Failed in PerformTask.", JobLoggerUtility.ProgressLogLevel.Error);
                 LogTask("Exception Details: " + Environment.NewLine + exc.ToString(), JobLoggerUtility.ProgressLogLevel.Error);
+                SendJobNotifications = true;
             }
 
             // The flush has to come before FinishTask, because FinishTask derives state from the
@@ -323,7 +324,11 @@ namespace SelleNex.JobProcessors
 
 
 
-            jobResult.Save();
+            if (!jobResult.Save())
+            {
+                LogTask("Failed to save job results.", JobLoggerUtility.ProgressLogLevel.Warning);
+                return false;
+            }
 
 
             // Delete data
