@@ -297,7 +297,7 @@ namespace SelleNex.JobProcessors.Processors
                 TransmittalManifest manifest = new TransmittalManifest();
                 manifest.ACABusinessHeader = new ACABusinessHeader();
                 manifest.ACABusinessHeader.BaseNamespace = baseNameSpace;
-                manifest.ACABusinessHeader.Timestamp = timestamp.ToString("yyyy-MM-ddTHH:mm:ssZ");
+                manifest.ACABusinessHeader.Timestamp = timestamp.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ");
                 // Transmission id: an upper-case GUID, ":SYS12:", the preparer TCC and "::T".
                 manifest.ACABusinessHeader.UniqueTransmissionId = Guid.NewGuid().ToString().ToUpper() + ":SYS12:" + TaxPreparer.TCC + "::T";
                 manifest.ACATransmitterManifestReqDtl = transmittalItem;
