@@ -118,11 +118,11 @@ namespace SelleNex.JobProcessors.Processors
             }
 
             // A missing, empty or non-numeric Year converts to 0 and ends the job here, before any
-            // company is searched; it reports success even though nothing is queued.
+            // company is searched; it reports failure since nothing is queued.
             if (StringExtensionsClass.ToInt(Year) == 0)
             {
                 LogTask("You can only recalculate one year at a time.", JobLoggerUtility.ProgressLogLevel.Error);
-                return true;
+                return false;
             }
 
             // Without at least one filter the search would not be limited, so the job fails
