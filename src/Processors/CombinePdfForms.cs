@@ -80,8 +80,8 @@ namespace SelleNex.JobProcessors.Processors
             //Fill it in
             try
             {
-                // If reading fails, the error is only logged, and the merge goes on with whatever
-                // paths were read before the failure.
+                // If reading fails, the error is logged and the job ends without merging
+                // or deleting anything.
                 StreamReader listReader = new StreamReader(fileList);
                 while (!listReader.EndOfStream)
                 {
@@ -98,6 +98,7 @@ namespace SelleNex.JobProcessors.Processors
             {
                 LogTask("Error reading input file.", JobLoggerUtility.ProgressLogLevel.Error);
                 LogTask(ex.Message, JobLoggerUtility.ProgressLogLevel.Error);
+                return false;
             }
 
             if (sortFiles)
