@@ -122,7 +122,7 @@ namespace SelleNex.JobProcessors.Processors
                 }
             }
 
-            return true;
+            return success;
         }
     }
 }
