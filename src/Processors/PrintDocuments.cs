@@ -116,8 +116,8 @@ namespace SelleNex.JobProcessors.Processors
             {
                 LogTask(string.Format("Could not find printer {0}", P.PhysicalPrinter), JobHelpers.JobLoggerUtility.ProgressLogLevel.Error);
                 LogTask("Is this printer installed as the user running the Process Server?", JobHelpers.JobLoggerUtility.ProgressLogLevel.Error);
-                // A missing printer is logged as an error, but the job still returns true.
-                return retVal;
+                // A missing printer is logged as an error and the job returns false.
+                return false;
             }
             // Collect individual files to procress.
             List<string> FilesToProcess = new List<string>();
@@ -129,12 +129,14 @@ namespace SelleNex.JobProcessors.Processors
             }
             else
             {
-                FileStream IDAutoPdfFile = File.Open(InputSource, FileMode.Open);
-                StreamReader idfReader = new StreamReader(IDAutoPdfFile);
-                while (!idfReader.EndOfStream)
+                using (FileStream IDAutoPdfFile = File.Open(InputSource, FileMode.Open))
+                using (StreamReader idfReader = new StreamReader(IDAutoPdfFile))
                 {
-                    string line = idfReader.ReadLine();
-                    FilesToProcess.Add(line);
+                    while (!idfReader.EndOfStream)
+                    {
+                        string line = idfReader.ReadLine();
+                        FilesToProcess.Add(line);
+                    }
                 }
             }
             foreach (string f in FilesToProcess)
