@@ -371,8 +371,12 @@ namespace SelleNex.JobProcessors.Processors
             // Combine PDF's 
             //--------------------------------------------------------------------------------------------
             LogTask("Combining Forms for Print", JobLoggerUtility.ProgressLogLevel.Information);
-            // The logs returned by the combine step are not written to the job log.
+            // The logs returned by the combine step are written to the job log.
             tLoggers = tProducer.CombineMultiplePDFs(tFilesCombined, PackageFilePath, true);
+            foreach (JobLoggerUtility logger in tLoggers)
+            {
+                LogTask(logger);
+            }
 
             //--------------------------------------------------------------------------------------------
             // Print Output
