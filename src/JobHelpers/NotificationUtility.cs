@@ -1035,7 +1035,7 @@ namespace SelleNex.JobProcessors.JobHelpers
             // when no company is set on the item, no users are added.
             if (userType.StartsWith("Company", StringComparison.CurrentCultureIgnoreCase))
             {
-                //SC3451 - can't be on a company notification untill we check to see if it's in a collated
+                //can't be on a company notification untill we check to see if it's in a collated
                 //message already
                 co = msgItem.Company != null ? msgItem.Company.Co : "";
                 users = users.Where(c => c.Co.EqualsIgnoreCase(co)).ToList();
