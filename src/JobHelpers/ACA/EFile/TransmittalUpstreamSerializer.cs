@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Xml.Schema;
@@ -7,8 +8,8 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
 {
   public class TransmittalUpstreamSerializer
   {
-    private static readonly ConcurrentDictionary<System.Tuple<System.Type, string, string, string, System.Type, string>, XmlSerializer> _serializerCache =
-      new ConcurrentDictionary<System.Tuple<System.Type, string, string, string, System.Type, string>, XmlSerializer>();
+    private static readonly ConcurrentDictionary<Tuple<Type, string, string, string, Type, string>, XmlSerializer> _serializerCache =
+      new ConcurrentDictionary<Tuple<Type, string, string, string, Type, string>, XmlSerializer>();
 
     private readonly string _detailNamespace;
 
@@ -48,7 +49,7 @@ namespace SelleNex.JobProcessors.JobHelpers.ACA.EFile
 
       // The root override supplies the element name and namespace, so one TransmittalUpstream
       // class serves every form type.
-      var cacheKey = System.Tuple.Create(upstream.GetType(), metadata.RootElementName, metadata.RootNamespace,
+      var cacheKey = Tuple.Create(upstream.GetType(), metadata.RootElementName, metadata.RootNamespace,
         metadata.DetailElementName, metadata.DetailElementType, _detailNamespace);
       var serializer = _serializerCache.GetOrAdd(cacheKey,
         _ => new XmlSerializer(upstream.GetType(), xsoverrides, null, root, _detailNamespace));
