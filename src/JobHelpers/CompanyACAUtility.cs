@@ -164,6 +164,7 @@ namespace SelleNex.JobProcessors.JobHelpers
             // employee's actual plan names a min-cost plan, that plan replaces it for that
             // employee only.
             var healthPlan = companyHealthPlanList.Where(i => i.MinCostPlan.Length > 0).FirstOrDefault();  //HealthPlanToUse
+            var defaultHealthPlan = healthPlan;
 
             var empInsurances = EIns.GetInsurances(this.Co, "", beginDate);
             // Only insurance rows whose code is one of the company's health or medical plans are
@@ -258,7 +259,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                         .OrderBy(a => a.einsList.OvDepPlan)
                         .Select(a => a.einsList).ToList();
 
-                    healthPlan = companyHealthPlanList.Where(i => i.MinCostPlan.Length > 0).FirstOrDefault();
+                    healthPlan = defaultHealthPlan;
                     CInsPlan actualHealthPlan = null;
                     if (employeePlans.Count == 0)
                     {
