@@ -95,7 +95,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                 self.BirthDate = employee.BirthDate.ToShortDateString();
                 // Same masking as the employee SSN field. An SSN shorter than 4 characters is
                 // left as it is.
-                self.Ssn = MaskSSN && employee.SSN != null && employee.SSN.Length >= 4 ? $"XXX-XX-{employee.SSN.Substring(employee.SSN.Length - 4)}" : employee.SSN;
+                self.Ssn = MaskedSsn(employee.SSN);
                 self.FirstName = employee.FirstName;
                 self.LastName = employee.LastName;
 
@@ -642,7 +642,7 @@ namespace SelleNex.JobProcessors.JobHelpers
                                     fieldValue = employee.FirstName + " " + employee.LastName;
                                     break;
                                 case "employeessn":
-                                    fieldValue = MaskSSN && employee.SSN != null && employee.SSN.Length >= 4 ? $"XXX-XX-{employee.SSN.Substring(employee.SSN.Length - 4)}" : employee.SSN;
+                                    fieldValue = MaskedSsn(employee.SSN);
                                     break;
                                 case "employeebirthdate":
                                     fieldValue = employee.BirthDate.ToShortDateString();
@@ -919,6 +919,15 @@ namespace SelleNex.JobProcessors.JobHelpers
                 this.AddCompanyDocumentToPortal(finalOutputName, FileName, true, FileNameWithPath);
             }
             return logs;
+        }
+
+        /// <summary>
+        /// With MaskSSN on, the SSN as XXX-XX- and its last four characters; a shorter SSN is left
+        /// as it is.
+        /// </summary>
+        private string MaskedSsn(string ssn)
+        {
+            return MaskSSN && ssn != null && ssn.Length >= 4 ? $"XXX-XX-{ssn.Substring(ssn.Length - 4)}" : ssn;
         }
     }
 }
