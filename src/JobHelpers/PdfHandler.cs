@@ -247,13 +247,13 @@ namespace SelleNex.JobProcessors.JobHelpers
                     if (ex.StackTrace != null) Results.Add(new JobLoggerUtility($"Error processing form: {ex.StackTrace}", JobLoggerUtility.ProgressLogLevel.Error));
                 }
             }
-            // The forms are first merged into one .tmp file. The copy step below then repeats that
-            // file into the final output and deletes the .tmp.
             if (tempFiles.Count == 0)
             {
                 Results.Add(new JobLoggerUtility("No forms were produced; no output file was created.", JobLoggerUtility.ProgressLogLevel.Error));
                 return false;
             }
+            // The forms are first merged into one .tmp file. The copy step below then repeats that
+            // file into the final output and deletes the .tmp.
             var tempOutput = TempDirectory.Path + (Guid.NewGuid().ToString()) + ".tmp";
             var logs = CombineMultiplePDFs(tempFiles, tempOutput);
             var outputTestLog = Results.Concat(logs);
