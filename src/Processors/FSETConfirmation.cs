@@ -75,9 +75,8 @@ namespace SelleNex.JobProcessors.Processors
             else
             {
 
-                // The stream is not closed here.
-                FileStream IDAutoPdfFile = File.Open(path, FileMode.Open);
-                var idfReader = new StreamReader(IDAutoPdfFile);
+                using FileStream IDAutoPdfFile = File.Open(path, FileMode.Open);
+                using var idfReader = new StreamReader(IDAutoPdfFile);
                 while (!idfReader.EndOfStream)
                 {
                     string line = idfReader.ReadLine();

@@ -154,6 +154,8 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Contains("Company  (SIT 111): Error C7: Bad wages", caResults.WarningLog);
             Assert.Contains("Company  (SIT 222): DE9 Accepted", caResults.ProgressLog);
             Assert.False(File.Exists(state));
+            // The list is closed once read, so it can be written again for the next run.
+            File.WriteAllLines(caList, new[] { state });
         }
 
         private string Acknowledgement(string name, string ein, string status, string errors)
