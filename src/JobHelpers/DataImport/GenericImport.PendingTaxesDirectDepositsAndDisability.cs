@@ -54,6 +54,8 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
 
 
                         var defaultFilingStatus = taxDetail.DefaultFilingStatus();
+                        // The status the new entry gets below, which the existing entry is compared with.
+                        var savedFilingStatus = taxDetail.ValidFilingStatuses().Contains(filingStatus ?? "", StringComparer.OrdinalIgnoreCase) ? filingStatus : defaultFilingStatus;
                         // The tax is added only when the company (Company.Co, not the co argument)
                         // has a company tax for this code as of startDate.
                         CTax checkTax = CTax.GetByTCode(Company.Co, taxDetail.Tcode, startDate);
@@ -68,7 +70,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
                                 // the existing entry, nothing is written for this tax.
                                 if (toEmployee.Exemptions.ToDecimal() == exemptions 
                                     && toEmployee.Exemptions2.ToDecimal() == exemptions2 
-                                    && toEmployee.FilingStatus == filingStatus)
+                                    && toEmployee.FilingStatus == savedFilingStatus)
                                 {
                                     continue;
                                 }

@@ -200,6 +200,8 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
                     continue;
                 }
                 var filingStatusDefault = taxDetail.DefaultFilingStatus();
+                // The status the new row gets below, which the existing setup is compared with.
+                var savedFilingStatus = taxDetail.ValidFilingStatuses().Contains(filingStatus ?? "", StringComparer.OrdinalIgnoreCase) ? filingStatus : filingStatusDefault;
 
                 // A code the company has not set up is skipped, so employees only get taxes their
                 // company carries. The lookup uses Company.Co, not the co argument.
@@ -218,7 +220,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
                     // Only exemptions, exemptions2 and filing status decide whether a related
                     // setup is unchanged.
                     if (existingTax.Exemptions.ToDecimal() == exemptions && existingTax.Exemptions2.ToDecimal() == exemptions2
-                        && existingTax.FilingStatus == filingStatus)
+                        && existingTax.FilingStatus == savedFilingStatus)
                     {
                         continue;
                     }
