@@ -661,12 +661,12 @@ namespace SelleNex.JobProcessors.JobHelpers
                                             if(newDetail == null)
                                             {                        
 
-                                                if(detail.Require401kEligibility.ToBool() && workerComp.Ee401kEligibleDate.ToDate() <= EffectiveDate)
+                                                if(detail.Require401kEligibility.ToBool() && (string.IsNullOrEmpty(workerComp.Ee401kEligibleDate) || workerComp.Ee401kEligibleDate.ToDate() > EffectiveDate))
                                                 {
                                                     msg = string.Format("Detail {0} requires 401k Eligibility, employee not yet eligible based on Effective Date.", detail.ItemCode);
                                                     Results.Add(new JobLoggerUtility(msg));
                                                 }  
-                                                else if(detail.RequireHealthInsuranceEligibility.ToBool() && workerComp.HealthInsuranceEligibleDate.ToDate() <= EffectiveDate)
+                                                else if(detail.RequireHealthInsuranceEligibility.ToBool() && (string.IsNullOrEmpty(workerComp.HealthInsuranceEligibleDate) || workerComp.HealthInsuranceEligibleDate.ToDate() > EffectiveDate))
                                                 {
                                                     msg = string.Format("Detail {0} requires Health Insurance Eligibility, employee not yet eligible based on Effective Date.", detail.ItemCode);
                                                     Results.Add(new JobLoggerUtility(msg));

@@ -130,5 +130,18 @@ namespace SelleNex.JobProcessors.Tests
             Process(false, true);
             Assert.Equal("29.0 290.0", Value("SELECT AvailableHours || ' ' || AvailableDollars FROM EAccr WHERE Id = 'E3' AND Bcode = 'SICK'"));
         }
+
+        [Fact]
+        public void BenefitPackageDetailsNeedAnEligibilityDateThatHasPassed()
+        {
+            Execute(@"INSERT INTO CEmployeeEligibility (Co, Name, EligibilityType, ServiceDays, EvaluateBeforeCheckCalc, EvaluateAfterCheckCalc, CanRemoveEligibilityStatus)
+                    VALUES ('A1', 'BEN', 'Benefits', 0, '0', '1', '0');
+                INSERT INTO CBenefitPackage VALUES ('A1', 'Core', '01/01/2026', '12/31/2100', 'BEN');
+                INSERT INTO CBenefitPackageDetail VALUES ('A1', 'Core', 'D', '401K', '1', '0'), ('A1', 'Core', 'I', 'MED', '0', '1');
+                UPDATE EInfo SET Ee401kEligibleDate = '01/01/2026', HealthInsuranceEligibleDate = '01/01/2026' WHERE Id = 'E1';
+                UPDATE EInfo SET Ee401kEligibleDate = '12/01/2026', HealthInsuranceEligibleDate = '12/01/2026' WHERE Id = 'E2'");
+            Process(false, true);
+            Assert.Equal("E1 401K,E1 MED", Value("SELECT group_concat(Id || ' ' || ItemCode) FROM (SELECT * FROM EBenefitPackageStatusDetail ORDER BY Id, ItemCode)"));
+        }
     }
 }
