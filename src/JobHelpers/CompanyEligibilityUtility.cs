@@ -1117,16 +1117,12 @@ namespace SelleNex.JobProcessors.JobHelpers
                                                                         
                                                         accrualCarryOver.AvailableDollars = newDollarsBalance.ToString();
                                                         eaccrItem.AvailableDollars = "0";
-                                                        // The two history rows mirror each other: a negative
-                                                        // entry on the ended accrual and an equal positive
-                                                        // entry on the target, both dated on the run's
-                                                        // EffectiveDate.
-                                                        EAccrHist.AddAccrualHistory(eaccrItem, "0C", EffectiveDate, Calendar.Process, availHoursAmt * -1, availDollarsAmt * -1,0);
-                                                        EAccrHist.AddAccrualHistory(accrualCarryOver, "0T", EffectiveDate, Calendar.Process, availHoursAmt, availDollarsAmt,0);
                                                         // Only the target accrual is saved here; the ended
                                                         // accrual, with its zeroed balance and new end date,
                                                         // is saved in the common path below, so a failure
-                                                        // there can leave the two records out of step.
+                                                        // there can leave the two records out of step. When
+                                                        // the target fails, the ended accrual is left as it
+                                                        // was, balance and end date, and no history is written.
                                                         if(!accrualCarryOver.Save())
                                                         {
                                                             msg = string.Format("Failed to update {0} new balance.", accrualCarryOver.Bcode);
@@ -1135,7 +1131,14 @@ namespace SelleNex.JobProcessors.JobHelpers
                                                             {
                                                                 Results.Add(new JobLoggerUtility(error, JobLoggerUtility.ProgressLogLevel.Warning));
                                                             }
+                                                            continue;
                                                         }
+                                                        // The two history rows mirror each other: a negative
+                                                        // entry on the ended accrual and an equal positive
+                                                        // entry on the target, both dated on the run's
+                                                        // EffectiveDate.
+                                                        EAccrHist.AddAccrualHistory(eaccrItem, "0C", EffectiveDate, Calendar.Process, availHoursAmt * -1, availDollarsAmt * -1,0);
+                                                        EAccrHist.AddAccrualHistory(accrualCarryOver, "0T", EffectiveDate, Calendar.Process, availHoursAmt, availDollarsAmt,0);
                                                     }
                                                  }
                                                 
@@ -1144,8 +1147,8 @@ namespace SelleNex.JobProcessors.JobHelpers
 
                                         }
                                         // Reached for every ended accrual, whether or not a
-                                        // balance was moved, so the new end date is always
-                                        // attempted.
+                                        // balance was moved, unless the target of a transfer
+                                        // failed to save.
                                         if(!eaccrItem.Save())
                                         {
                                             msg = string.Format("Failed to end accrual {0} for {1} {2}:", eaccrItem.Bcode, employee.FirstName, employee.LastName);

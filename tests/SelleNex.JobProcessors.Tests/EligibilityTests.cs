@@ -127,6 +127,13 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Equal(0, Count("SELECT count(*) FROM EAccrHist WHERE Id = 'E3'"));
 
             Execute("UPDATE EAccr SET EndDate = '12/31/2100', CarryOverMaximum = 30 WHERE Id = 'E3'; UPDATE CAccr SET EndingBalanceBehavior = 'SICK' WHERE Bcode = 'VAC'");
+            // A target that fails to save leaves the ended accrual as it was.
+            Execute("CREATE TRIGGER SickLocked BEFORE UPDATE ON EAccr WHEN NEW.Bcode = 'SICK' BEGIN SELECT RAISE(ABORT, 'locked'); END");
+            Process(false, true);
+            Assert.Equal("24.0 12/31/2100", Value("SELECT AvailableHours || ' ' || EndDate FROM EAccr WHERE Id = 'E3' AND Bcode = 'VAC'"));
+            Assert.Equal(0, Count("SELECT count(*) FROM EAccrHist WHERE Id = 'E3'"));
+
+            Execute("DROP TRIGGER SickLocked");
             Process(false, true);
             Assert.Equal("29.0 290.0", Value("SELECT AvailableHours || ' ' || AvailableDollars FROM EAccr WHERE Id = 'E3' AND Bcode = 'SICK'"));
         }
