@@ -55,7 +55,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
 
                         var defaultFilingStatus = taxDetail.DefaultFilingStatus();
                         // The status the new entry gets below, which the existing entry is compared with.
-                        var savedFilingStatus = taxDetail.ValidFilingStatuses().Contains(filingStatus ?? "", StringComparer.OrdinalIgnoreCase) ? filingStatus : defaultFilingStatus;
+                        var savedFilingStatus = taxDetail.TakesFilingStatus(filingStatus) ? filingStatus : defaultFilingStatus;
                         // The tax is added only when the company (Company.Co, not the co argument)
                         // has a company tax for this code as of startDate.
                         CTax checkTax = CTax.GetByTCode(Company.Co, taxDetail.Tcode, startDate);

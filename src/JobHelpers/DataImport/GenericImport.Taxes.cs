@@ -201,7 +201,7 @@ namespace SelleNex.JobProcessors.JobHelpers.DataImport
                 }
                 var filingStatusDefault = taxDetail.DefaultFilingStatus();
                 // The status the new row gets below, which the existing setup is compared with.
-                var savedFilingStatus = taxDetail.ValidFilingStatuses().Contains(filingStatus ?? "", StringComparer.OrdinalIgnoreCase) ? filingStatus : filingStatusDefault;
+                var savedFilingStatus = taxDetail.TakesFilingStatus(filingStatus) ? filingStatus : filingStatusDefault;
 
                 // A code the company has not set up is skipped, so employees only get taxes their
                 // company carries. The lookup uses Company.Co, not the co argument.

@@ -78,7 +78,7 @@ namespace SelleNex.KYSSEntities.Entity
         /// </summary>
         public bool IsValidFilingStatus()
         {
-            return STaxCodeDetails.GetByTCode(Tcode, StartDate).ValidFilingStatuses().Contains(FilingStatus ?? "", StringComparer.OrdinalIgnoreCase);
+            return STaxCodeDetails.GetByTCode(Tcode, StartDate).TakesFilingStatus(FilingStatus);
         }
 
         public static string GetEntityName()

@@ -38,6 +38,14 @@ namespace SelleNex.KYSSEntities.Entity
             return (FilingStatuses ?? "").Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
         }
 
+        /// <summary>
+        /// Whether the code takes the filing status, ignoring case.
+        /// </summary>
+        public bool TakesFilingStatus(string status)
+        {
+            return ValidFilingStatuses().Contains(status ?? "", StringComparer.OrdinalIgnoreCase);
+        }
+
         public string DefaultFilingStatus()
         {
             return ValidFilingStatuses().FirstOrDefault() ?? "";
