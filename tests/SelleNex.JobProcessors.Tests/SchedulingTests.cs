@@ -58,7 +58,7 @@ namespace SelleNex.JobProcessors.Tests
             AddCompany("B2", "CAL-B", "Scheduled", null);
             Execute("INSERT INTO RReport (ReportID, Props) VALUES ('R1', 'Format=PDF')");
             Execute("INSERT INTO SReportSchedule (Schedule, ReportID, NextRun, Frequency) VALUES ('S1', 'R1', @due, 'D'), ('S2', 'R1', @later, 'D')",
-                new Hashtable { { "due", Today.AddHours(-1) }, { "later", Today.AddDays(2) } });
+                new Hashtable { { "due", Today.AddDays(-1) }, { "later", Today.AddDays(2) } });
             Execute("INSERT INTO SReportScheduleCompanyList (Schedule, Co) VALUES ('S1', 'A1'), ('S1', 'B2'), ('S2', 'A1')");
             var job = SJob.QueueJob("", "ScheduledReports.Net", new Hashtable(), "", "active");
 
@@ -69,7 +69,7 @@ namespace SelleNex.JobProcessors.Tests
             Assert.Equal(2, runs.Length);
             Assert.All(runs, r => Assert.Equal("RunReport", r.JobClass));
             Assert.Contains("ReportID=R1", QueuedJobs("B2").Single().Props);
-            Assert.Equal(Today.AddHours(23), DateTime.Parse(Scalar("SELECT NextRun FROM SReportSchedule WHERE Schedule = 'S1'").ToString()));
+            Assert.Equal(Today.AddDays(1), DateTime.Parse(Scalar("SELECT NextRun FROM SReportSchedule WHERE Schedule = 'S1'").ToString()));
             Assert.Equal(Today.AddDays(2), DateTime.Parse(Scalar("SELECT NextRun FROM SReportSchedule WHERE Schedule = 'S2'").ToString()));
         }
 
